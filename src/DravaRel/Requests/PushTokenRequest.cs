@@ -1,0 +1,27 @@
+using UnityEngine;
+
+namespace DravaRel.Requests
+{
+	public class PushTokenRequest : ClientRequest
+	{
+		private readonly string token = string.Empty;
+
+		public PushTokenRequest (string token)
+		{
+			this.token = token;
+		}
+
+		public override void Populate (AuthWWWForm form)
+		{
+			form.Add("token", token);
+		}
+
+		public override void OnResult (AuthWWW.Result result)
+		{}
+
+		public override string GetCommand ()
+		{
+			return "common.user.pushtoken";
+		}
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Used only as a positioning anchor by DispatchView.Refresh.
+/// </summary>
+public class FlagshipPanel :MonoBehaviour { 
+
+}

@@ -1,0 +1,26 @@
+using UnityEngine;
+
+
+public class GenericFeedItemDisplay : MonoBehaviour {
+
+	public InputElement input;
+	public TextMesh message;
+	public GeekSprite notice;
+
+	public void SetFeedItem(GenericFeedItem item) {
+		string thishit = item.message.ToIconString(message.GetComponent<Renderer>());
+		message.text = string.Format("{0:t}", SpaceClient.GetServerTime(item.dateAdded)) + " " + thishit;
+		// Overwrites the timestamped text set just above; only the indented, wrapped message stays
+		// visible.
+		message.text = "      " + item.message.ToIconString(message.GetComponent<Renderer>()).Wrap(55);
+		input.MatchBoxCollider(0.05f);
+		// Level 0 shows a notice pip, 2 an alert pip and every other level a warning pip.
+		if (item.level == 0) {
+			notice.SwapSprite(new GeekSpriteReference("UISprites", "NoticePip"));
+		} else if (item.level == 2) {
+			notice.SwapSprite(new GeekSpriteReference("UISprites", "AlertPip"));
+		} else {
+			notice.SwapSprite(new GeekSpriteReference("UISprites", "WarningPip"));
+		}
+	}
+}

@@ -1,0 +1,68 @@
+using UnityEngine;
+
+/// <summary>
+/// One bar in the league overview; its box height follows the icon as it tweens up.
+/// </summary>
+public class LeagueOverviewItem : MonoBehaviour 
+{
+	public TextMesh ratingText;
+	public GeekSpriteWorldSizing box;
+	public Transform icon;
+	public float height;
+
+	/// <summary>
+	/// While true, Update resizes the box each frame and further Refresh calls are ignored until
+	/// the icon tween ends.
+	/// </summary>
+	bool shouldScaleBox;
+
+	void Awake()
+	{
+		ratingText.text = "...";
+		Refresh();
+	}
+
+	public void Refresh()
+	{
+		if (shouldScaleBox)
+			return;
+
+		shouldScaleBox = true;
+
+		// The icon restarts at y=3 and eases to height; taller items start later (height 10 waits
+		// 0.5+1.0=1.5 s).
+		icon.transform.localPosition = new Vector3(0, 3, icon.transform.localPosition.z);
+		var move = icon.gameObject.AddComponent<DMoveTween>();
+		move.moveTo(new Vector3(0, height, icon.transform.localPosition.z));
+		move.easing = DTween.Easing.EASEOUTSINE;
+		move.delay = 0.5f + height * 0.1f;
+		move.duration = 1f;
+		move.onComplete += delegate 
+		{
+			shouldScaleBox = false; 
+		};
+
+		ratingText.transform.localPosition = new Vector3(0, 1.6f, ratingText.transform.localPosition.z);
+		var move2 = ratingText.gameObject.AddComponent<DMoveTween>();
+		move2.moveTo(new Vector3(0, 1.6f, icon.transform.localPosition.z));
+		move2.easing = DTween.Easing.EASEOUTSINE;
+		move2.delay = 0.6f + height * 0.1f;
+		move2.duration = 1f;	
+	}
+
+	void Update()
+	{
+		if (shouldScaleBox)
+		{
+			box.worldSizeY = icon.transform.localPosition.y;
+			box.Rescale();
+		}
+	}
+
+	public void SetRank(int rank, int devisions)
+	{
+		ratingText.text = "Rating:\n" + rank.ThousandSeperate() + "+";
+		ratingText.text += "\nDivisions:\n" + devisions.ThousandSeperate();
+		Refresh();
+	}
+}

@@ -1,0 +1,68 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class RookieAllianceItem : MonoBehaviour {
+	public TextMesh nameText;
+	public ProfileButton profile;
+	public TextMesh pointsText;
+	
+	public void Set(Alliance alliance) {
+		nameText.text = alliance.name;
+		profile.SetId( alliance._id );
+		
+		pointsText.text = alliance.rookiePoints.ToString();
+	}
+}
+
+/// <summary>
+/// Rookie alliance leaderboard, rebuilt from scratch on each refresh.
+/// </summary>
+public class RookieAlliancesView : SubWindow {
+	public RookieAllianceItem prefab;
+	public ScrollArea container;
+	
+	List<RookieAllianceItem> items = new List<RookieAllianceItem>();
+	
+	override public void Refresh() {
+		base.Refresh();
+
+		SpaceClient.Send(new AllianceRookieLeaderboardRequest(), LeadboardLoaded);
+		
+	}
+	
+	void LeadboardLoaded (AllianceRookieLeaderboardRequest request, ClientError error){
+		// On error the previous list stays on screen.
+		if(error == null)
+			Load(request.leaderboard);
+	}
+	
+	void Load(List<Alliance> alliances) {
+		
+		// Old rows are destroyed rather than reused.
+		foreach(RookieAllianceItem i in items)
+			GameObject.Destroy(i.gameObject);
+		
+		items.Clear();
+		
+		container.ScrollToTop();
+		
+		foreach(Alliance a in alliances) {
+			GameObject o =  GameObject.Instantiate(prefab.gameObject) as GameObject;
+			RookieAllianceItem pl = o.GetComponent<RookieAllianceItem>();
+			pl.Set( a );
+			
+			o.SetActive( true );
+			o.transform.parent = prefab.transform.parent;
+			// Rows stack downward from the prefab 1.3 units apart, using the count before this row
+			// is added.
+			o.transform.position = prefab.transform.position + new Vector3( 0, -items.Count * 1.3f, 0 );
+			
+			items.Add ( pl );
+			
+			container.contentExtents.height = Mathf.Abs(o.transform.localPosition.y) + 1.3f;
+			container.contentExtents.y = -container.contentExtents.height;
+			
+		}
+	}
+	
+}

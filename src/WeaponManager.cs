@@ -1,0 +1,78 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// Singleton pool of laser shots; Fire reuses the oldest shot round-robin, so more than
+/// MAX_PARTICALS live shots at once recycle ones still in flight.
+/// </summary>
+public class WeaponManager : MonoBehaviour {
+	public GameObject smallPrefab;
+	public GameObject plasmaPrefab;
+	public static WeaponManager instance;
+	private float lastFire;
+	private List<GameObject> lasers = new List<GameObject>();
+	private List<GameObject> cache = new List<GameObject>();
+	
+	private List<GameObject> plasmaLasers = new List<GameObject>();
+	private List<GameObject> plasmaCache = new List<GameObject>();
+	private int id;
+	private int plasmaId;
+
+	private void Awake() {
+		instance = this;
+		// Pool size is fixed here; nothing grows it later, so Fire indexes only these objects.
+		for (var i = 0; i < BattleWindow.MAX_PARTICALS; i++) {
+		    var cloe = Instantiate(smallPrefab) as GameObject;
+			cloe.SetActive(false);
+			cloe.transform.parent = transform;
+			// Player and enemy shots sit on separate layers, so physics layer rules decide what
+			// each kind can hit.
+			cloe.layer = LayerMask.NameToLayer("BattlePlayer");
+		    cache.Add(cloe);
+		}
+		for (var i = 0; i < BattleWindow.MAX_PARTICALS; i++) {
+		    var cloe = Instantiate(plasmaPrefab) as GameObject;
+		    cloe.SetActive(false);
+		    cloe.transform.parent = transform;
+			cloe.layer = LayerMask.NameToLayer("BattleEnemy");
+		    plasmaCache.Add(cloe);
+		}
+	}
+
+	public void ClearAll() {
+		cache.ForEach(obj => obj.SetActive(false));
+		plasmaCache.ForEach(obj => obj.SetActive(false));
+	}
+	
+	
+	private void OnEnable() {
+	}
+	private void OnDisable() {
+	}
+	private void Update() {
+	    lastFire += Time.deltaTime;
+	    // Every pooled shot moves each frame, active or not, at 90 units per second along its own
+	    // up axis.
+	    cache.ForEach(obj => obj.transform.Translate(obj.transform.up * Time.deltaTime * 90));
+	    plasmaCache.ForEach(obj => obj.transform.Translate(obj.transform.up * Time.deltaTime * 90));
+	}
+	public void Fire(Transform fromPosition, Vector3 direction, bool plasma, float scale) {
+		GameObject cloe;
+		if (plasma) {
+		    cloe = plasmaCache[plasmaId];
+		    plasmaId++;
+		    // Wrap the index back to zero at the end of the pool.
+		    plasmaId = plasmaId >= plasmaCache.Count ? 0 : plasmaId;
+
+		} else {
+		    cloe = cache[id];
+		    id++;
+		    id = id >= cache.Count ? 0 : id;
+		}
+	    cloe.SetActive(true);
+	    cloe.transform.position = fromPosition.position;
+	    cloe.transform.localScale = Vector3.one * scale;
+	    // Setting up aims the shot, since Update moves it along transform.up.
+	    cloe.transform.up = direction; 
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Static view with no behaviour of its own.
+/// </summary>
+public class WelcomeView : SubWindow {
+}
