@@ -108,7 +108,7 @@ public class AlertEliteWindow : Window
 	{
 		// A failed purchase turns the yes button back on and swaps "Purchasing..." back to the
 		// price.
-		yesButton.Set(Button.State.Up, animate: false);
+		yesButton.Set(Button.State.Up, false);
 		HandleProductListUpdate(null);
 	}
 

@@ -11,11 +11,12 @@ public class AllianceChangeMemberStateRequest : SpaceRequest {
 
 
 	/// <summary>
-	/// Status none maps to a kick, and any status not listed falls through to a leader promotion.
+	/// Status pending (the member panel's kick and reject) maps to a kick, and any status not
+	/// listed falls through to a leader promotion.
 	/// </summary>
 	public override void Populate (AuthWWWForm form) {
 		
-		if(status == AllianceMember.Status.none) {
+		if(status == AllianceMember.Status.pending) {
 			form.Add ("cmd", "alliance.kick");
 		} else if(status == AllianceMember.Status.member) {
 			form.Add ("cmd", "alliance.member");

@@ -151,12 +151,12 @@ public class AllianceDetailView : SubWindow
 					{
 						if (error != null)
 						{
-							joinButton.Set(Button.State.Up, animate: false);
+							joinButton.Set(Button.State.Up, false);
 							LoadingWindow.SetCloseMessage(error.description);
 						}
 						else
 						{
-							joinButton.Set(Button.State.Up, animate: false);
+							joinButton.Set(Button.State.Up, false);
 							LoadingWindow.SetCloseMessage("Alliance joined, pending review.");
 							WindowManager.defaultManager.getWindowOfType<AllianceWindow>().ViewMyAlliance();
 						}

@@ -10,8 +10,8 @@ public class ExternalShopItem : AdvertShopItem
 
     protected override void HandleNewSession()
     {
-        // Offer type None means there is no offer to show.
-        if (type == ShopFreeView.OfferType.None)
+        // Offer type none means there is no offer to show.
+        if (type == ShopFreeView.OfferType.none)
             Hide();
         else
             Show();
@@ -21,7 +21,7 @@ public class ExternalShopItem : AdvertShopItem
     {
         base.OnDetailsUpdated();
 
-        if (type == ShopFreeView.OfferType.None) Hide();
+        if (type == ShopFreeView.OfferType.none) Hide();
         else Show();
     }
 }

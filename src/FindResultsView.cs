@@ -136,9 +136,9 @@ public class FindResultsView : PaginatedWindow {
 
             searchItem.nameText.text = result;
             searchItem.profile.SetId(new StringID(result));
-            searchItem.profile.profileType = type == SearchType.User ? ProfileButton.ProfileType.Profile : ProfileButton.ProfileType.Alliance;
+            searchItem.profile.profileType = type == SearchType.User ? ProfileButton.ProfileType.User : ProfileButton.ProfileType.Alliance;
 
-            AddItem(item);
+            AddItem(item, -1.1f);
         }
 	}
 }

@@ -117,7 +117,7 @@ public class MemberPanel : MonoBehaviour {
 			return;
 		}
 		if(actionType == REJECT_TEXT){
-			// Rejecting uses the same request as kicking: both set the member back to pending.
+			// Rejecting uses the same request as kicking.
 			AlertWindow.ShowYesNo("Reject " + member._id.ToString() + ", are you sure?", () => { 
 			}, KickMember);
 			return;
@@ -148,7 +148,7 @@ public class MemberPanel : MonoBehaviour {
 	}
 
 	void KickMember (){
-		// Kicking sends the member to pending rather than removing them.
+		// Pending is sent as alliance.kick, which removes the member.
 		SpaceClient.Send<AllianceChangeMemberStateRequest>(new AllianceChangeMemberStateRequest(member._id, AllianceMember.Status.pending), (request, error) => {
 			if(this == null){ return; }
 			if(error == null){

@@ -35,7 +35,7 @@ public class ShieldsWindow : BaseWindow
 		base.Refresh();
 		// No shield shows the buy list, recharging shows the cooldown, anything else shows the
 		// active shield.
-		if (SpaceClient.planet.HasShield() == Planet.ShieldState.No)
+		if (SpaceClient.planet.HasShield() == Planet.ShieldState.NotActive)
 			views.View (shieldsView);
 		else if (SpaceClient.planet.HasShield() == Planet.ShieldState.Recharging)
 			views.View (rechargingView);

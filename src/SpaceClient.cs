@@ -22,6 +22,11 @@ public class SpaceClient
 	public const string SERVER_ADDRESS = "http://api.spacegame.example/";
 	public const string SERVER = "Alpha";
 
+	/// <summary>
+	/// Values of planet.commanders.active, as set by SetAttackCommander and SetDefenseCommander.
+	/// </summary>
+	public enum AttackCommanderType { Attack, Defense }
+
 	public static User user = new User();
 	public static Planet planet = new Planet();
 

@@ -213,7 +213,7 @@ public class SpaceStoreManager : StaticScript
 	{
 		switch (type)
 		{
-		case SpacePurchase.Type.bundle_1:
+		case SpacePurchase.Type.small_nanites:
 			return 0.43f;
 		case SpacePurchase.Type.medium_nanites:
 			return 1.28f;
