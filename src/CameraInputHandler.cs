@@ -97,9 +97,7 @@ public class CameraInputHandler : MonoBehaviour {
 				if (input.element != null && ElementAt(touch.position) != input.element) {
 					Send(input, InputElement.InputAction.OUT);
 				} else {
-					foreach (InputElement.InputAction action in InputElement.FINISHED) {
-						Send(input, action);
-					}
+					Send(input, InputElement.InputAction.UP);
 				}
 			} else {
 				touches.Remove(touch.fingerId);

@@ -4,22 +4,17 @@ using UnityEngine;
 /// <summary>
 /// Something that can be touched. The CameraInputHandler that owns it (see CameraInputHandler)
 /// raises its actions: DOWN when a finger goes down on it, MOVE while the finger moves, and when
-/// the finger lifts either every name in FINISHED (over the same element) or OUT (elsewhere).
-/// CANCELLED ends a touch that was cleared or cancelled.
+/// the finger lifts either UP (over the same element) or OUT (elsewhere). CANCELLED ends a touch
+/// that was cleared or cancelled.
 /// </summary>
 public class InputElement : MonoBehaviour {
-	public enum InputAction {
-		DOWN, MOVE, UP, Up, Release, MouseUp, End, EndInput, Off, Click, SELECT, TAP, Tap, OUT, CANCELLED
-	}
-
 	/// <summary>
-	/// The names scripts compare against for a finished tap, in the order they are raised: the
-	/// release names first, then the click and select names.
+	/// The scripts name a finished tap in several ways; each of those names is UP.
 	/// </summary>
-	internal static readonly InputAction[] FINISHED = {
-		InputAction.UP, InputAction.Up, InputAction.Release, InputAction.MouseUp, InputAction.End, InputAction.EndInput,
-		InputAction.Off, InputAction.Click, InputAction.SELECT, InputAction.TAP, InputAction.Tap
-	};
+	public enum InputAction {
+		DOWN, MOVE, UP, OUT, CANCELLED,
+		Up = UP, Release = UP, MouseUp = UP, End = UP, EndInput = UP, Off = UP, Click = UP, SELECT = UP, TAP = UP, Tap = UP
+	}
 
 	public event Action<InputElement, InputAction, IInput> inputAction;
 

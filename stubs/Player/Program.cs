@@ -46,6 +46,7 @@ public static class Program {
 					Console.Write(EngineHost.Screen());
 					break;
 				case "quit":
+					Application.Quit();
 					return 0;
 				default:
 					Console.WriteLine("unknown command: " + parts[0]);

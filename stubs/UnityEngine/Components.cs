@@ -7,11 +7,10 @@ namespace UnityEngine {
 
 	public class Camera : Behaviour {
 		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
-		public float fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f, orthographicSize = 5f, depth;
-		public bool orthographic;
+		public float orthographicSize = 5f;
 		public int cullingMask = -1;
-		public Color backgroundColor = Color.black;
-		public float fov { get { return fieldOfView; } set { fieldOfView = value; } }
+		public float fov = 60f;
+		internal float nearClipPlane = 0.3f;
 		public int pixelWidth { get { return Screen.width; } }
 		public int pixelHeight { get { return Screen.height; } }
 		float aspect { get { return (float)Screen.width / Screen.height; } }
@@ -20,7 +19,7 @@ namespace UnityEngine {
 			get {
 				Camera first = null;
 				foreach (Camera c in allCameras) {
-					if (c.tag == "MainCamera") return c;
+					if (c.gameObject.tag == "MainCamera") return c;
 					if (first == null) first = c;
 				}
 				return first;
@@ -34,7 +33,7 @@ namespace UnityEngine {
 			}
 		}
 
-		float HalfHeight (float distance) { return orthographic ? orthographicSize : distance * Mathf.Sin(fieldOfView * 0.5f * Mathf.Deg2Rad) / Mathf.Cos(fieldOfView * 0.5f * Mathf.Deg2Rad); }
+		float HalfHeight (float distance) { return distance * Mathf.Sin(fov * 0.5f * Mathf.Deg2Rad) / Mathf.Cos(fov * 0.5f * Mathf.Deg2Rad); }
 
 		public Vector3 WorldToViewportPoint (Vector3 position) {
 			Vector3 v = Quaternion.Inverse(transform.rotation) * (position - transform.position);
@@ -49,12 +48,13 @@ namespace UnityEngine {
 		}
 		public Ray ScreenPointToRay (Vector3 position) {
 			Vector3 near = ViewportToWorldPoint(new Vector3(position.x / Screen.width, position.y / Screen.height, nearClipPlane));
-			return orthographic ? new Ray(near, transform.forward) : new Ray(transform.position, near - transform.position);
+			return new Ray(transform.position, near - transform.position);
 		}
 	}
 
 	public class Collider : Component {
-		public bool enabled = true, isTrigger;
+		public bool isTrigger;
+		internal bool enabled = true;
 		public Vector3 ClosestPointOnBounds (Vector3 position) { return transform.position; }
 		public bool Raycast (Ray ray, out RaycastHit hitInfo, float maxDistance) {
 			return Physics.Hit(ray, out hitInfo) && hitInfo.collider == this;
@@ -74,7 +74,6 @@ namespace UnityEngine {
 		Material[] mats;
 		public Material material {
 			get { if (mat == null) mat = mats != null && mats.Length > 0 ? mats[0] : new Material(); return mat; }
-			set { mat = value; }
 		}
 		public Material[] materials {
 			get { return mats ?? new Material[] { material }; }
@@ -93,19 +92,16 @@ namespace UnityEngine {
 
 	public class Light : Behaviour { }
 	public class Animation : Behaviour {
-		public bool isPlaying;
-		public void Play () { isPlaying = true; }
-		public void Stop () { isPlaying = false; }
+		public void Play () { }
+		public void Stop () { }
 	}
 
 	public class AudioClip : Object {
 		internal AudioClip () { }
 	}
 	public class AudioSource : Behaviour {
-		public AudioClip clip;
-		public bool isPlaying;
-		public void Play () { isPlaying = true; }
-		public void Pause () { isPlaying = false; }
+		public void Play () { }
+		public void Pause () { }
 		public static void PlayClipAtPoint (AudioClip clip, Vector3 position) { }
 	}
 	public class AudioListener : Behaviour {
@@ -114,10 +110,9 @@ namespace UnityEngine {
 
 	public class Material : Object {
 		public Texture mainTexture;
-		public Color color = Color.white;
 		readonly Dictionary<string, object> values = new Dictionary<string, object>();
 		internal Material () { }
-		public void SetColor (string propertyName, Color value) { values[propertyName] = value; if (propertyName == "_Color") color = value; }
+		public void SetColor (string propertyName, Color value) { values[propertyName] = value; }
 		public void SetFloat (string propertyName, float value) { values[propertyName] = value; }
 	}
 

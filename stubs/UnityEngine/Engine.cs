@@ -394,13 +394,18 @@ namespace UnityEngine {
 
 		// Fills what a scene or prefab would have set: blank children for component and GameObject references,
 		// empty strings, arrays and lists, instances of serializable plain classes.
+		// A reference to a type the component itself requires points at the one on its own object, as in a prefab.
 		static void Fill (object obj, GameObject host, int depth) {
+			Type[] required = obj.GetType().GetCustomAttributes(typeof(RequireComponent), true).Select(a => ((RequireComponent)a).m_Type0).ToArray();
 			foreach (FieldInfo f in Fields(obj.GetType())) {
 				Type ft = f.FieldType;
 				object v = f.GetValue(obj);
 				if (typeof(Object).IsAssignableFrom(ft)) {
-					if ((Object)v != null || depth <= 0 || IsWindow(ft)) continue;
-					if (ft == typeof(GameObject)) f.SetValue(obj, Child(host, f.Name));
+					if ((Object)v != null || IsWindow(ft)) continue;
+					Component own = obj is Component && required.Any(t => ft.IsAssignableFrom(t)) ? host.Find(ft) : null;
+					if (own != null) f.SetValue(obj, own);
+					else if (depth <= 0) continue;
+					else if (ft == typeof(GameObject)) f.SetValue(obj, Child(host, f.Name));
 					else if (ft == typeof(Transform)) f.SetValue(obj, Child(host, f.Name).tr);
 					else if (Concrete(ft) != null) f.SetValue(obj, AddFilled(Child(host, f.Name), Concrete(ft), depth - 1));
 				} else if (v == null) {

@@ -71,11 +71,12 @@ namespace UnityEngine {
 			Run(0.1f);
 		}
 
-		// Per active root object: "== name", then the text of each active TextMesh under it, one per line.
+		// Per active window (a root object holding a script derived from Window): "== name", then the
+		// text of each active TextMesh under it, one per line.
 		public static string Screen () {
 			StringBuilder b = new StringBuilder();
 			foreach (GameObject root in Engine.Roots()) {
-				if (!root.activeInHierarchy) continue;
+				if (!root.activeInHierarchy || !root.comps.Exists(IsWindow)) continue;
 				b.Append("== ").Append(root.name).Append('\n');
 				foreach (TextMesh t in root.GetComponentsInChildren<TextMesh>()) {
 					Renderer r = (Renderer)t.gameObject.Find(typeof(Renderer));
@@ -84,6 +85,13 @@ namespace UnityEngine {
 				}
 			}
 			return b.ToString();
+		}
+
+		static bool IsWindow (Component script) {
+			for (Type t = script.GetType(); t != null; t = t.BaseType) {
+				if (t.Name == "Window") return true;
+			}
+			return false;
 		}
 	}
 }

@@ -43,7 +43,7 @@ namespace UnityEngine {
 		internal bool activeFlag = true, placeholder, isAsset, keepOnLoad;
 		internal Transform tr;
 		public int layer;
-		public string tag = "Untagged";
+		internal string tag = "Untagged";
 
 		public GameObject () : this("New Game Object") { }
 		public GameObject (string name) {
@@ -67,23 +67,17 @@ namespace UnityEngine {
 		}
 
 		public T AddComponent<T> () where T : Component { return (T)Engine.AddComponent(this, typeof(T)); }
-		public Component AddComponent (Type type) { return Engine.AddComponent(this, type); }
 
 		internal Component Find (Type type) {
 			foreach (Component c in comps) if (type.IsInstanceOfType(c)) return c;
 			return null;
 		}
-		public Component GetComponent (Type type) {
+		internal Component GetComponent (Type type) {
 			Component c = Find(type);
 			if (c == null && placeholder) c = Engine.AddPlaceholder(this, type);
 			return c;
 		}
 		public T GetComponent<T> () { return (T)(object)GetComponent(typeof(T)); }
-		public T[] GetComponents<T> () {
-			List<T> list = new List<T>();
-			foreach (Component c in comps) if (c is T) list.Add((T)(object)c);
-			return list.ToArray();
-		}
 		public T GetComponentInChildren<T> () {
 			T[] all = GetComponentsInChildren<T>(false);
 			return all.Length > 0 ? all[0] : default(T);
@@ -99,7 +93,7 @@ namespace UnityEngine {
 			foreach (Component c in go.comps) if (c is T) list.Add((T)(object)c);
 			foreach (Transform t in go.tr.children.ToArray()) Collect(t.go, includeInactive, list);
 		}
-		public T GetComponentInParent<T> () {
+		internal T GetComponentInParent<T> () {
 			for (Transform t = tr; t != null; t = t.parentTr)
 				foreach (Component c in t.go.comps) if (c is T && t.go.activeInHierarchy) return (T)(object)c;
 			return default(T);
@@ -116,10 +110,7 @@ namespace UnityEngine {
 		internal GameObject go;
 		public GameObject gameObject { get { return go; } }
 		public Transform transform { get { return go != null ? go.tr : null; } }
-		public string tag { get { return go.tag; } set { go.tag = value; } }
-		public Component GetComponent (Type type) { return go.GetComponent(type); }
 		public T GetComponent<T> () { return go.GetComponent<T>(); }
-		public T[] GetComponents<T> () { return go.GetComponents<T>(); }
 		public T GetComponentInChildren<T> () { return go.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T> () { return go.GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T> (bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
@@ -137,17 +128,16 @@ namespace UnityEngine {
 				if (mb != null && mb.awoken && !destroyed && go.activeInHierarchy) Engine.Send(mb, value ? "OnEnable" : "OnDisable");
 			}
 		}
-		public bool isActiveAndEnabled { get { return enabledFlag && go != null && go.activeInHierarchy; } }
+		internal bool isActiveAndEnabled { get { return enabledFlag && go != null && go.activeInHierarchy; } }
 	}
 
 	public class MonoBehaviour : Behaviour {
 		internal bool awoken, started;
 
 		public Coroutine StartCoroutine (IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
-		public void StopAllCoroutines () { Engine.StopCoroutines(this); }
 	}
 
-	public class Transform : Component, IEnumerable {
+	public class Transform : Component {
 		internal Transform parentTr;
 		internal readonly List<Transform> children = new List<Transform>();
 		Vector3 localPos, localScl = Vector3.one;
@@ -172,19 +162,17 @@ namespace UnityEngine {
 		public Vector3 up { get { return rotation * Vector3.up; } set { rotation = Quaternion.FromToRotation(Vector3.up, value); } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
 
-		public Vector3 TransformPoint (Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
+		internal Vector3 TransformPoint (Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
 		public Vector3 InverseTransformPoint (Vector3 p) {
 			Vector3 v = Quaternion.Inverse(rotation) * (p - position), s = lossyScale;
 			return new Vector3(s.x != 0 ? v.x / s.x : 0, s.y != 0 ? v.y / s.y : 0, s.z != 0 ? v.z / s.z : 0);
 		}
-		public Vector3 TransformDirection (Vector3 d) { return rotation * d; }
 
 		public Transform parent {
 			get { return parentTr; }
 			set { SetParent(value, true); }
 		}
-		public void SetParent (Transform value) { SetParent(value, true); }
-		public void SetParent (Transform value, bool worldPositionStays) {
+		void SetParent (Transform value, bool worldPositionStays) {
 			if (value == parentTr) return;
 			for (Transform t = value; t != null; t = t.parentTr) if (t == this) return;
 			Vector3 p = position, s = lossyScale;
@@ -203,9 +191,8 @@ namespace UnityEngine {
 		public Transform root { get { Transform t = this; while (t.parentTr != null) t = t.parentTr; return t; } }
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild (int index) { return children[index]; }
-		public IEnumerator GetEnumerator () { return children.ToArray().GetEnumerator(); }
 
-		public Transform Find (string name) {
+		internal Transform Find (string name) {
 			Transform t = this;
 			foreach (string part in name.Split('/')) {
 				Transform next = null;
@@ -219,7 +206,7 @@ namespace UnityEngine {
 
 		public void Translate (Vector3 translation) { Translate(translation, Space.Self); }
 		public void Translate (Vector3 translation, Space relativeTo) {
-			position += relativeTo == Space.World ? translation : TransformDirection(translation);
+			position += relativeTo == Space.World ? translation : rotation * translation;
 		}
 		public void Rotate (float xAngle, float yAngle, float zAngle) { localRot = localRot * Quaternion.Euler(xAngle, yAngle, zAngle); }
 		public void RotateAround (Vector3 axis, float angle) { rotation = Quaternion.AngleAxis(angle, axis) * rotation; }
@@ -252,5 +239,6 @@ namespace UnityEngine {
 }
 
 namespace UnityEngine.Assertions {
+	// A namespace exists for "using" only if some type is declared in it.
 	internal static class Placeholder { }
 }

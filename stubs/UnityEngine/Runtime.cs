@@ -26,7 +26,7 @@ namespace UnityEngine {
 		public static float time { get; internal set; }
 		public static float deltaTime { get; internal set; }
 		public static float realtimeSinceStartup { get; internal set; }
-		public static int frameCount { get; internal set; }
+		internal static int frameCount { get; set; }
 	}
 
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
@@ -85,7 +85,6 @@ namespace UnityEngine {
 				if (p.Length != 3) continue;
 				string key = Unesc(p[1]), v = Unesc(p[2]);
 				if (p[0] == "i") prefs[key] = int.Parse(v);
-				else if (p[0] == "f") prefs[key] = float.Parse(v, System.Globalization.CultureInfo.InvariantCulture);
 				else prefs[key] = v;
 			}
 		}
@@ -94,9 +93,8 @@ namespace UnityEngine {
 		public static void Save () {
 			StringBuilder b = new StringBuilder();
 			foreach (KeyValuePair<string, object> p in Prefs) {
-				string type = p.Value is int ? "i" : p.Value is float ? "f" : "s";
-				string v = p.Value is float ? ((float)p.Value).ToString("R", System.Globalization.CultureInfo.InvariantCulture) : p.Value.ToString();
-				b.Append(type).Append('\t').Append(Esc(p.Key)).Append('\t').Append(Esc(v)).Append('\n');
+				string v = p.Value.ToString();
+				b.Append(p.Value is int ? "i" : "s").Append('\t').Append(Esc(p.Key)).Append('\t').Append(Esc(v)).Append('\n');
 			}
 			Directory.CreateDirectory(Application.persistentDataPath);
 			File.WriteAllText(FilePath, b.ToString());
@@ -104,14 +102,10 @@ namespace UnityEngine {
 		static void Set (string key, object value) { Prefs[key] = value; Save(); }
 		static T Get<T> (string key, T defaultValue) { object v; return Prefs.TryGetValue(key, out v) && v is T ? (T)v : defaultValue; }
 
-		public static bool HasKey (string key) { return Prefs.ContainsKey(key); }
 		public static void DeleteKey (string key) { if (Prefs.Remove(key)) Save(); }
 		public static int GetInt (string key) { return Get(key, 0); }
 		public static int GetInt (string key, int defaultValue) { return Get(key, defaultValue); }
 		public static void SetInt (string key, int value) { Set(key, value); }
-		public static float GetFloat (string key, float defaultValue) { return Get(key, defaultValue); }
-		public static void SetFloat (string key, float value) { Set(key, value); }
-		public static string GetString (string key) { return Get(key, ""); }
 		public static string GetString (string key, string defaultValue) { return Get(key, defaultValue); }
 		public static void SetString (string key, string value) { Set(key, value ?? ""); }
 	}
@@ -131,25 +125,20 @@ namespace UnityEngine {
 			if (c == null || !c.enabled || !c.gameObject.activeInHierarchy) return false;
 			hit.hitCollider = c;
 			hit.point = c.transform.position;
-			hit.distance = (hit.point - ray.origin).magnitude;
-			hit.normal = -ray.direction;
 			return true;
 		}
-		public static bool Raycast (Ray ray, out RaycastHit hitInfo) { return Hit(ray, out hitInfo); }
-		public static bool Raycast (Ray ray, out RaycastHit hitInfo, float maxDistance) { return Hit(ray, out hitInfo); }
 		public static bool Raycast (Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) { return Hit(ray, out hitInfo); }
 		public static RaycastHit[] RaycastAll (Ray ray, float maxDistance, int layerMask) {
 			RaycastHit hit;
 			return Hit(ray, out hit) ? new RaycastHit[] { hit } : new RaycastHit[0];
 		}
-		public static RaycastHit[] RaycastAll (Ray ray) { return RaycastAll(ray, Mathf.Infinity, -1); }
 	}
 
 	public static class Debug {
 		public static void Log (object message) { Console.WriteLine(message); }
 		public static void LogWarning (object message) { Console.WriteLine("Warning: " + message); }
 		public static void LogError (object message) { Console.WriteLine("Error: " + message); }
-		public static void LogException (Exception exception) { Console.WriteLine("Exception: " + exception); }
+		internal static void LogException (Exception exception) { Console.WriteLine("Exception: " + exception); }
 		public static void DrawLine (Vector3 start, Vector3 end) { }
 		public static void DrawLine (Vector3 start, Vector3 end, Color color) { }
 	}
@@ -162,7 +151,6 @@ namespace UnityEngine {
 		public bool done { get; internal set; }
 		public bool wasCanceled { get; internal set; }
 		public bool active { get; set; }
-		public static bool visible { get { return current != null && current.active; } }
 
 		public static TouchScreenKeyboard Open (string text, TouchScreenKeyboardType keyboardType = TouchScreenKeyboardType.Default, bool autocorrection = true,
 				bool multiline = false, bool secure = false, bool alert = false, string textPlaceholder = "") {

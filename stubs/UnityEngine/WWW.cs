@@ -23,12 +23,10 @@ namespace UnityEngine {
 
 		public WWW (string url) : this(url, null) { }
 		public WWW (string url, WWWForm form) {
-			this.url = url;
 			task = Fetch(url, form);
 		}
 		public static WWW LoadFromCacheOrDownload (string url, int version) { return new WWW(url); }
 
-		public string url { get; private set; }
 		public bool isDone { get { return task.IsCompleted; } }
 		public string text { get { return isDone ? result : ""; } }
 		public byte[] bytes { get { return isDone ? data : new byte[0]; } }
