@@ -29,6 +29,49 @@ public static class Game {
 		EngineHost.Reset(data);
 	}
 
+	/// <summary>
+	/// Starts the game as the player does: the first scene, InitWindow, with a fresh install. With a
+	/// commander name, that commander is registered first, so the start reconnects as a signed-in
+	/// player; runs until the planet view is up.
+	/// </summary>
+	public static void Boot (string commander = null) {
+		Start();
+		GlobalCameraInputHandler.SetEnabled(true);
+		if (commander != null) {
+			SpaceClient.Init();
+			Assert.Null(Send(new RegisterRequest(commander, "pw-" + commander)));
+			EngineHost.Reset(Application.persistentDataPath);
+		}
+		EngineHost.LoadScene("InitWindow");
+		Assert.True(EngineHost.RunUntil(() => Find("GameWindow") != null && Find("PlanetWindow") != null, 10f), "the planet view did not load");
+		EngineHost.Run(1f);
+	}
+
+	public static GameObject Find (string path) {
+		return EngineHost.Find(path);
+	}
+
+	/// <summary>Taps an object by its path, then lets a second of game time pass.</summary>
+	public static void Tap (string path) {
+		Assert.NotNull(Find(path));
+		EngineHost.Tap(path);
+		EngineHost.Run(1f);
+	}
+
+	public static void Wait (float seconds) {
+		EngineHost.Run(seconds);
+	}
+
+	/// <summary>Runs frames until the named window (a root object) is open.</summary>
+	public static GameObject WaitFor (string window, float seconds = 10f) {
+		Assert.True(EngineHost.RunUntil(() => Find(window) != null && Find(window).activeInHierarchy, seconds), window + " did not open");
+		return Find(window);
+	}
+
+	public static string Screen () {
+		return EngineHost.Screen();
+	}
+
 	/// <summary>Sends a request through SpaceClient.Send and runs frames until its reply is handled.</summary>
 	public static ClientError Send<T> (T request) where T : SpaceRequest {
 		bool done = false;
