@@ -257,12 +257,12 @@ namespace GameServer {
 			return File.Exists(path) ? JsonNode.Parse(File.ReadAllText(path)) : null;
 		}
 
-		/// <summary>Objects are merged key by key; any other value replaces the one in target.</summary>
+		/// <summary>Objects are merged key by key; any other value, or a date written {"in": seconds}, replaces the one in target.</summary>
 		private static void Merge(JsonObject target, JsonObject source) {
 			foreach (KeyValuePair<string, JsonNode> pair in source) {
 				JsonObject targetChild = target[pair.Key] as JsonObject;
 				JsonObject sourceChild = pair.Value as JsonObject;
-				if (targetChild != null && sourceChild != null) {
+				if (targetChild != null && sourceChild != null && !(sourceChild.Count == 1 && sourceChild["in"] is JsonValue)) {
 					Merge(targetChild, sourceChild);
 				} else {
 					target[pair.Key] = pair.Value == null ? null : pair.Value.DeepClone();

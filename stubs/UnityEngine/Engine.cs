@@ -321,10 +321,14 @@ namespace UnityEngine {
 		// ---- scenes and placeholders ----
 		internal static string loadedLevel = "";
 
-		internal static void LoadLevel (string name, bool additive) {
-			Type type = AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic)
+		static Type ScriptType (string name) {
+			return AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic)
 				.SelectMany(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(t => t != null).ToArray(); } })
 				.FirstOrDefault(t => t.Name == name && typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract);
+		}
+
+		internal static void LoadLevel (string name, bool additive) {
+			Type type = ScriptType(name);
 			if (type == null) {
 				Debug.LogError("Level '" + name + "' (-1) couldn't be loaded because it has not been added to the build settings.");
 				return;
@@ -335,7 +339,27 @@ namespace UnityEngine {
 			}
 			GameObject go = new GameObject(name);
 			go.placeholder = true;
+			AddSceneObjects(go, name);
 			AddFilled(go, type, FillLevels);
+		}
+
+		// Objects a scene holds that no serialized field points at, so the fill cannot make them: the
+		// planet view's building sites (a BuildingSelector per Building.Type but None, with the
+		// building's PlanetBuildingModel in a child "model", whose model fields the scene leaves empty)
+		// and GameWindow's resource bar. Made before the window script, which looks for them on enable.
+		static void AddSceneObjects (GameObject root, string name) {
+			Type selector = ScriptType("BuildingSelector"), model = ScriptType("PlanetBuildingModel"), bar = ScriptType("ResourcesPanel");
+			if (name == "PlanetWindow" && selector != null && model != null) {
+				FieldInfo type = selector.GetField("type");
+				foreach (object value in Enum.GetValues(type.FieldType)) {
+					if (Convert.ToInt32(value) == 0) continue;
+					GameObject site = Child(root, value.ToString());
+					type.SetValue(AddFilled(site, selector, FillLevels), value);
+					model.GetField("type").SetValue(AddFilled(Child(site, "model"), model, 0), value);
+				}
+			} else if (name == "GameWindow" && bar != null) {
+				AddFilled(Child(root, "ResourcesPanel"), bar, FillLevels);
+			}
 		}
 
 		static Component AddFilled (GameObject go, Type type, int depth) {
@@ -405,7 +429,11 @@ namespace UnityEngine {
 					Component own = obj is Component && required.Any(t => ft.IsAssignableFrom(t)) ? host.Find(ft) : null;
 					if (own != null) f.SetValue(obj, own);
 					else if (depth <= 0) continue;
-					else if (ft == typeof(GameObject)) f.SetValue(obj, Child(host, f.Name));
+					else if (ft == typeof(GameObject)) {
+						f.SetValue(obj, Child(host, f.Name));
+						// A scene's loading indicators start hidden; the scripts show one while a request is out.
+						if (f.Name.EndsWith("oader")) ((GameObject)f.GetValue(obj)).SetActive(false);
+					}
 					else if (ft == typeof(Transform)) f.SetValue(obj, Child(host, f.Name).tr);
 					else if (Concrete(ft) != null) f.SetValue(obj, AddFilled(Child(host, f.Name), Concrete(ft), depth - 1));
 				} else if (v == null) {
@@ -435,6 +463,8 @@ namespace UnityEngine {
 				makingAsset = false;
 				go.placeholder = true;
 				o = go;
+				// The help prefabs (Resources/Help/<Window>Help) hold a HelpView with its close button.
+				if (path.StartsWith("Help/") && ScriptType("HelpView") != null) AddFilled(go, ScriptType("HelpView"), FillLevels);
 				if (typeof(Component).IsAssignableFrom(type)) o = go.GetComponent(type);
 			} else if (!type.IsAbstract && type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null) {
 				o = (Object)Activator.CreateInstance(type, true);

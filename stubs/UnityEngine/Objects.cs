@@ -80,6 +80,8 @@ namespace UnityEngine {
 		public T GetComponent<T> () { return (T)(object)GetComponent(typeof(T)); }
 		public T GetComponentInChildren<T> () {
 			T[] all = GetComponentsInChildren<T>(false);
+			// An active placeholder below a root (a scene's part, a prefab copy) has its parts in data that does not exist: it answers as GetComponent does.
+			if (all.Length == 0 && placeholder && tr.parentTr != null && activeInHierarchy) return GetComponent<T>();
 			return all.Length > 0 ? all[0] : default(T);
 		}
 		public T[] GetComponentsInChildren<T> () { return GetComponentsInChildren<T>(false); }

@@ -58,13 +58,19 @@ public static class Game {
 		EngineHost.Run(1f);
 	}
 
+	/// <summary>Types into the on-screen keyboard that a tap on the object opens.</summary>
+	public static void Type (string path, string text) {
+		Assert.NotNull(Find(path));
+		EngineHost.Type(path, text);
+	}
+
 	public static void Wait (float seconds) {
 		EngineHost.Run(seconds);
 	}
 
-	/// <summary>Runs frames until the named window (a root object) is open.</summary>
+	/// <summary>Runs frames until the named window (a root object) is open and no load is pending.</summary>
 	public static GameObject WaitFor (string window, float seconds = 10f) {
-		Assert.True(EngineHost.RunUntil(() => Find(window) != null && Find(window).activeInHierarchy, seconds), window + " did not open");
+		Assert.True(EngineHost.RunUntil(() => Find(window) != null && Find(window).activeInHierarchy && !WindowManager.defaultManager.isLoading, seconds), window + " did not open");
 		return Find(window);
 	}
 
