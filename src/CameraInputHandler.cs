@@ -107,6 +107,9 @@ public class CameraInputHandler : MonoBehaviour {
 	}
 
 	void Send(TouchInput input, InputElement.InputAction action) {
+		if (action == InputElement.InputAction.CANCELLED) {
+			input.cancelled = true;
+		}
 		if (input.element != null) {
 			input.element.Raise(action, input);
 		}

@@ -65,6 +65,8 @@ public class TouchInput : IInput {
 	private Vector2 position;
 	private Vector2 smoothDelta = Vector2.zero;
 	private bool dragged;
+	// A cancelled finger (a window cleared the inputs, or the touch was lost) is no click.
+	internal bool cancelled;
 
 	public TouchInput(CameraInputHandler camera, Touch touch) {
 		this.camera = camera;
@@ -92,7 +94,7 @@ public class TouchInput : IInput {
 	}
 
 	public bool IsConsideredClick() {
-		return !dragged;
+		return !dragged && !cancelled;
 	}
 
 	public Vector2 SmoothDeltaMovement() {

@@ -40,10 +40,10 @@ public class MongoDate {
 	}
 
 	/// <summary>
-	/// Local date and time, e.g. "3 Mar 2015 14:05".
+	/// Local date and time, e.g. "2015-03-03 14:05"; the date is the part before the space.
 	/// </summary>
 	public string Pretty() {
-		return ((DateTime)this).ToLocalTime().ToString("d MMM yyyy HH:mm", CultureInfo.InvariantCulture);
+		return ((DateTime)this).ToLocalTime().ToString("yyyy-MM-dd HH:mm", CultureInfo.InvariantCulture);
 	}
 
 	public override string ToString() {

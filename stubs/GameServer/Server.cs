@@ -3,8 +3,9 @@
 // server: it applies no game rules. It listens on 127.0.0.1, logs each request on one line, and
 // answers every command with serverTime, the echoed cmdId, codexVersion and the codex when the
 // client's is older, the user and planet of the signed-in commander (from world.json), and
-// replies/<cmd>.json merged in. register and login remember the name and hand back a userKey; a
-// request whose userKey does not match gets the error 996 (no such user). In the data files a date
+// replies/<cmd>.json merged in. register and login remember the name and hand back a userKey
+// (changePassword keeps the new password and email); a request whose userKey does not match gets
+// the error 996 (no such user). In the data files a date
 // may be written {"in": seconds from now}, and a string "$user", "$planet" or "$<form field>" is
 // filled in per request.
 using System;
@@ -45,7 +46,11 @@ namespace GameServer {
 			public string name;
 			public string password;
 			public string key;
+			public string email;
 			public string galaxy;
+			public long galaxySaved;
+			// The planet's alliance membership as the last alliance.* reply set it (null: none).
+			public JsonNode alliance;
 		}
 
 		private static readonly object sync = new object();
@@ -159,14 +164,17 @@ namespace GameServer {
 				if (account != null && error == null) {
 					if (cmd == "changePassword" && Field(form, "newPassword").Length > 0) {
 						account.password = Field(form, "newPassword");
+						account.email = Field(form, "newEmail");
 						SaveAccounts();
 					} else if (cmd == "galaxy.save") {
 						account.galaxy = Field(form, "data");
+						account.galaxySaved = now;
 						SaveAccounts();
 					}
 				}
 			}
 
+			JsonObject extra = null;
 			if (error != null) {
 				reply["error"] = error;
 			} else {
@@ -178,7 +186,7 @@ namespace GameServer {
 					reply["user"] = UserOf(world, account);
 					reply["planet"] = PlanetOf(world, account);
 				}
-				JsonObject extra = ReplyFile(cmd);
+				extra = ReplyFile(cmd);
 				if (extra != null) {
 					Merge(reply, extra);
 				}
@@ -186,7 +194,16 @@ namespace GameServer {
 					reply["data"] = account.galaxy;
 				}
 			}
-			return (JsonObject)Resolve(reply, now, account, form);
+			JsonObject resolved = (JsonObject)Resolve(reply, now, account, form);
+			// An alliance.* reply file that sets the planet's alliance (create, join, leave) is the
+			// membership after the command: later replies carry it.
+			JsonObject replyPlanet = resolved["planet"] as JsonObject;
+			if (account != null && cmd.StartsWith("alliance.") && extra != null && extra["planet"] is JsonObject && ((JsonObject)extra["planet"]).ContainsKey("alliance") && replyPlanet != null) {
+				lock (sync) {
+					account.alliance = replyPlanet["alliance"] == null ? null : replyPlanet["alliance"].DeepClone();
+				}
+			}
+			return resolved;
 		}
 
 		private static JsonObject Register(string name, string password, out Account account) {
@@ -234,6 +251,9 @@ namespace GameServer {
 			user["_id"] = account.name.ToLowerInvariant();
 			user["username"] = account.name;
 			user["planet"] = PlanetId(account);
+			if (!string.IsNullOrEmpty(account.email)) {
+				user["email"] = account.email;
+			}
 			return user;
 		}
 
@@ -241,6 +261,13 @@ namespace GameServer {
 			JsonObject planet = world["planet"] != null ? (JsonObject)world["planet"].DeepClone() : new JsonObject();
 			planet["_id"] = PlanetId(account);
 			planet["o"] = account.name.ToLowerInvariant();
+			if (account.alliance != null) {
+				planet["alliance"] = account.alliance.DeepClone();
+			}
+			// A saved galaxy map is offered for loading from the date it was saved.
+			if (account.galaxy != null) {
+				planet["mapSave"] = Date(account.galaxySaved);
+			}
 			return planet;
 		}
 
@@ -352,7 +379,9 @@ namespace GameServer {
 					name = (string)pair.Value["name"],
 					password = (string)pair.Value["password"],
 					key = (string)pair.Value["key"],
-					galaxy = (string)pair.Value["galaxy"]
+					email = (string)pair.Value["email"],
+					galaxy = (string)pair.Value["galaxy"],
+					galaxySaved = pair.Value["galaxySaved"] != null ? (long)pair.Value["galaxySaved"] : 0
 				};
 			}
 		}
@@ -363,7 +392,7 @@ namespace GameServer {
 			}
 			JsonObject saved = new JsonObject();
 			foreach (KeyValuePair<string, Account> pair in accounts) {
-				saved[pair.Key] = new JsonObject() { ["name"] = pair.Value.name, ["password"] = pair.Value.password, ["key"] = pair.Value.key, ["galaxy"] = pair.Value.galaxy };
+				saved[pair.Key] = new JsonObject() { ["name"] = pair.Value.name, ["password"] = pair.Value.password, ["key"] = pair.Value.key, ["email"] = pair.Value.email, ["galaxy"] = pair.Value.galaxy, ["galaxySaved"] = pair.Value.galaxySaved };
 			}
 			File.WriteAllText(usersFile, saved.ToJsonString());
 		}

@@ -29,7 +29,10 @@ namespace UnityEngine {
 		const int FillLevels = 3;
 
 		internal static void Reset () {
-			foreach (GameObject go in objects.ToArray()) if (go.tr.parentTr == null) DestroyNow(go);
+			// A script torn down here may make an object (OnDisable reaching for a manager); it goes too,
+			// or a static would keep it alive, outside the frame loop, into the next run.
+			for (int i = 0; i < 3 && objects.Any(go => go.tr.parentTr == null); i++)
+				foreach (GameObject go in objects.ToArray()) if (go.tr.parentTr == null) DestroyNow(go);
 			objects.Clear(); behaviours.Clear(); routines.Clear(); destroyQueue.Clear(); pendingAwake.Clear();
 			assets.Clear();
 			suspend = 0; fillDepth = -1;
@@ -345,30 +348,95 @@ namespace UnityEngine {
 
 		// Objects a scene holds that no serialized field points at, so the fill cannot make them: the
 		// planet view's building sites (a BuildingSelector per Building.Type but None, with the
-		// building's PlanetBuildingModel in a child "model", whose model fields the scene leaves empty)
-		// and GameWindow's resource bar. Made before the window script, which looks for them on enable.
+		// building's PlanetBuildingModel in a child "model", whose model fields the scene leaves empty),
+		// GameWindow's resource bar, FleetWindow's build list, and the busy views of the shipyard and the
+		// research center. Made before the window script, which looks for them on enable.
 		static void AddSceneObjects (GameObject root, string name) {
-			Type selector = ScriptType("BuildingSelector"), model = ScriptType("PlanetBuildingModel"), bar = ScriptType("ResourcesPanel");
+			Type selector = ScriptType("BuildingSelector"), model = ScriptType("PlanetBuildingModel"), bar = ScriptType("ResourcesPanel"), panel = ScriptType("ShipBuildPanel"), busy = ScriptType("LoadBuildingBusyView");
 			if (name == "PlanetWindow" && selector != null && model != null) {
 				FieldInfo type = selector.GetField("type");
 				foreach (object value in Enum.GetValues(type.FieldType)) {
 					if (Convert.ToInt32(value) == 0) continue;
 					GameObject site = Child(root, value.ToString());
-					type.SetValue(AddFilled(site, selector, FillLevels), value);
-					model.GetField("type").SetValue(AddFilled(Child(site, "model"), model, 0), value);
+					AddFilled(site, selector, FillLevels, c => type.SetValue(c, value));
+					AddFilled(Child(site, "model"), model, 0, c => model.GetField("type").SetValue(c, value));
 				}
 			} else if (name == "GameWindow" && bar != null) {
 				AddFilled(Child(root, "ResourcesPanel"), bar, FillLevels);
+			} else if (name == "FleetWindow" && ScriptType("BuildView") != null && panel != null && busy != null) {
+				// The shipyard's build list: its template panel, which BuildView clones for the other ships, is the Fighter's.
+				AddFilled(Child(root, "buildView"), ScriptType("BuildView"), FillLevels, view => {
+					GameObject prefab = (GameObject)view.GetType().GetField("prefab").GetValue(view);
+					AddFilled(prefab, panel, FillLevels, c => SetEnum(c, "type", "Fighter"));
+				});
+				AddFilled(Child(root, "shipyardBusyView"), busy, FillLevels, c => SetEnum(c, "type", "ShipYard"));
+			} else if (name == "ResearchWindow" && busy != null) {
+				AddFilled(Child(root, "busyView"), busy, FillLevels, c => SetEnum(c, "type", "ResearchCenter"));
+			}
+			// The planet's shield generator; the shop's pack panels (a PurchasePanel per SpacePurchase.Type)
+			// and promo code panel; the holiday shield panel; the flagship window's commander tab, a
+			// CommanderView in its commanderView; the profile window's options tab, an OptionsView in its optionsView; the scan window's results view, shared with its cost view.
+			Type generator = ScriptType("ShieldGenerator"), pack = ScriptType("PurchasePanel"), promo = ScriptType("PromoCodePanel");
+			if (name == "PlanetWindow" && generator != null) {
+				AddFilled(Child(root, "shieldGenerator"), generator, FillLevels);
+			} else if (name == "ShopWindow" && pack != null && promo != null) {
+				FieldInfo type = pack.GetField("type");
+				GameObject packs = Child(root, "packs");
+				foreach (object value in Enum.GetValues(type.FieldType)) AddFilled(Child(packs, value.ToString()), pack, FillLevels, c => type.SetValue(c, value));
+				AddFilled(Child(root, "promoCodePanel"), promo, FillLevels);
+			} else if (name == "ShieldsWindow" && ScriptType("HolidayShieldPanel") != null) {
+				AddFilled(Child(root, "holidayShieldPanel"), ScriptType("HolidayShieldPanel"), FillLevels);
+			} else if (name == "FlagShipWindow" && ScriptType("CommanderView") != null) {
+				AddFilled(Child(root, "commanderView"), ScriptType("CommanderView"), FillLevels);
+			} else if (name == "ProfileWindow" && ScriptType("OptionsView") != null) {
+				AddFilled(Child(root, "optionsView"), ScriptType("OptionsView"), FillLevels);
+			} else if (name == "ScanWindow" && ScriptType("ScanResultsView") != null && ScriptType("ScanCostView") != null) {
+				// The cost view's scan button shows the window's own results view.
+				Component results = AddFilled(Child(root, "resultsView"), ScriptType("ScanResultsView"), FillLevels);
+				AddFilled(Child(root, "costView"), ScriptType("ScanCostView"), FillLevels, c => {
+					FieldInfo f = c.GetType().GetField("resultsView");
+					DestroyNow(((Component)f.GetValue(c)).go);
+					f.SetValue(c, results);
+				});
+			}
+			// The options page's sound, fleet notification, rate and quit buttons, the account window's email
+			// and password form, and the old-version screen's camera.
+			if (name == "ProfileWindow" && Held(root, "optionsView", typeof(Transform)) != null) {
+				foreach (string part in new string[] { "SoundToggleButton", "ToggleNotificationsButton", "RateThisAppButton", "QuitApplicationButton" }) {
+					if (ScriptType(part) != null) AddFilled(Child(Held(root, "optionsView", typeof(Transform)).gameObject, part), ScriptType(part), FillLevels);
+				}
+			} else if (name == "AlertAccountWindow" && ScriptType("UpdatePasswordForm") != null) {
+				AddFilled(Child(root, "UpdatePasswordForm"), ScriptType("UpdatePasswordForm"), FillLevels);
+			} else if (name == "OldVersionWindow" && ScriptType("CameraInputHandler") != null) {
+				AddFilled(Child(root, "GUICamera"), ScriptType("CameraInputHandler"), 0);
+			}
+			// The battle replay's pool of weapon shots.
+			if (name == "BattleWindow" && ScriptType("WeaponManager") != null) {
+				AddFilled(Child(root, "WeaponManager"), ScriptType("WeaponManager"), FillLevels);
+			}
+			// The game's music player, tagged "Music" and kept across scene loads; a battle replay pauses it.
+			if (name == "InitWindow") {
+				GameObject music = new GameObject("Music");
+				music.tag = "Music";
+				music.AddComponent<AudioSource>();
+				music.keepOnLoad = true;
 			}
 		}
 
-		static Component AddFilled (GameObject go, Type type, int depth) {
+		static void SetEnum (Component c, string field, string value) {
+			FieldInfo f = c.GetType().GetField(field);
+			f.SetValue(c, Enum.Parse(f.FieldType, value));
+		}
+
+		// set, if given, runs before the component's Awake, as a scene's values are in place by then.
+		static Component AddFilled (GameObject go, Type type, int depth, Action<Component> set = null) {
 			int saved = fillDepth;
 			Component c;
 			suspend++;
 			fillDepth = depth;
 			try {
 				c = AddComponent(go, type);
+				if (set != null) set(c);
 			} finally {
 				fillDepth = saved;
 				suspend--;
@@ -379,10 +447,13 @@ namespace UnityEngine {
 
 		internal static Component AddPlaceholder (GameObject go, Type type) {
 			if (Concrete(type) == null) return null;
+			// The project's tweens are only added at run time, never part of scene or prefab data, so a
+			// placeholder makes none up: scripts ask GetComponent<…Tween>() to see whether one is running.
+			for (Type t = type; t != null; t = t.BaseType) if (t.Name == "DTween") return null;
 			return AddFilled(go, type, FillLevels);
 		}
 
-		static GameObject Child (GameObject parent, string name) {
+		internal static GameObject Child (GameObject parent, string name) {
 			bool asset = makingAsset;
 			makingAsset = parent.isAsset;
 			GameObject go = new GameObject(name);
@@ -416,6 +487,12 @@ namespace UnityEngine {
 					if (Serialized(f)) yield return f;
 		}
 
+		// An object of the field's name that AddSceneObjects already made, holding a component of the field's type.
+		static Component Held (GameObject host, string name, Type type) {
+			Transform held = host.tr.children.Find(t => t.go.name == name);
+			return held == null ? null : held.go.Find(type);
+		}
+
 		// Fills what a scene or prefab would have set: blank children for component and GameObject references,
 		// empty strings, arrays and lists, instances of serializable plain classes.
 		// A reference to a type the component itself requires points at the one on its own object, as in a prefab.
@@ -435,7 +512,7 @@ namespace UnityEngine {
 						if (f.Name.EndsWith("oader")) ((GameObject)f.GetValue(obj)).SetActive(false);
 					}
 					else if (ft == typeof(Transform)) f.SetValue(obj, Child(host, f.Name).tr);
-					else if (Concrete(ft) != null) f.SetValue(obj, AddFilled(Child(host, f.Name), Concrete(ft), depth - 1));
+					else if (Concrete(ft) != null) f.SetValue(obj, Held(host, f.Name, ft) ?? AddFilled(Child(host, f.Name), Concrete(ft), depth - 1));
 				} else if (v == null) {
 					if (ft == typeof(string)) f.SetValue(obj, "");
 					else if (ft.IsArray) f.SetValue(obj, Array.CreateInstance(ft.GetElementType(), 0));
@@ -465,6 +542,12 @@ namespace UnityEngine {
 				o = go;
 				// The help prefabs (Resources/Help/<Window>Help) hold a HelpView with its close button.
 				if (path.StartsWith("Help/") && ScriptType("HelpView") != null) AddFilled(go, ScriptType("HelpView"), FillLevels);
+				// The ship prefabs (Resources/Ships/<Type>) hold their model: a renderer tinted by a ShipColor.
+				if (path.StartsWith("Ships/") && ScriptType("ShipColor") != null) {
+					GameObject model = Child(go, "model");
+					AddFilled(model, typeof(MeshRenderer), 0);
+					AddFilled(model, ScriptType("ShipColor"), FillLevels);
+				}
 				if (typeof(Component).IsAssignableFrom(type)) o = go.GetComponent(type);
 			} else if (!type.IsAbstract && type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null) {
 				o = (Object)Activator.CreateInstance(type, true);

@@ -71,12 +71,13 @@ namespace UnityEngine {
 			Run(0.1f);
 		}
 
-		// Per active window (a root object holding a script derived from Window): "== name", then the
+		// Per active window (a root object holding an enabled script derived from Window): "== name", then the
 		// text of each active TextMesh under it, one per line.
 		public static string Screen () {
 			StringBuilder b = new StringBuilder();
 			foreach (GameObject root in Engine.Roots()) {
-				if (!root.activeInHierarchy || !root.comps.Exists(IsWindow)) continue;
+				// A window script that is switched off (BaseWindow.Hide) is parked off camera: not shown.
+				if (!root.activeInHierarchy || !root.comps.Exists(c => IsWindow(c) && ((Behaviour)c).enabled)) continue;
 				b.Append("== ").Append(root.name).Append('\n');
 				foreach (TextMesh t in root.GetComponentsInChildren<TextMesh>()) {
 					Renderer r = (Renderer)t.gameObject.Find(typeof(Renderer));

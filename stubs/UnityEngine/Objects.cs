@@ -204,7 +204,12 @@ namespace UnityEngine {
 			}
 			return t;
 		}
-		public Transform FindChild (string name) { return Find(name); }
+		public Transform FindChild (string name) {
+			Transform t = Find(name);
+			// A placeholder part below a root (a scene's part, a prefab copy) has its children in data that does not exist: a named one is made blank.
+			if (t == null && go.placeholder && parentTr != null && name.IndexOf('/') < 0) t = Engine.Child(go, name).tr;
+			return t;
+		}
 
 		public void Translate (Vector3 translation) { Translate(translation, Space.Self); }
 		public void Translate (Vector3 translation, Space relativeTo) {

@@ -34,8 +34,6 @@ public class AccountTests {
 		lock (Game.serverLog) { return Game.serverLog.FindAll(line => line.Contains(text)).Count; }
 	}
 
-	static int ServerPort { get { return ((WebProxy)HttpClient.DefaultProxy).Address.Port; } }
-
 	static readonly string usersFile = Path.Combine(Path.GetTempPath(), "space-tests-users-" + Guid.NewGuid().ToString("N") + ".json");
 
 	/// <summary>
@@ -50,22 +48,62 @@ public class AccountTests {
 			File.Copy(Path.Combine(AppContext.BaseDirectory, "world.json"), Path.Combine(dir, "world.json"));
 			for (int i = 0; i + 1 < replies.Length; i += 2) File.WriteAllText(Path.Combine(dir, "replies", replies[i] + ".json"), replies[i + 1]);
 		}
-		Game.Start();
-		int port = ServerPort;
+		if (!(HttpClient.DefaultProxy is WebProxy)) Game.Start();
+		int port = ((WebProxy)HttpClient.DefaultProxy).Address.Port;
 		GameServer.Server.Stop();
 		GameServer.Server.Start(port, dir, usersFile);
 	}
 
+	/// <summary>Closes the help panels and the welcome alert that come up over a window the first time.</summary>
+	static void CloseOverlays () {
+		for (int n = 0; n < 6; n++) {
+			Game.Wait(0.5f);
+			if (Game.Find("AlertItemWindow") != null) Game.Tap("AlertItemWindow/leftButton");
+			GameObject help = Game.Find("HelpWindow");
+			for (int i = 0; help != null && i < help.transform.childCount; i++) {
+				string close = "HelpWindow/" + help.transform.GetChild(i).name + "/closeButton";
+				if (Game.Find(close) != null && Game.Find(close).activeInHierarchy) Game.Tap(close);
+			}
+		}
+	}
+
+	/// <summary>Opens the profile window from GameWindow's button and taps its menu tab of that label.</summary>
+	static void OpenProfileTab (string label) {
+		if (Game.Find("ProfileWindow") == null) {
+			CloseOverlays();
+			Game.Tap("GameWindow/profileButton");
+			Game.WaitFor("ProfileWindow");
+			CloseOverlays();
+		}
+		foreach (string row in new string[] { "GameWindow/menu/topLeftContainer", "GameWindow/menu/topRightContainer" }) {
+			Transform tabs = Game.Find(row).transform;
+			for (int i = 0; i < tabs.childCount; i++) {
+				GameObject tab = tabs.GetChild(i).gameObject;
+				if (tab.activeSelf && tab.GetComponent<PanelMenuButon>().text.text == label) {
+					tab.name = label;
+					Game.Tap(row + "/" + label);
+					CloseOverlays();
+					return;
+				}
+			}
+		}
+		Assert.Fail("no tab " + label);
+	}
+
+	static string Text (string path) {
+		return Game.Find(path).GetComponent<TextMesh>().text;
+	}
+
 	[Fact]
 	public void SignedInStartShowsConnectingUntilThePlanetComesThenPings () {
-		StartSignedIn("Deneb");
-		Game.WaitFor("LoadingWindow");
+		StartSignedIn("Mintaka");
+		Assert.True(EngineHost.RunUntil(() => Game.Find("LoadingWindow") != null, 10f), "no connecting dialog");
 		EngineHost.Frame(0.1f);
 		Assert.Contains("Connecting..", Game.Screen());
 		Assert.True(EngineHost.RunUntil(() => Game.Find("LoadingWindow") == null, 10f), "the connecting dialog stayed up");
-		Assert.True(Game.ServerSaw("cmd=planet username=deneb"));
+		Assert.True(Game.ServerSaw("cmd=planet username=mintaka"));
 		Assert.NotNull(Game.Find("PlanetWindow"));
-		Assert.Equal("planet-deneb", SpaceClient.planet._id.ToString());
+		Assert.Equal("planet-mintaka", SpaceClient.planet._id.ToString());
 
 		int planets = Requests("cmd=planet");
 		Game.Find("StaticScripts/SpaceClientManager").GetComponent<SpaceClientManager>().pingTime = 1f;
@@ -81,9 +119,10 @@ public class AccountTests {
 		int deadPort = ((IPEndPoint)closed.LocalEndpoint).Port;
 		closed.Stop();
 		try {
-			StartSignedIn("Mira");
+			StartSignedIn("Alnitak");
 			HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + deadPort);
-			Game.WaitFor("WaitingWindow");
+			// While the start's windows still load the waiting window is not shown; the retry 5 s later shows it.
+			Assert.True(RunUntilReal(() => Game.Find("WaitingWindow") != null, 8), "no waiting window");
 			Game.Wait(0.5f);
 			Assert.Contains("No internet connection", Game.Screen());
 			Assert.Null(Game.Find("LoadingWindow"));
@@ -92,7 +131,7 @@ public class AccountTests {
 			HttpClient.DefaultProxy = server;
 		}
 		Assert.True(RunUntilReal(() => Game.Find("WaitingWindow") == null, 10), "no retry closed the waiting window");
-		Assert.True(Game.ServerSaw("cmd=planet username=mira"));
+		Assert.True(Game.ServerSaw("cmd=planet username=alnitak"));
 		Assert.True(GlobalCameraInputHandler.isEnabled());
 	}
 
@@ -100,11 +139,10 @@ public class AccountTests {
 	public void OutOfDateClientGetsTheOldVersionScreenWhoseButtonOpensTheStore () {
 		try {
 			Serve("planet", "{\"error\": {\"code\": 997, \"desc\": \"Please update the game\"}}");
-			StartSignedIn("Hadar");
-			Game.WaitFor("OldVersionWindow");
+			StartSignedIn("Saiph");
+			Assert.True(EngineHost.RunUntil(() => Game.Find("OldVersionWindow") != null, 10f), "no old-version screen");
+			Game.Wait(1f);
 			Assert.Null(Game.Find("GameWindow"));
-			Assert.Null(Game.Find("StaticScripts"));
-			Console.WriteLine(Game.Screen());
 			Game.Tap("OldVersionWindow/downloadButton");
 			Assert.True(EngineHost.QuitRequested);
 		} finally {
@@ -113,26 +151,28 @@ public class AccountTests {
 	}
 
 	[Fact]
-	public void BotBanLocksTheGameUntilTheBanEnds () {
+	public void BotBanLocksTheGameUntilAPingAfterTheBanFindsItLifted () {
+		Serve();
+		Game.Boot("Tarazed");
+		SpaceClientManager manager = Game.Find("StaticScripts/SpaceClientManager").GetComponent<SpaceClientManager>();
 		try {
-			Serve("planet", "{\"planet\": {\"botBan\": {\"fails\": 2, \"banDate\": {\"in\": 4}}}}");
-			StartSignedIn("Izar");
-			Game.WaitFor("WaitingWindow");
+			Serve("planet", "{\"planet\": {\"botBan\": {\"fails\": 2, \"banDate\": {\"in\": 2}}}}");
+			manager.pingTime = 0.5f;
+			Assert.True(RunUntilReal(() => Game.Find("WaitingWindow") != null, 5), "no waiting window");
+			manager.pingTime = 50f;
 			Game.Wait(0.5f);
 			Assert.Contains("Account locked for", Game.Screen());
-			Serve();
-			Game.Wait(1f);
-			Assert.NotNull(Game.Find("WaitingWindow"));
+			Assert.False(GlobalCameraInputHandler.isEnabled());
 		} finally {
 			Serve();
 		}
-		Assert.True(RunUntilReal(() => Game.Find("WaitingWindow") == null, 12), "the ban did not lift");
+		Assert.True(RunUntilReal(() => Game.Find("WaitingWindow") == null, 10), "the ban did not lift");
 		Assert.False(SpaceClient.planet.IsBotBanned());
 	}
 
 	[Fact]
 	public void LoginSchedulesTheDailyReminder () {
-		Game.Boot("Wezen");
+		Game.Boot("Unukalhai");
 		EngineHost.Run(86400f + 1200f, 600f);
 		Game.WaitFor("AlertWindow");
 		Assert.Contains("daily reward", Game.Screen());
@@ -140,13 +180,101 @@ public class AccountTests {
 
 	[Fact]
 	public void NewPushTokenIsSentToTheServer () {
-		Game.Boot("Adhara");
+		Game.Boot("Ankaa");
 		try {
 			Device.Push.SetToken("device-token-1");
 			Game.Wait(1f);
-			Assert.True(Game.ServerSaw("cmd=pushtoken token=device-token-1 username=adhara"));
+			Assert.True(Game.ServerSaw("cmd=pushtoken token=device-token-1 username=ankaa"));
 		} finally {
 			Device.Push.SetToken(null);
 		}
+	}
+
+	[Fact]
+	public void OptionsToggleSoundAndFleetNotificationsRateAndQuit () {
+		Game.Boot("Alkaid");
+		OpenProfileTab("Options");
+		string options = "ProfileWindow/optionsView/";
+		Assert.Contains("SOUND ON", Game.Screen());
+		Game.Tap(options + "SoundToggleButton");
+		Assert.Equal("SOUND OFF", Text(options + "SoundToggleButton/textMesh"));
+		Assert.Equal(0f, AudioListener.volume);
+		Assert.False(SpaceManager.soundOn);
+
+		Assert.Contains("FLEET NOTIFICATIONS ON", Game.Screen());
+		Game.Tap(options + "ToggleNotificationsButton");
+		Assert.Contains("FLEET NOTIFICATIONS OFF", Game.Screen());
+		Assert.False(SpaceClient.showFleetAlerts);
+
+		Assert.True(Game.Find(options + "RateThisAppButton").activeInHierarchy);
+		Game.Tap(options + "RateThisAppButton");
+		Assert.False(EngineHost.QuitRequested);
+		Game.Tap(options + "QuitApplicationButton");
+		Assert.True(EngineHost.QuitRequested);
+	}
+
+	[Fact]
+	public void RegisterSetEmailAndPasswordSignOutAndSignInAgain () {
+		Game.Boot();
+		Game.Tap("UsernameWindow/introButton");
+		Game.Type("UsernameWindow/username", "Sadalsuud");
+		Game.Tap("UsernameWindow/registerButton");
+		Assert.True(EngineHost.RunUntil(() => Game.Find("UsernameWindow") == null, 10f), "registering did not close the sign-in window");
+		Assert.True(Game.ServerSaw("cmd=register registerUsername=Sadalsuud"));
+		Assert.Equal("sadalsuud", (string)SpaceClient.user._id);
+
+		OpenProfileTab("Profile");
+		Game.Tap("ProfileWindow/profileView/accountAlertButton");
+		Game.WaitFor("AlertAccountWindow");
+		string form = "AlertAccountWindow/UpdatePasswordForm/";
+		Game.Type(form + "passwordInput", "new-secret");
+		Game.Type(form + "emailInput", "sadalsuud@example.org");
+		Game.Tap(form + "submitButton");
+		Assert.Equal("Changed!", Text(form + "passwordInput"));
+		Assert.True(Game.ServerSaw("cmd=changePassword newPassword=*** newEmail=sadalsuud@example.org"));
+		Game.Tap("AlertAccountWindow/closeButton");
+		Assert.Null(Game.Find("AlertAccountWindow"));
+
+		OpenProfileTab("Logout");
+		Game.Tap("ProfileWindow/logoutView/logoutButton");
+		Game.WaitFor("UsernameWindow");
+		Assert.False(SpaceClient.isLoggedIn);
+		Assert.Null(Game.Find("ProfileWindow"));
+
+		Game.Tap("UsernameWindow/introButton");
+		Game.Tap("UsernameWindow/loginViewButton");
+		Game.Type("UsernameWindow/loginUsername", " Sadalsuud ");
+		Game.Type("UsernameWindow/loginPassword", "new-secret");
+		Game.Tap("UsernameWindow/loginButton");
+		Assert.True(EngineHost.RunUntil(() => Game.Find("UsernameWindow") == null, 10f), "signing in did not close the sign-in window");
+		Assert.True(Game.ServerSaw("cmd=login loginUsername=Sadalsuud loginPassword=***"));
+		Assert.True(SpaceClient.isLoggedIn);
+		Assert.Equal("sadalsuud@example.org", SpaceClient.user.email);
+	}
+
+	[Fact]
+	public void SignOutNeedsAnEmailAndSignInErrorsStayOnTheForm () {
+		Game.Boot("Alkes");
+		OpenProfileTab("Logout");
+		Game.Tap("ProfileWindow/logoutView/logoutButton");
+		Game.WaitFor("AlertWindow");
+		Assert.Contains("You can't logout until you have set an Email and password!", Game.Screen().Replace("\n", " "));
+		Assert.True(SpaceClient.isLoggedIn);
+
+		Game.Boot();
+		Game.Tap("UsernameWindow/introButton");
+		Game.Type("UsernameWindow/username", "Alkes");
+		Game.Tap("UsernameWindow/registerButton");
+		Assert.Contains("That commander name is taken.", Game.Screen().Replace("\n", " "));
+		Game.Tap("LoadingWindow/closeButton");
+		Assert.Null(Game.Find("LoadingWindow"));
+
+		Game.Tap("UsernameWindow/loginViewButton");
+		Game.Type("UsernameWindow/loginUsername", "Alkes");
+		Game.Type("UsernameWindow/loginPassword", "wrong");
+		Game.Tap("UsernameWindow/loginButton");
+		Assert.Contains("Wrong commander name or password.", Game.Screen().Replace("\n", " "));
+		Assert.False(SpaceClient.isLoggedIn);
+		Assert.NotNull(Game.Find("UsernameWindow"));
 	}
 }

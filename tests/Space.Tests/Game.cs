@@ -24,6 +24,7 @@ public static class Game {
 			HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + port);
 		}
 		lock (serverLog) { serverLog.Clear(); }
+		Restart.Statics();
 		string data = Path.Combine(Path.GetTempPath(), "space-tests-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(data);
 		EngineHost.Reset(data);
@@ -39,7 +40,12 @@ public static class Game {
 		GlobalCameraInputHandler.SetEnabled(true);
 		if (commander != null) {
 			SpaceClient.Init();
-			Assert.Null(Send(new RegisterRequest(commander, "pw-" + commander)));
+			// A name another test registered in this run signs in instead.
+			ClientError error = Send(new RegisterRequest(commander, "pw-" + commander));
+			if (error != null) {
+				Assert.Null(Send(new LoginRequest(commander, "pw-" + commander)));
+			}
+			Restart.Statics();
 			EngineHost.Reset(Application.persistentDataPath);
 		}
 		EngineHost.LoadScene("InitWindow");

@@ -1,37 +1,126 @@
-using System.Text;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
+/// <summary>Leaderboards and leagues, events, alerts and announcements, help pages.</summary>
 public class InfoTests {
-	readonly ITestOutputHelper output;
-	public InfoTests (ITestOutputHelper output) { this.output = output; }
-
-	static void Dump (StringBuilder b, Transform t, string indent, int depth) {
-		b.Append(indent).Append(t.name).Append(t.gameObject.activeSelf ? "" : " (off)").Append('\n');
-		if (depth == 0) return;
-		for (int i = 0; i < t.childCount; i++) Dump(b, t.GetChild(i), indent + "  ", depth - 1);
+	// Closes the help panels and the server's welcome alert that come up over a window the first time.
+	static void CloseHelp () {
+		for (int n = 0; n < 6; n++) {
+			Game.Wait(0.5f);
+			if (Game.Find("AlertItemWindow") != null) { Game.Tap("AlertItemWindow/leftButton"); continue; }
+			string panel = HelpPanel();
+			if (panel == null) return;
+			Game.Tap(panel + "/closeButton");
+		}
 	}
-	void Show (string root, int depth = 3) {
-		StringBuilder b = new StringBuilder();
-		if (Game.Find(root) != null) Dump(b, Game.Find(root).transform, "", depth);
-		output.WriteLine(b.ToString());
+
+	// The path of the help panel on show, or null.
+	static string HelpPanel () {
+		GameObject help = Game.Find("HelpWindow");
+		for (int i = 0; help != null && i < help.transform.childCount; i++) {
+			if (help.transform.GetChild(i).name.EndsWith("Help(Clone)")) return "HelpWindow/" + help.transform.GetChild(i).name;
+		}
+		return null;
+	}
+
+	static void Open (string button, string window) {
+		Game.Tap("GameWindow/" + button);
+		Game.WaitFor(window);
+		CloseHelp();
+	}
+
+	// Taps the top-bar tab with that label (the bar's buttons are copies of one prefab, alike by name).
+	static void TapTab (string label) {
+		Transform bar = Game.Find("GameWindow/menu/topLeftContainer").transform;
+		for (int i = 0; i < bar.childCount; i++) {
+			GameObject tab = bar.GetChild(i).gameObject;
+			if (tab.GetComponent<PanelMenuButon>().text.text == label) tab.name = label;
+		}
+		Game.Tap("GameWindow/menu/topLeftContainer/" + label);
+		CloseHelp();
 	}
 
 	[Fact]
-	public void Explore () {
+	public void LeaderboardShowsOwnLeagueDivisionAndEachRanking () {
 		Game.Boot("Lyra");
-		Game.Tap("HelpWindow/PlanetWindowHelp(Clone)/closeButton");
-		Game.Tap("AlertItemWindow/leftButton");
-		Game.Tap("GameWindow/leaderboardButton");
-		Game.Wait(2f);
-		Game.Tap("HelpWindow/LeagueIntroViewHelp(Clone)/closeButton");
-		output.WriteLine(Game.Screen());
+		CloseHelp();
+		Open("leaderboardButton", "LeaderboardWindow");
+		Assert.True(Game.ServerSaw("cmd=leaderboard.planetLeagueStats"));
+		Assert.Contains("You are in the Warlord league.", Game.Screen());
+
 		Game.Tap("LeaderboardWindow/leagueIntroView/yourLeagueButton");
-		output.WriteLine(Game.Screen());
-		Show("LeaderboardWindow");
-		Show("HelpWindow");
-		Show("GameWindow", 4);
-		foreach (string l in Game.serverLog) output.WriteLine(l);
+		CloseHelp();
+		Assert.True(Game.ServerSaw("cmd=leaderboard.planetLeague page=0"));
+		string screen = Game.Screen();
+		Assert.Contains("Division 1", screen);
+		Assert.Contains("zara\n600", screen);
+
+		TapTab("Alliances");
+		Assert.Contains("Outer Rim", Game.Screen());
+		TapTab("PvP");
+		Assert.Contains("Zara\n1,200", Game.Screen());
+		TapTab("Medals");
+		Assert.Contains("kato\n70", Game.Screen());
+		Assert.True(Game.ServerSaw("cmd=leaderboard.commanders page=0"));
+	}
+
+	[Fact]
+	public void EventWindowShowsCurrentEventsAndTheirLeaders () {
+		Game.Boot("Auriga");
+		CloseHelp();
+		Open("eventButton", "EventWindow");
+		string screen = Game.Screen();
+		Assert.Contains("Pirates raid the galaxy", screen);
+		Assert.Contains("supernova", screen);
+
+		TapTab("Leaders");
+		Assert.True(Game.ServerSaw("cmd=events.current page=0"));
+		Assert.Contains("zara\n340", Game.Screen());
+	}
+
+	[Fact]
+	public void ServerAlertShowsOnceThenEliteOfferAndAnnouncements () {
+		Game.Boot("Carina");
+		Game.Tap(HelpPanel() + "/closeButton");
+		Game.WaitFor("AlertItemWindow");
+		Assert.Contains("Welcome, commander", Game.Screen());
+		Game.Tap("AlertItemWindow/leftButton");
+		Game.Wait(2f);
+		Assert.Null(Game.Find("AlertItemWindow"));
+		Assert.Contains("welcome-1", PlayerPrefs.GetString("AlertItemsOpened", ""));
+
+		// The shop's alert group offers elite to a planet without it, once no help panel is up.
+		for (int i = 0; i < 3 && Game.Find("AlertEliteWindow") == null; i++) {
+			Game.Tap("GameWindow/closeButton");
+			Game.Tap("GameWindow/shopButton");
+			Game.Wait(1f);
+			if (Game.Find("AlertEliteWindow") == null) CloseHelp();
+		}
+		Assert.Contains("1.5x", Game.Screen());
+		Game.Tap("AlertEliteWindow/noButton");
+		Assert.Null(Game.Find("AlertEliteWindow"));
+
+		Open("annoucementsButton", "AnnouncementsWindow");
+		Assert.Contains("Welcome to the server stand-in, commander.", Game.Screen());
+	}
+
+	[Fact]
+	public void HelpShowsOncePerPanelAndAgainOnTheHelpButton () {
+		Game.Boot("Pyxis");
+		Assert.Equal("HelpWindow/PlanetWindowHelp(Clone)", HelpPanel());
+		Assert.False(GlobalCameraInputHandler.isEnabled());
+		Game.Tap(HelpPanel() + "/closeButton");
+		CloseHelp();
+		Game.Wait(1f);
+		Assert.Null(Game.Find("HelpWindow"));
+		Assert.True(GlobalCameraInputHandler.isEnabled());
+
+		Game.Tap("GameWindow/leaderboardButton");
+		Game.WaitFor("HelpWindow");
+		Assert.Equal("HelpWindow/LeagueIntroViewHelp(Clone)", HelpPanel());
+		CloseHelp();
+		Game.Tap("GameWindow/helpButton");
+		Game.WaitFor("HelpWindow");
+		Assert.Equal("HelpWindow/LeagueIntroViewHelp(Clone)", HelpPanel());
 	}
 }

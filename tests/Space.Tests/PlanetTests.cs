@@ -1,29 +1,18 @@
-using System;
-using System.Text;
+using System.Collections.Generic;
+using System.Threading;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
+/// <summary>The planet view, building upgrades, research and the shipyard, played by taps from the start.</summary>
 public class PlanetTests {
-	readonly ITestOutputHelper output;
-
-	public PlanetTests (ITestOutputHelper output) {
-		this.output = output;
-	}
-
-	static void Dump (StringBuilder b, Transform t, string indent, int depth) {
-		b.Append(indent).Append(t.name).Append(t.gameObject.activeSelf ? "" : " (off)").Append('\n');
-		if (depth == 0) return;
-		for (int i = 0; i < t.childCount; i++) Dump(b, t.GetChild(i), indent + "  ", depth - 1);
-	}
-	string Tree (string path, int depth = 3) { StringBuilder b = new StringBuilder(); Dump(b, Game.Find(path).transform, "", depth); return b.ToString(); }
-
+	// Closes the help panel a window shows on its first opening.
 	static void CloseHelp () {
 		GameObject help = Game.Find("HelpWindow");
-		if (help == null) return;
-		for (int i = 0; i < help.transform.childCount; i++) {
-			Transform close = help.transform.GetChild(i).FindChild("closeButton");
-			if (close != null) { Game.Tap("HelpWindow/" + help.transform.GetChild(i).name + "/closeButton"); return; }
+		for (int i = 0; help != null && i < help.transform.childCount; i++) {
+			if (help.transform.GetChild(i).FindChild("closeButton") != null) {
+				Game.Tap("HelpWindow/" + help.transform.GetChild(i).name + "/closeButton");
+				return;
+			}
 		}
 	}
 
@@ -33,55 +22,88 @@ public class PlanetTests {
 		if (Game.Find("AlertItemWindow") != null) Game.Tap("AlertItemWindow/leftButton");
 	}
 
-	[Fact]
-	public void Explore4 () {
-		Boot("Vega4");
-		Game.Tap("PlanetWindow/TitaniumMine");
+	static void Tap (string path) {
+		Game.Tap(path);
+		Game.Wait(1f);
 		CloseHelp();
-		output.WriteLine(Game.Screen());
-		Game.Tap("BuildingInfoWindow/buildingView/upgradeButton");
-		Game.Wait(2);
-		CloseHelp();
-		output.WriteLine(Game.Screen());
-		output.WriteLine(Tree("BuildingInfoWindow", 4));
-		Game.Tap("BuildingInfoWindow/busyView/BuildingBusyView(Clone)/speedButton");
-		Game.Wait(2);
-		CloseHelp();
-		output.WriteLine(Game.Screen());
-		Game.Tap("GameWindow/closeButton");
-		Game.Tap("PlanetWindow/SensorArray");
-		CloseHelp();
-		Game.Tap("BuildingInfoWindow/buildingView/requirementsButton");
-		CloseHelp();
-		output.WriteLine(Game.Screen());
-		output.WriteLine(string.Join("\n", Game.serverLog));
+	}
+
+	// The models a building site shows, by asset name.
+	static string Models (string building) {
+		Transform model = Game.Find("PlanetWindow/" + building + "/model").transform;
+		List<string> names = new List<string>();
+		for (int i = 0; i < model.childCount; i++) names.Add(model.GetChild(i).name);
+		return string.Join(" ", names);
+	}
+
+	static string Text (string path) {
+		return Game.Find(path).GetComponent<TextMesh>().text;
 	}
 
 	[Fact]
-	public void Explore5 () {
-		Boot("Vega5");
-		Game.Tap("ResearchWindow/researchView/prefab(Clone)/selectButton");
-		Game.Wait(2);
-		CloseHelp();
-		output.WriteLine(Game.Screen());
-		output.WriteLine(Tree("ResearchWindow/busyView", 4));
-		Game.Tap("ResearchWindow/busyView/BuildingBusyView(Clone)/speedButton");
-		Game.Wait(2);
-		CloseHelp();
-		output.WriteLine(Game.Screen());
-		output.WriteLine(string.Join("\n", Game.serverLog));
-		Game.Tap("GameWindow/researchButton");
-		CloseHelp();
-		output.WriteLine(Game.Screen());
-		output.WriteLine(Tree("ResearchWindow", 4));
+	public void PlanetShowsBuildingsAndGrowingResources () {
+		Boot("JbPlanet");
+		Assert.Equal("Buildings/ShipYard_02", Models("ShipYard"));
+		Assert.Equal("Buildings/PlasmaGenerator_01", Models("PlasmaGenerator"));
+		Assert.Equal("ConstructionSites/Armory_-2 BuildingAnimations/Armory_00", Models("Armory"));
+		Assert.Equal("800", Text("GameWindow/ResourcesPanel/crystalText"));
+		float metal = float.Parse(Text("GameWindow/ResourcesPanel/metalText").Replace(",", ""));
+		Thread.Sleep(1200);
+		Game.Wait(1f);
+		Assert.True(float.Parse(Text("GameWindow/ResourcesPanel/metalText").Replace(",", "")) > metal);
 	}
 
 	[Fact]
-	public void Explore6 () {
-		Boot("Vega6");
-		Game.Tap("GameWindow/fleetsButton");
-		CloseHelp();
-		output.WriteLine(Game.Screen());
-		output.WriteLine(Tree("FleetWindow", 4));
+	public void UpgradeABuildingAndSpeedItUp () {
+		Boot("JbBuild");
+		Tap("PlanetWindow/TitaniumMine");
+		Assert.Contains("Titanium Mine\nLevel: 2/3\nUPGRADE LEVEL 3", Game.Screen());
+		Tap("BuildingInfoWindow/buildingView/upgradeButton");
+		Assert.True(Game.ServerSaw("cmd=build planetId=planet-jbbuild buildingType=TitaniumMine useNanites=false"));
+		Assert.Contains("Upgrading. Please wait", Game.Screen());
+		Assert.Equal("5", Text("BuildingInfoWindow/busyView/BuildingBusyView(Clone)/speedCostText"));
+		Assert.Contains("BuildingAnimations/TitaniumMine_02", Models("TitaniumMine"));
+		Tap("BuildingInfoWindow/busyView/BuildingBusyView(Clone)/speedButton");
+		Assert.True(Game.ServerSaw("cmd=speed.construction planetId=planet-jbbuild buildingType=TitaniumMine"));
+		Assert.Contains("Titanium Mine\nLevel: 3/3", Game.Screen());
+		Assert.Equal(45f, SpaceClient.planet.resources.nanites);
+		// A building whose requirements are not met offers them instead of the upgrade.
+		Tap("GameWindow/closeButton");
+		Tap("PlanetWindow/SensorArray");
+		Tap("BuildingInfoWindow/buildingView/requirementsButton");
+		Assert.Contains("Requirements for: Sensor Array Level 1\nShip Yard\nLevel: 3", Game.Screen());
+	}
+
+	[Fact]
+	public void ResearchAndSpeedItUp () {
+		Boot("JbResearch");
+		Tap("GameWindow/researchButton");
+		Assert.Contains("Weapons\nLevel: 1/3", Game.Screen());
+		Tap("ResearchWindow/researchView/prefab(Clone)/selectButton");
+		Assert.True(Game.ServerSaw("cmd=research planetId=planet-jbresearch researchType=Weapons useNanites=false"));
+		Assert.Contains("Weapons level 2\n4\nResearch Center\nResearching.", Game.Screen());
+		Tap("ResearchWindow/busyView/BuildingBusyView(Clone)/speedButton");
+		Assert.True(Game.ServerSaw("cmd=speed.research planetId=planet-jbresearch"));
+		Assert.Contains("Weapons\nLevel: 2/3", Game.Screen());
+	}
+
+	[Fact]
+	public void BuildShipsThenSpeedOrCancel () {
+		Boot("JbShips");
+		Tap("GameWindow/fleetsButton");
+		Game.Type("FleetWindow/buildView/prefab(Clone)/buildAmountInput", "2");
+		Assert.Contains("Corvette\n5\n2\n00:01:21\n1,200\n600", Game.Screen());
+		Tap("FleetWindow/buildView/prefab(Clone)/buildButton");
+		Assert.True(Game.ServerSaw("cmd=create planetId=planet-jbships shipType=Corvette amount=2 useNanites=false"));
+		Assert.Contains("2 Corvette\n1\nShip Yard\nConstructing.", Game.Screen());
+		Tap("FleetWindow/shipyardBusyView/BuildingBusyView(Clone)/speedButton");
+		Assert.True(Game.ServerSaw("cmd=speed.create planetId=planet-jbships"));
+		Assert.Contains("Corvette\n7", Game.Screen());
+		Game.Type("FleetWindow/buildView/prefab(Clone)/buildAmountInput", "1");
+		Tap("FleetWindow/buildView/prefab(Clone)/buildButton");
+		Tap("FleetWindow/shipyardBusyView/BuildingBusyView(Clone)/cancelButton");
+		Tap("AlertWindow/yesButton");
+		Assert.True(Game.ServerSaw("cmd=cancelProduction planetId=planet-jbships buildingType=ShipYard"));
+		Assert.Null(SpaceClient.planet.GetBuilding(Building.Type.ShipYard).status);
 	}
 }

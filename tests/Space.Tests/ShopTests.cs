@@ -1,4 +1,3 @@
-using System.Text;
 using UnityEngine;
 using Xunit;
 using Xunit.Abstractions;
@@ -6,20 +5,6 @@ using Xunit.Abstractions;
 public class ShopTests {
 	readonly ITestOutputHelper output;
 	public ShopTests (ITestOutputHelper output) { this.output = output; }
-
-	static void Dump (StringBuilder b, Transform t, string indent, int depth) {
-		b.Append(indent).Append(t.name).Append(t.gameObject.activeSelf ? "" : " (off)").Append('\n');
-		if (depth == 0) return;
-		for (int i = 0; i < t.childCount; i++) Dump(b, t.GetChild(i), indent + "  ", depth - 1);
-	}
-
-	void Show (string root) {
-		output.WriteLine("######## " + root);
-		output.WriteLine(Game.Screen());
-		StringBuilder b = new StringBuilder();
-		if (Game.Find(root) != null) Dump(b, Game.Find(root).transform, "", 3);
-		output.WriteLine(b.ToString());
-	}
 
 	// Closes the help panels and the server's welcome alert that come up over a window the first time.
 	static void CloseHelp () {
@@ -39,18 +24,130 @@ public class ShopTests {
 		}
 	}
 
+	// Opens a menu window from GameWindow's button and closes what comes up over it.
+	static void Open (string button, string window) {
+		CloseHelp();
+		Game.Tap("GameWindow/" + button);
+		Game.WaitFor(window);
+		CloseHelp();
+	}
+
+	// Taps a tab of GameWindow's panel menu by its label (the menu's buttons are all "prefab(Clone)").
+	static void TapMenu (string label) {
+		Transform row = Game.Find("GameWindow/menu/topLeftContainer").transform;
+		for (int i = 0; i < row.childCount; i++) {
+			if (row.GetChild(i).gameObject.activeSelf && row.GetChild(i).GetComponentInChildren<TextMesh>().text == label) row.GetChild(i).name = label;
+		}
+		Game.Tap("GameWindow/menu/topLeftContainer/" + label);
+	}
+
+	static bool Saw (string text, float seconds = 5f) {
+		return EngineHost.RunUntil(() => Game.ServerSaw(text), seconds);
+	}
+
 	[Fact]
-	public void Explore () {
+	public void ShopBuysPackOnlyWhenPaidAndRedeemsPromoCode () {
 		Game.Boot("Vega");
-		output.WriteLine(Game.Screen());
-		CloseHelp();
-		output.WriteLine(Game.Screen());
-		Game.Tap("GameWindow/shopButton");
-		output.WriteLine(Game.Screen());
+		Open("shopButton", "ShopWindow");
+		Assert.Contains("Medium Nanites", Game.Screen());
+		Game.Tap("ShopWindow/packs/medium_nanites/buyButton");
 		Game.Wait(2f);
-		Show("ShopWindow");
+		Assert.False(Game.ServerSaw("cmd=purchase"));
+		Assert.Equal("loading..", Game.Find("ShopWindow/packs/medium_nanites/costText").GetComponent<TextMesh>().text);
+		Device.Billing.AcceptNext("receipt-1");
+		Game.Tap("ShopWindow/packs/medium_nanites/buyButton");
+		Assert.True(Saw("cmd=purchase planetId=planet-deneb userId=deneb type=medium_nanites receipt=receipt-1"));
+		Game.Type("ShopWindow/promoCodePanel/codeInput", "STARS");
+		Game.Tap("ShopWindow/promoCodePanel/submitButton");
+		Assert.True(Saw("cmd=reward.promoCode promoCode=STARS"));
+		Game.Wait(1f);
+		Assert.Contains("Promo code accepted.", Game.Screen());
+	}
+
+	[Fact]
+	public void FlagshipInventoryEquipsOwnedItemAndBuysAnother () {
+		Game.Boot("Deneb");
+		Open("flagShipButton", "FlagShipWindow");
+		Game.Tap("FlagShipWindow/flagshipView/equipButtonA");
+		Assert.Contains("Mining Drone", Game.Screen());
+		Game.Tap("FlagShipWindow/inventoryView/panel/equipButton");
+		Assert.True(Saw("cmd=inventory.equip"));
+		Game.Wait(1f);
+		Game.Tap("FlagShipWindow/inventoryView/panel(Clone)/buyButton");
+		Game.WaitFor("NotEnoughResourcesWindow");
+		output.WriteLine(Game.Screen());
+		Game.Tap("NotEnoughResourcesWindow/convertButton");
+		Assert.True(Saw("cmd=inventory.buy"));
+		foreach (string l in Game.serverLog) output.WriteLine(l);
+	}
+
+	[Fact]
+	public void ShieldGeneratorOpensShieldsToBuyOne () {
+		Game.Boot("Altair");
 		CloseHelp();
-		Show("ShopWindow");
+		Game.Tap("PlanetWindow/shieldGenerator/input");
+		Game.WaitFor("ShieldsWindow");
+		CloseHelp();
+		Assert.Contains("8 hours protection", Game.Screen());
+		Game.Tap("ShieldsWindow/shieldsView/panel/buyButton");
+		Assert.True(Saw("cmd=shield.buy"));
+		Game.Wait(1f);
+		Game.Tap("ShieldsWindow/holidayShieldPanel/buyButton");
+		Game.Wait(1f);
+		output.WriteLine(Game.Screen());
+		foreach (string l in Game.serverLog) output.WriteLine(l);
+	}
+
+	[Fact]
+	public void MissionWindowClaimsCompletedMission () {
+		Game.Boot("Spica");
+		Open("tutorialButton", "MissionWindow");
+		Assert.Contains("Escort duty", Game.Screen());
+		Game.Tap("MissionWindow/redeemButton");
+		Assert.True(Saw("cmd=reward.mission"));
+		Game.Wait(1f);
+		output.WriteLine(Game.Screen());
+		foreach (string l in Game.serverLog) output.WriteLine(l);
+	}
+
+	[Fact]
+	public void DailyRewardIsRedeemed () {
+		Game.Boot("Mira");
+		Open("dailyRewardButton", "DailyRewardWindow");
+		Assert.Contains("Day: 2", Game.Screen());
+		Game.Tap("DailyRewardWindow/redeemButton");
+		Assert.True(Saw("cmd=reward.daily"));
+		Game.Wait(1f);
+		output.WriteLine(Game.Screen());
+	}
+
+	[Fact]
+	public void CommanderChoicesGoWithNextRequest () {
+		Game.Boot("Castor");
+		Open("flagShipButton", "FlagShipWindow");
+		TapMenu("Captain");
+		CloseHelp();
+		output.WriteLine(Game.Screen());
+		Game.Tap("FlagShipWindow/commanderView/giveAttackButton");
+		Game.Tap("FlagShipWindow/commanderView/useDefenseButton");
+		output.WriteLine(Game.Screen());
+		Assert.Contains("11/13", Game.Screen());
+		Assert.Null(Game.Send(new PlanetRequest()));
+		Assert.True(Game.ServerSaw("updateExpSpendAttack=11 updateCommander=1"));
+		foreach (string l in Game.serverLog) output.WriteLine(l);
+	}
+
+	[Fact]
+	public void FeedbackIsSent () {
+		Game.Boot("Pollux");
+		Open("feedbackButton", "FeedbackWindow");
+		TapMenu("Feedback");
+		CloseHelp();
+		Game.Type("FeedbackWindow/feedbackView/textInputButton", "More ships please");
+		Game.Tap("FeedbackWindow/feedbackView/sendButton");
+		Assert.True(Saw("cmd=feedback"));
+		Game.Wait(1f);
+		output.WriteLine(Game.Screen());
 		foreach (string l in Game.serverLog) output.WriteLine(l);
 	}
 }
