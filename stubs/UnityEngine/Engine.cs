@@ -217,11 +217,18 @@ namespace UnityEngine {
 			return null;
 		}
 
+		// Names separated by '/'; a part "@text" is the first active child that shows that text in a
+		// TextMesh of its own or below (list rows and menu tabs are copies of one template, alike by name).
 		internal static GameObject FindPath (string path) {
-			string[] parts = path.Trim('/').Split(new char[] { '/' }, 2);
+			string[] parts = path.Trim('/').Split('/');
 			foreach (GameObject root in Roots()) {
 				if (root.name != parts[0]) continue;
-				Transform t = parts.Length > 1 ? root.tr.Find(parts[1]) : root.tr;
+				Transform t = root.tr;
+				for (int i = 1; i < parts.Length && t != null; i++) {
+					string part = parts[i];
+					t = !part.StartsWith("@") ? t.Find(part) : t.children.Find(c => c.go.activeInHierarchy
+						&& c.go.GetComponentsInChildren<TextMesh>().Any(m => m.text != null && m.text.Contains(part.Substring(1))));
+				}
 				if (t != null) return t.go;
 			}
 			return null;

@@ -54,44 +54,15 @@ public class AccountTests {
 		GameServer.Server.Start(port, dir, usersFile);
 	}
 
-	/// <summary>Closes the help panels and the welcome alert that come up over a window the first time.</summary>
-	static void CloseOverlays () {
-		for (int n = 0; n < 6; n++) {
-			Game.Wait(0.5f);
-			if (Game.Find("AlertItemWindow") != null) Game.Tap("AlertItemWindow/leftButton");
-			GameObject help = Game.Find("HelpWindow");
-			for (int i = 0; help != null && i < help.transform.childCount; i++) {
-				string close = "HelpWindow/" + help.transform.GetChild(i).name + "/closeButton";
-				if (Game.Find(close) != null && Game.Find(close).activeInHierarchy) Game.Tap(close);
-			}
-		}
-	}
-
 	/// <summary>Opens the profile window from GameWindow's button and taps its menu tab of that label.</summary>
 	static void OpenProfileTab (string label) {
 		if (Game.Find("ProfileWindow") == null) {
-			CloseOverlays();
+			Game.Settle();
 			Game.Tap("GameWindow/profileButton");
 			Game.WaitFor("ProfileWindow");
-			CloseOverlays();
+			Game.Settle();
 		}
-		foreach (string row in new string[] { "GameWindow/menu/topLeftContainer", "GameWindow/menu/topRightContainer" }) {
-			Transform tabs = Game.Find(row).transform;
-			for (int i = 0; i < tabs.childCount; i++) {
-				GameObject tab = tabs.GetChild(i).gameObject;
-				if (tab.activeSelf && tab.GetComponent<PanelMenuButon>().text.text == label) {
-					tab.name = label;
-					Game.Tap(row + "/" + label);
-					CloseOverlays();
-					return;
-				}
-			}
-		}
-		Assert.Fail("no tab " + label);
-	}
-
-	static string Text (string path) {
-		return Game.Find(path).GetComponent<TextMesh>().text;
+		Game.TapTab(label);
 	}
 
 	[Fact]
@@ -197,7 +168,7 @@ public class AccountTests {
 		string options = "ProfileWindow/optionsView/";
 		Assert.Contains("SOUND ON", Game.Screen());
 		Game.Tap(options + "SoundToggleButton");
-		Assert.Equal("SOUND OFF", Text(options + "SoundToggleButton/textMesh"));
+		Assert.Equal("SOUND OFF", Game.Text(options + "SoundToggleButton/textMesh"));
 		Assert.Equal(0f, AudioListener.volume);
 		Assert.False(SpaceManager.soundOn);
 
@@ -230,7 +201,7 @@ public class AccountTests {
 		Game.Type(form + "passwordInput", "new-secret");
 		Game.Type(form + "emailInput", "sadalsuud@example.org");
 		Game.Tap(form + "submitButton");
-		Assert.Equal("Changed!", Text(form + "passwordInput"));
+		Assert.Equal("Changed!", Game.Text(form + "passwordInput"));
 		Assert.True(Game.ServerSaw("cmd=changePassword newPassword=*** newEmail=sadalsuud@example.org"));
 		Game.Tap("AlertAccountWindow/closeButton");
 		Assert.Null(Game.Find("AlertAccountWindow"));

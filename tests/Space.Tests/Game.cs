@@ -53,6 +53,45 @@ public static class Game {
 		EngineHost.Run(1f);
 	}
 
+	/// <summary>
+	/// Closes what the game opens over the windows on a first visit, the help panels and the
+	/// server's alerts, as a player would, until none comes for a second.
+	/// </summary>
+	public static void Settle () {
+		for (int quiet = 0; quiet < 2; ) {
+			GameObject help = Find("HelpWindow");
+			if (help != null && help.transform.childCount > 1) {
+				Tap("HelpWindow/" + help.transform.GetChild(help.transform.childCount - 1).name + "/closeButton");
+			} else if (Find("AlertItemWindow") != null) {
+				Tap("AlertItemWindow/leftButton");
+			} else {
+				Wait(0.5f);
+				quiet++;
+			}
+		}
+	}
+
+	/// <summary>Opens a window from GameWindow's button of that name, then settles.</summary>
+	public static void Open (string button, string window) {
+		Tap("GameWindow/" + button);
+		WaitFor(window);
+		Settle();
+	}
+
+	/// <summary>Taps the tab of that label in the menu bar the open window added, then settles.</summary>
+	public static void TapTab (string label) {
+		string path = "GameWindow/menu/topLeftContainer/@" + label;
+		if (Find(path) == null) {
+			path = "GameWindow/menu/topRightContainer/@" + label;
+		}
+		Tap(path);
+		Settle();
+	}
+
+	public static string Text (string path) {
+		return Find(path).GetComponent<TextMesh>().text;
+	}
+
 	public static GameObject Find (string path) {
 		return EngineHost.Find(path);
 	}

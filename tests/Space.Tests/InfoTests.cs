@@ -3,17 +3,6 @@ using Xunit;
 
 /// <summary>Leaderboards and leagues, events, alerts and announcements, help pages.</summary>
 public class InfoTests {
-	// Closes the help panels and the server's welcome alert that come up over a window the first time.
-	static void CloseHelp () {
-		for (int n = 0; n < 6; n++) {
-			Game.Wait(0.5f);
-			if (Game.Find("AlertItemWindow") != null) { Game.Tap("AlertItemWindow/leftButton"); continue; }
-			string panel = HelpPanel();
-			if (panel == null) return;
-			Game.Tap(panel + "/closeButton");
-		}
-	}
-
 	// The path of the help panel on show, or null.
 	static string HelpPanel () {
 		GameObject help = Game.Find("HelpWindow");
@@ -23,43 +12,26 @@ public class InfoTests {
 		return null;
 	}
 
-	static void Open (string button, string window) {
-		Game.Tap("GameWindow/" + button);
-		Game.WaitFor(window);
-		CloseHelp();
-	}
-
-	// Taps the top-bar tab with that label (the bar's buttons are copies of one prefab, alike by name).
-	static void TapTab (string label) {
-		Transform bar = Game.Find("GameWindow/menu/topLeftContainer").transform;
-		for (int i = 0; i < bar.childCount; i++) {
-			GameObject tab = bar.GetChild(i).gameObject;
-			if (tab.GetComponent<PanelMenuButon>().text.text == label) tab.name = label;
-		}
-		Game.Tap("GameWindow/menu/topLeftContainer/" + label);
-		CloseHelp();
-	}
-
 	[Fact]
 	public void LeaderboardShowsOwnLeagueDivisionAndEachRanking () {
 		Game.Boot("Lyra");
-		CloseHelp();
-		Open("leaderboardButton", "LeaderboardWindow");
+		Game.Settle();
+		Game.Open("leaderboardButton", "LeaderboardWindow");
 		Assert.True(Game.ServerSaw("cmd=leaderboard.planetLeagueStats"));
 		Assert.Contains("You are in the Warlord league.", Game.Screen());
 
 		Game.Tap("LeaderboardWindow/leagueIntroView/yourLeagueButton");
-		CloseHelp();
+		Game.Settle();
 		Assert.True(Game.ServerSaw("cmd=leaderboard.planetLeague page=0"));
 		string screen = Game.Screen();
 		Assert.Contains("Division 1", screen);
 		Assert.Contains("zara\n600", screen);
 
-		TapTab("Alliances");
+		Game.TapTab("Alliances");
 		Assert.Contains("Outer Rim", Game.Screen());
-		TapTab("PvP");
+		Game.TapTab("PvP");
 		Assert.Contains("Zara\n1,200", Game.Screen());
-		TapTab("Medals");
+		Game.TapTab("Medals");
 		Assert.Contains("kato\n70", Game.Screen());
 		Assert.True(Game.ServerSaw("cmd=leaderboard.commanders page=0"));
 	}
@@ -67,13 +39,13 @@ public class InfoTests {
 	[Fact]
 	public void EventWindowShowsCurrentEventsAndTheirLeaders () {
 		Game.Boot("Auriga");
-		CloseHelp();
-		Open("eventButton", "EventWindow");
+		Game.Settle();
+		Game.Open("eventButton", "EventWindow");
 		string screen = Game.Screen();
 		Assert.Contains("Pirates raid the galaxy", screen);
 		Assert.Contains("supernova", screen);
 
-		TapTab("Leaders");
+		Game.TapTab("Leaders");
 		Assert.True(Game.ServerSaw("cmd=events.current page=0"));
 		Assert.Contains("zara\n340", Game.Screen());
 	}
@@ -94,13 +66,13 @@ public class InfoTests {
 			Game.Tap("GameWindow/closeButton");
 			Game.Tap("GameWindow/shopButton");
 			Game.Wait(1f);
-			if (Game.Find("AlertEliteWindow") == null) CloseHelp();
+			if (Game.Find("AlertEliteWindow") == null) Game.Settle();
 		}
 		Assert.Contains("1.5x", Game.Screen());
 		Game.Tap("AlertEliteWindow/noButton");
 		Assert.Null(Game.Find("AlertEliteWindow"));
 
-		Open("annoucementsButton", "AnnouncementsWindow");
+		Game.Open("annoucementsButton", "AnnouncementsWindow");
 		Assert.Contains("Welcome to the server stand-in, commander.", Game.Screen());
 	}
 
@@ -110,7 +82,7 @@ public class InfoTests {
 		Assert.Equal("HelpWindow/PlanetWindowHelp(Clone)", HelpPanel());
 		Assert.False(GlobalCameraInputHandler.isEnabled());
 		Game.Tap(HelpPanel() + "/closeButton");
-		CloseHelp();
+		Game.Settle();
 		Game.Wait(1f);
 		Assert.Null(Game.Find("HelpWindow"));
 		Assert.True(GlobalCameraInputHandler.isEnabled());
@@ -118,7 +90,7 @@ public class InfoTests {
 		Game.Tap("GameWindow/leaderboardButton");
 		Game.WaitFor("HelpWindow");
 		Assert.Equal("HelpWindow/LeagueIntroViewHelp(Clone)", HelpPanel());
-		CloseHelp();
+		Game.Settle();
 		Game.Tap("GameWindow/helpButton");
 		Game.WaitFor("HelpWindow");
 		Assert.Equal("HelpWindow/LeagueIntroViewHelp(Clone)", HelpPanel());

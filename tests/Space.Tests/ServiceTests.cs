@@ -21,10 +21,8 @@ public class ServiceTests {
 	[Fact]
 	public void AlertGroupOpensOnlyWhenItsCriteriaHold () {
 		Game.Boot("Deneb");
-		// The first start's help panel and the server's welcome alert come first.
-		HelpWindow.Hide();
-		AlertItemWindow.Hide();
-		Assert.True(EngineHost.RunUntil(() => GameWindow.CanOpenAlertWindows(), 5f));
+		Game.Settle();
+		Assert.True(GameWindow.CanOpenAlertWindows());
 		// The settings' ProfileWindow group offers the account form to a commander without an email.
 		SpaceClient.user.email = "deneb@example.org";
 		GameWindow.TryTriggerAlert("ProfileWindow");

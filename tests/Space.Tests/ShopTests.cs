@@ -56,7 +56,7 @@ public class ShopTests {
 		Assert.Equal("loading..", Game.Find("ShopWindow/packs/medium_nanites/costText").GetComponent<TextMesh>().text);
 		Device.Billing.AcceptNext("receipt-1");
 		Game.Tap("ShopWindow/packs/medium_nanites/buyButton");
-		Assert.True(Saw("cmd=purchase planetId=planet-deneb userId=deneb type=medium_nanites receipt=receipt-1"));
+		Assert.True(Saw("cmd=purchase planetId=planet-vega userId=vega type=medium_nanites receipt=receipt-1"));
 		Game.Type("ShopWindow/promoCodePanel/codeInput", "STARS");
 		Game.Tap("ShopWindow/promoCodePanel/submitButton");
 		Assert.True(Saw("cmd=reward.promoCode promoCode=STARS"));
@@ -70,7 +70,9 @@ public class ShopTests {
 		Open("flagShipButton", "FlagShipWindow");
 		Game.Tap("FlagShipWindow/flagshipView/equipButtonA");
 		Assert.Contains("Mining Drone", Game.Screen());
+		output.WriteLine(Game.Screen());
 		Game.Tap("FlagShipWindow/inventoryView/panel/equipButton");
+		foreach (string l in Game.serverLog) output.WriteLine(l);
 		Assert.True(Saw("cmd=inventory.equip"));
 		Game.Wait(1f);
 		Game.Tap("FlagShipWindow/inventoryView/panel(Clone)/buyButton");
