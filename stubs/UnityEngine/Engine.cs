@@ -356,8 +356,9 @@ namespace UnityEngine {
 		// Objects a scene holds that no serialized field points at, so the fill cannot make them: the
 		// planet view's building sites (a BuildingSelector per Building.Type but None, with the
 		// building's PlanetBuildingModel in a child "model", whose model fields the scene leaves empty),
-		// GameWindow's resource bar, FleetWindow's build list, and the busy views of the shipyard and the
-		// research center. Made before the window script, which looks for them on enable.
+		// GameWindow's resource bar and mission guidance, FleetWindow's build list and colour wheel, and the
+		// busy views of the shipyard and the research center. Made before the window script, which looks for
+		// them on enable.
 		static void AddSceneObjects (GameObject root, string name) {
 			Type selector = ScriptType("BuildingSelector"), model = ScriptType("PlanetBuildingModel"), bar = ScriptType("ResourcesPanel"), panel = ScriptType("ShipBuildPanel"), busy = ScriptType("LoadBuildingBusyView");
 			if (name == "PlanetWindow" && selector != null && model != null) {
@@ -370,6 +371,12 @@ namespace UnityEngine {
 				}
 			} else if (name == "GameWindow" && bar != null) {
 				AddFilled(Child(root, "ResourcesPanel"), bar, FillLevels);
+				// The mission guidance arrow; it finds the GameWindow camera by tag, so the scene leaves guiCamera empty.
+				if (ScriptType("MissionGuidance") != null) AddFilled(Child(root, "MissionGuidance"), ScriptType("MissionGuidance"), FillLevels, c => {
+					FieldInfo f = c.GetType().GetField("guiCamera");
+					DestroyNow(((Component)f.GetValue(c)).go);
+					f.SetValue(c, null);
+				});
 			} else if (name == "FleetWindow" && ScriptType("BuildView") != null && panel != null && busy != null) {
 				// The shipyard's build list: its template panel, which BuildView clones for the other ships, is the Fighter's.
 				AddFilled(Child(root, "buildView"), ScriptType("BuildView"), FillLevels, view => {
@@ -377,6 +384,13 @@ namespace UnityEngine {
 					AddFilled(prefab, panel, FillLevels, c => SetEnum(c, "type", "Fighter"));
 				});
 				AddFilled(Child(root, "shipyardBusyView"), busy, FillLevels, c => SetEnum(c, "type", "ShipYard"));
+				// The colour tab's colour wheel: a textured mesh whose FleetColourButton reads the pixel under the tap.
+				if (ScriptType("FleetColourView") != null && ScriptType("FleetColourButton") != null) {
+					GameObject wheel = Child(AddFilled(Child(root, "fleetColourView"), ScriptType("FleetColourView"), FillLevels).go, "FleetColourButton");
+					wheel.AddComponent<MeshCollider>();
+					wheel.AddComponent<MeshRenderer>().material.mainTexture = new Texture2D();
+					AddFilled(wheel, ScriptType("FleetColourButton"), FillLevels);
+				}
 			} else if (name == "ResearchWindow" && busy != null) {
 				AddFilled(Child(root, "busyView"), busy, FillLevels, c => SetEnum(c, "type", "ResearchCenter"));
 			}

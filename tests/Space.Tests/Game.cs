@@ -73,6 +73,7 @@ public static class Game {
 
 	/// <summary>Opens a window from GameWindow's button of that name, then settles.</summary>
 	public static void Open (string button, string window) {
+		Settle();
 		Tap("GameWindow/" + button);
 		WaitFor(window);
 		Settle();
@@ -135,4 +136,14 @@ public static class Game {
 	public static bool ServerSaw (string text) {
 		lock (serverLog) { return serverLog.Exists(line => line.Contains(text)); }
 	}
+}
+
+/// <summary>
+/// A request no script sends: the server stand-in's reply file for it, replies/<cmd>.json, brings
+/// the planet into the state a test needs.
+/// </summary>
+class Ask : SpaceRequest {
+	readonly string cmd;
+	public Ask (string cmd) { this.cmd = cmd; }
+	public override void Populate (AuthWWWForm form) { form.Add("cmd", cmd); }
 }

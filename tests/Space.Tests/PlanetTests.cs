@@ -5,27 +5,14 @@ using Xunit;
 
 /// <summary>The planet view, building upgrades, research and the shipyard, played by taps from the start.</summary>
 public class PlanetTests {
-	// Closes the help panel a window shows on its first opening.
-	static void CloseHelp () {
-		GameObject help = Game.Find("HelpWindow");
-		for (int i = 0; help != null && i < help.transform.childCount; i++) {
-			if (help.transform.GetChild(i).FindChild("closeButton") != null) {
-				Game.Tap("HelpWindow/" + help.transform.GetChild(i).name + "/closeButton");
-				return;
-			}
-		}
-	}
-
 	static void Boot (string commander) {
 		Game.Boot(commander);
-		CloseHelp();
-		if (Game.Find("AlertItemWindow") != null) Game.Tap("AlertItemWindow/leftButton");
+		Game.Settle();
 	}
 
 	static void Tap (string path) {
 		Game.Tap(path);
-		Game.Wait(1f);
-		CloseHelp();
+		Game.Settle();
 	}
 
 	// The models a building site shows, by asset name.
@@ -36,21 +23,22 @@ public class PlanetTests {
 		return string.Join(" ", names);
 	}
 
-	static string Text (string path) {
-		return Game.Find(path).GetComponent<TextMesh>().text;
-	}
-
 	[Fact]
 	public void PlanetShowsBuildingsAndGrowingResources () {
 		Boot("JbPlanet");
 		Assert.Equal("Buildings/ShipYard_02", Models("ShipYard"));
 		Assert.Equal("Buildings/PlasmaGenerator_01", Models("PlasmaGenerator"));
 		Assert.Equal("ConstructionSites/Armory_-2 BuildingAnimations/Armory_00", Models("Armory"));
-		Assert.Equal("800", Text("GameWindow/ResourcesPanel/crystalText"));
-		float metal = float.Parse(Text("GameWindow/ResourcesPanel/metalText").Replace(",", ""));
+		Assert.Equal("800", Game.Text("GameWindow/ResourcesPanel/crystalText"));
+		float metal = float.Parse(Game.Text("GameWindow/ResourcesPanel/metalText").Replace(",", ""));
 		Thread.Sleep(1200);
 		Game.Wait(1f);
-		Assert.True(float.Parse(Text("GameWindow/ResourcesPanel/metalText").Replace(",", "")) > metal);
+		Assert.True(float.Parse(Game.Text("GameWindow/ResourcesPanel/metalText").Replace(",", "")) > metal);
+		// A store at its cap brings the full-storage notice.
+		Game.Send(new Ask("test.storageFull"));
+		Game.Wait(1f);
+		Assert.Equal("29,999", Game.Text("GameWindow/ResourcesPanel/crystalText"));
+		Assert.Contains("Your Plasma Generator is full", Game.Screen());
 	}
 
 	[Fact]
@@ -61,12 +49,20 @@ public class PlanetTests {
 		Tap("BuildingInfoWindow/buildingView/upgradeButton");
 		Assert.True(Game.ServerSaw("cmd=build planetId=planet-jbbuild buildingType=TitaniumMine useNanites=false"));
 		Assert.Contains("Upgrading. Please wait", Game.Screen());
-		Assert.Equal("5", Text("BuildingInfoWindow/busyView/BuildingBusyView(Clone)/speedCostText"));
+		Assert.Equal("5", Game.Text("BuildingInfoWindow/busyView/BuildingBusyView(Clone)/speedCostText"));
 		Assert.Contains("BuildingAnimations/TitaniumMine_02", Models("TitaniumMine"));
 		Tap("BuildingInfoWindow/busyView/BuildingBusyView(Clone)/speedButton");
 		Assert.True(Game.ServerSaw("cmd=speed.construction planetId=planet-jbbuild buildingType=TitaniumMine"));
 		Assert.Contains("Titanium Mine\nLevel: 3/3", Game.Screen());
 		Assert.Equal(45f, SpaceClient.planet.resources.nanites);
+		// Short of the cost, the upgrade offers the nanite conversion instead.
+		Game.Send(new Ask("test.lowResources"));
+		Tap("GameWindow/closeButton");
+		Tap("PlanetWindow/PowerPlant");
+		Tap("BuildingInfoWindow/buildingView/upgradeButton");
+		Assert.Equal("1", Game.Text("NotEnoughResourcesWindow/nanitesRequiredText"));
+		Tap("NotEnoughResourcesWindow/convertButton");
+		Assert.True(Game.ServerSaw("cmd=build planetId=planet-jbbuild buildingType=PowerPlant useNanites=true"));
 		// A building whose requirements are not met offers them instead of the upgrade.
 		Tap("GameWindow/closeButton");
 		Tap("PlanetWindow/SensorArray");

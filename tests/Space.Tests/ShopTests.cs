@@ -1,54 +1,15 @@
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 public class ShopTests {
-	readonly ITestOutputHelper output;
-	public ShopTests (ITestOutputHelper output) { this.output = output; }
-
-	// Closes the help panels and the server's welcome alert that come up over a window the first time.
-	static void CloseHelp () {
-		for (int n = 0; n < 6; n++) {
-			Game.Wait(0.5f);
-			if (Game.Find("AlertItemWindow") != null) {
-				Game.Tap("AlertItemWindow/leftButton");
-				continue;
-			}
-			GameObject help = Game.Find("HelpWindow");
-			string panel = null;
-			for (int i = 0; help != null && i < help.transform.childCount; i++) {
-				if (help.transform.GetChild(i).name.EndsWith("Help(Clone)")) panel = "HelpWindow/" + help.transform.GetChild(i).name + "/closeButton";
-			}
-			if (panel == null || Game.Find(panel) == null) return;
-			Game.Tap(panel);
-		}
-	}
-
-	// Opens a menu window from GameWindow's button and closes what comes up over it.
-	static void Open (string button, string window) {
-		CloseHelp();
-		Game.Tap("GameWindow/" + button);
-		Game.WaitFor(window);
-		CloseHelp();
-	}
-
-	// Taps a tab of GameWindow's panel menu by its label (the menu's buttons are all "prefab(Clone)").
-	static void TapMenu (string label) {
-		Transform row = Game.Find("GameWindow/menu/topLeftContainer").transform;
-		for (int i = 0; i < row.childCount; i++) {
-			if (row.GetChild(i).gameObject.activeSelf && row.GetChild(i).GetComponentInChildren<TextMesh>().text == label) row.GetChild(i).name = label;
-		}
-		Game.Tap("GameWindow/menu/topLeftContainer/" + label);
-	}
-
 	static bool Saw (string text, float seconds = 5f) {
 		return EngineHost.RunUntil(() => Game.ServerSaw(text), seconds);
 	}
 
 	[Fact]
 	public void ShopBuysPackOnlyWhenPaidAndRedeemsPromoCode () {
-		Game.Boot("Vega");
-		Open("shopButton", "ShopWindow");
+		Game.Boot("JgShop");
+		Game.Open("shopButton", "ShopWindow");
 		Assert.Contains("Medium Nanites", Game.Screen());
 		Game.Tap("ShopWindow/packs/medium_nanites/buyButton");
 		Game.Wait(2f);
@@ -56,7 +17,7 @@ public class ShopTests {
 		Assert.Equal("loading..", Game.Find("ShopWindow/packs/medium_nanites/costText").GetComponent<TextMesh>().text);
 		Device.Billing.AcceptNext("receipt-1");
 		Game.Tap("ShopWindow/packs/medium_nanites/buyButton");
-		Assert.True(Saw("cmd=purchase planetId=planet-vega userId=vega type=medium_nanites receipt=receipt-1"));
+		Assert.True(Saw("cmd=purchase planetId=planet-jgshop userId=jgshop type=medium_nanites receipt=receipt-1"));
 		Game.Type("ShopWindow/promoCodePanel/codeInput", "STARS");
 		Game.Tap("ShopWindow/promoCodePanel/submitButton");
 		Assert.True(Saw("cmd=reward.promoCode promoCode=STARS"));
@@ -66,90 +27,89 @@ public class ShopTests {
 
 	[Fact]
 	public void FlagshipInventoryEquipsOwnedItemAndBuysAnother () {
-		Game.Boot("Deneb");
-		Open("flagShipButton", "FlagShipWindow");
+		Game.Boot("JgFlagship");
+		Game.Open("flagShipButton", "FlagShipWindow");
 		Game.Tap("FlagShipWindow/flagshipView/equipButtonA");
+		Game.Settle();
 		Assert.Contains("Mining Drone", Game.Screen());
-		output.WriteLine(Game.Screen());
 		Game.Tap("FlagShipWindow/inventoryView/panel/equipButton");
-		foreach (string l in Game.serverLog) output.WriteLine(l);
-		Assert.True(Saw("cmd=inventory.equip"));
+		Assert.True(Saw("cmd=inventory.equip planetId=planet-jgflagship itemType=miningDrone username"));
 		Game.Wait(1f);
+		// The Build Drone costs more than the planet has, so the nanite offer comes up first.
 		Game.Tap("FlagShipWindow/inventoryView/panel(Clone)/buyButton");
 		Game.WaitFor("NotEnoughResourcesWindow");
-		output.WriteLine(Game.Screen());
 		Game.Tap("NotEnoughResourcesWindow/convertButton");
-		Assert.True(Saw("cmd=inventory.buy"));
-		foreach (string l in Game.serverLog) output.WriteLine(l);
+		Assert.True(Saw("cmd=inventory.buy planetId=planet-jgflagship itemType=buildDrone useNanites=true"));
+		Game.Wait(1f);
+		Assert.True(Game.Find("FlagShipWindow/inventoryView/panel(Clone)/equipButton").activeSelf);
+		Assert.False(Game.Find("FlagShipWindow/inventoryView/panel(Clone)/buyButton").activeSelf);
 	}
 
 	[Fact]
 	public void ShieldGeneratorOpensShieldsToBuyOne () {
 		Game.Boot("Altair");
-		CloseHelp();
+		Game.Settle();
 		Game.Tap("PlanetWindow/shieldGenerator/input");
 		Game.WaitFor("ShieldsWindow");
-		CloseHelp();
+		Game.Settle();
 		Assert.Contains("8 hours protection", Game.Screen());
 		Game.Tap("ShieldsWindow/shieldsView/panel/buyButton");
 		Assert.True(Saw("cmd=shield.buy"));
 		Game.Wait(1f);
 		Game.Tap("ShieldsWindow/holidayShieldPanel/buyButton");
 		Game.Wait(1f);
-		output.WriteLine(Game.Screen());
-		foreach (string l in Game.serverLog) output.WriteLine(l);
 	}
 
 	[Fact]
 	public void MissionWindowClaimsCompletedMission () {
 		Game.Boot("Spica");
-		Open("tutorialButton", "MissionWindow");
+		Game.Settle();
+		// The mission guidance on the main view points first at the unread mail.
+		Assert.Contains("We have new mail", Game.Screen());
+		Game.Open("tutorialButton", "MissionWindow");
 		Assert.Contains("Escort duty", Game.Screen());
 		Game.Tap("MissionWindow/redeemButton");
 		Assert.True(Saw("cmd=reward.mission"));
 		Game.Wait(1f);
-		output.WriteLine(Game.Screen());
-		foreach (string l in Game.serverLog) output.WriteLine(l);
 	}
 
 	[Fact]
 	public void DailyRewardIsRedeemed () {
 		Game.Boot("Mira");
-		Open("dailyRewardButton", "DailyRewardWindow");
+		Game.Open("dailyRewardButton", "DailyRewardWindow");
 		Assert.Contains("Day: 2", Game.Screen());
 		Game.Tap("DailyRewardWindow/redeemButton");
 		Assert.True(Saw("cmd=reward.daily"));
 		Game.Wait(1f);
-		output.WriteLine(Game.Screen());
 	}
 
 	[Fact]
 	public void CommanderChoicesGoWithNextRequest () {
 		Game.Boot("Castor");
-		Open("flagShipButton", "FlagShipWindow");
-		TapMenu("Captain");
-		CloseHelp();
-		output.WriteLine(Game.Screen());
+		Game.Open("flagShipButton", "FlagShipWindow");
+		Game.TapTab("Captain");
+		Game.Settle();
 		Game.Tap("FlagShipWindow/commanderView/giveAttackButton");
 		Game.Tap("FlagShipWindow/commanderView/useDefenseButton");
-		output.WriteLine(Game.Screen());
 		Assert.Contains("11/13", Game.Screen());
+		Game.Open("fleetsButton", "FleetWindow");
+		Game.TapTab("Fleet Colour");
+		Game.Settle();
+		Game.Tap("FleetWindow/fleetColourView/FleetColourButton");
 		Assert.Null(Game.Send(new PlanetRequest()));
 		Assert.True(Game.ServerSaw("updateExpSpendAttack=11 updateCommander=1"));
-		foreach (string l in Game.serverLog) output.WriteLine(l);
+		Assert.True(Game.ServerSaw("updateColour=ffffff"));
 	}
 
 	[Fact]
 	public void FeedbackIsSent () {
 		Game.Boot("Pollux");
-		Open("feedbackButton", "FeedbackWindow");
-		TapMenu("Feedback");
-		CloseHelp();
+		Game.Open("feedbackButton", "FeedbackWindow");
+		Game.TapTab("Feedback");
+		Game.Settle();
 		Game.Type("FeedbackWindow/feedbackView/textInputButton", "More ships please");
 		Game.Tap("FeedbackWindow/feedbackView/sendButton");
 		Assert.True(Saw("cmd=feedback"));
 		Game.Wait(1f);
-		output.WriteLine(Game.Screen());
-		foreach (string l in Game.serverLog) output.WriteLine(l);
 	}
 }
