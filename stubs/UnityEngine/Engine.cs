@@ -7,7 +7,7 @@ using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine {
-	internal static class Engine {
+	internal static partial class Engine {
 		internal class Routine {
 			internal MonoBehaviour owner;
 			internal Stack<IEnumerator> stack = new Stack<IEnumerator>();
@@ -351,102 +351,6 @@ namespace UnityEngine {
 			go.placeholder = true;
 			AddSceneObjects(go, name);
 			AddFilled(go, type, FillLevels);
-		}
-
-		// Objects a scene holds that no serialized field points at, so the fill cannot make them: the
-		// planet view's building sites (a BuildingSelector per Building.Type but None, with the
-		// building's PlanetBuildingModel in a child "model", whose model fields the scene leaves empty),
-		// GameWindow's resource bar and mission guidance, FleetWindow's build list and colour wheel, and the
-		// busy views of the shipyard and the research center. Made before the window script, which looks for
-		// them on enable.
-		static void AddSceneObjects (GameObject root, string name) {
-			Type selector = ScriptType("BuildingSelector"), model = ScriptType("PlanetBuildingModel"), bar = ScriptType("ResourcesPanel"), panel = ScriptType("ShipBuildPanel"), busy = ScriptType("LoadBuildingBusyView");
-			if (name == "PlanetWindow" && selector != null && model != null) {
-				FieldInfo type = selector.GetField("type");
-				foreach (object value in Enum.GetValues(type.FieldType)) {
-					if (Convert.ToInt32(value) == 0) continue;
-					GameObject site = Child(root, value.ToString());
-					AddFilled(site, selector, FillLevels, c => type.SetValue(c, value));
-					AddFilled(Child(site, "model"), model, 0, c => model.GetField("type").SetValue(c, value));
-				}
-			} else if (name == "GameWindow" && bar != null) {
-				AddFilled(Child(root, "ResourcesPanel"), bar, FillLevels);
-				// The mission guidance arrow; it finds the GameWindow camera by tag, so the scene leaves guiCamera empty.
-				if (ScriptType("MissionGuidance") != null) AddFilled(Child(root, "MissionGuidance"), ScriptType("MissionGuidance"), FillLevels, c => {
-					FieldInfo f = c.GetType().GetField("guiCamera");
-					DestroyNow(((Component)f.GetValue(c)).go);
-					f.SetValue(c, null);
-				});
-			} else if (name == "FleetWindow" && ScriptType("BuildView") != null && panel != null && busy != null) {
-				// The shipyard's build list: its template panel, which BuildView clones for the other ships, is the Fighter's.
-				AddFilled(Child(root, "buildView"), ScriptType("BuildView"), FillLevels, view => {
-					GameObject prefab = (GameObject)view.GetType().GetField("prefab").GetValue(view);
-					AddFilled(prefab, panel, FillLevels, c => SetEnum(c, "type", "Fighter"));
-				});
-				AddFilled(Child(root, "shipyardBusyView"), busy, FillLevels, c => SetEnum(c, "type", "ShipYard"));
-				// The colour tab's colour wheel: a textured mesh whose FleetColourButton reads the pixel under the tap.
-				if (ScriptType("FleetColourView") != null && ScriptType("FleetColourButton") != null) {
-					GameObject wheel = Child(AddFilled(Child(root, "fleetColourView"), ScriptType("FleetColourView"), FillLevels).go, "FleetColourButton");
-					wheel.AddComponent<MeshCollider>();
-					wheel.AddComponent<MeshRenderer>().material.mainTexture = new Texture2D();
-					AddFilled(wheel, ScriptType("FleetColourButton"), FillLevels);
-				}
-			} else if (name == "ResearchWindow" && busy != null) {
-				AddFilled(Child(root, "busyView"), busy, FillLevels, c => SetEnum(c, "type", "ResearchCenter"));
-			}
-			// The planet's shield generator; the shop's pack panels (a PurchasePanel per SpacePurchase.Type)
-			// and promo code panel; the holiday shield panel; the flagship window's commander tab, a
-			// CommanderView in its commanderView; the profile window's options tab, an OptionsView in its optionsView; the scan window's results view, shared with its cost view.
-			Type generator = ScriptType("ShieldGenerator"), pack = ScriptType("PurchasePanel"), promo = ScriptType("PromoCodePanel");
-			if (name == "PlanetWindow" && generator != null) {
-				AddFilled(Child(root, "shieldGenerator"), generator, FillLevels);
-			} else if (name == "ShopWindow" && pack != null && promo != null) {
-				FieldInfo type = pack.GetField("type");
-				GameObject packs = Child(root, "packs");
-				foreach (object value in Enum.GetValues(type.FieldType)) AddFilled(Child(packs, value.ToString()), pack, FillLevels, c => type.SetValue(c, value));
-				AddFilled(Child(root, "promoCodePanel"), promo, FillLevels);
-			} else if (name == "ShieldsWindow" && ScriptType("HolidayShieldPanel") != null) {
-				AddFilled(Child(root, "holidayShieldPanel"), ScriptType("HolidayShieldPanel"), FillLevels);
-			} else if (name == "FlagShipWindow" && ScriptType("CommanderView") != null) {
-				AddFilled(Child(root, "commanderView"), ScriptType("CommanderView"), FillLevels);
-			} else if (name == "ProfileWindow" && ScriptType("OptionsView") != null) {
-				AddFilled(Child(root, "optionsView"), ScriptType("OptionsView"), FillLevels);
-			} else if (name == "ScanWindow" && ScriptType("ScanResultsView") != null && ScriptType("ScanCostView") != null) {
-				// The cost view's scan button shows the window's own results view.
-				Component results = AddFilled(Child(root, "resultsView"), ScriptType("ScanResultsView"), FillLevels);
-				AddFilled(Child(root, "costView"), ScriptType("ScanCostView"), FillLevels, c => {
-					FieldInfo f = c.GetType().GetField("resultsView");
-					DestroyNow(((Component)f.GetValue(c)).go);
-					f.SetValue(c, results);
-				});
-			}
-			// The options page's sound, fleet notification, rate and quit buttons, the account window's email
-			// and password form, and the old-version screen's camera.
-			if (name == "ProfileWindow" && Held(root, "optionsView", typeof(Transform)) != null) {
-				foreach (string part in new string[] { "SoundToggleButton", "ToggleNotificationsButton", "RateThisAppButton", "QuitApplicationButton" }) {
-					if (ScriptType(part) != null) AddFilled(Child(Held(root, "optionsView", typeof(Transform)).gameObject, part), ScriptType(part), FillLevels);
-				}
-			} else if (name == "AlertAccountWindow" && ScriptType("UpdatePasswordForm") != null) {
-				AddFilled(Child(root, "UpdatePasswordForm"), ScriptType("UpdatePasswordForm"), FillLevels);
-			} else if (name == "OldVersionWindow" && ScriptType("CameraInputHandler") != null) {
-				AddFilled(Child(root, "GUICamera"), ScriptType("CameraInputHandler"), 0);
-			}
-			// The battle replay's pool of weapon shots.
-			if (name == "BattleWindow" && ScriptType("WeaponManager") != null) {
-				AddFilled(Child(root, "WeaponManager"), ScriptType("WeaponManager"), FillLevels);
-			}
-			// The game's music player, tagged "Music" and kept across scene loads; a battle replay pauses it.
-			if (name == "InitWindow") {
-				GameObject music = new GameObject("Music");
-				music.tag = "Music";
-				music.AddComponent<AudioSource>();
-				music.keepOnLoad = true;
-			}
-		}
-
-		static void SetEnum (Component c, string field, string value) {
-			FieldInfo f = c.GetType().GetField(field);
-			f.SetValue(c, Enum.Parse(f.FieldType, value));
 		}
 
 		// set, if given, runs before the component's Awake, as a scene's values are in place by then.
