@@ -319,7 +319,7 @@ public class DispatchView : SubWindow {
 			};
 			
 			// The requested word sits in the first button when isA and in the second otherwise,
-			// and buttonA is wired to that word in both cases.
+			// and buttonB, which reports success, is wired to that word in both cases.
 			if(AlertWindow.Show (alertDef, isA?buttonB:buttonA, isA?buttonA:buttonB)){
 				
 			}

@@ -39,6 +39,34 @@ public class FleetTests {
 	}
 
 	[Fact]
+	public void HumanCheckAfterManyDispatchesSendsBotBan () {
+		Game.Boot("JcBot");
+		Game.Settle();
+		// Back to the dispatch view through the galaxy each time, as after every dispatch the flights show.
+		for (int i = 0; i <= 31; i++) {
+			foreach (string path in new[] { "GameWindow/galaxyButton", "GalaxyWindow/labelPrefab(Clone)", "GalaxyPlanetWindow/planetPrefab(Clone)/attackButton" }) {
+				Game.Tap(path);
+				Game.Settle();
+			}
+			if (i == 31) break;
+			Game.Type("FleetWindow/dispatchView/prefab(Clone)/dispatchAmountInput", "1");
+			Game.Tap("FleetWindow/dispatchView/dispatchButton");
+			Game.Settle();
+		}
+		// The 32nd visit asks to tap one of two words.
+		string prompt = Game.Find("AlertWindow/messageText").GetComponent<TextMesh>().text;
+		Assert.StartsWith("To prove you are human, tap the", prompt);
+		string[] words = prompt.Split(' ', '\n');
+		string word = words[words.Length - 2];
+		// The word buttons' labels are the window's own text fields, beside the buttons.
+		Game.Tap(Game.Find("AlertWindow/yesButtonText").GetComponent<TextMesh>().text == word ? "AlertWindow/yesButton" : "AlertWindow/noButton");
+		Game.Settle();
+		// The requested word passes the check; the other reports a fail and leaves for the planet.
+		Assert.True(Game.ServerSaw("cmd=botBan planetId=planet-jcbot success=true"), Game.Screen());
+		Assert.NotNull(Game.Find("FleetWindow/dispatchView/dispatchButton"));
+	}
+
+	[Fact]
 	public void GalaxyPicksPlanetsAndSavesLoadsMap () {
 		Game.Boot("JcGalaxy");
 		Game.Settle();
