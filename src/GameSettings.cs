@@ -12,9 +12,9 @@ public class GameSettings {
 		""build"": { ""version"": ""1.0.0"", ""projectKey"": ""space-client"" },
 		""definition"": {
 			""data"": {
-				""moreGamesURL"": ""http://www.game-backend.example/colonyattack/more/"",
-				""storeURL"": ""http://www.game-backend.example/colonyattack/store/"",
-				""rateURL"": ""http://www.game-backend.example/colonyattack/rate/""
+				""moreGamesURL"": ""http://www.game-backend.example/more/"",
+				""storeURL"": ""http://www.game-backend.example/store/"",
+				""rateURL"": ""http://www.game-backend.example/rate/""
 			},
 			""alerts"": {
 				""ShopWindow"": { ""alerts"": [

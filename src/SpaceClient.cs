@@ -222,17 +222,19 @@ public class SpaceClient
 		planet.commanders.active = targetCommander = (targetCommander == -1) ? realCommander : targetCommander;
 
 		realExpSpendAttack = planet.commanders.attackExp;
-		updateExpSpendAttack = Mathf.Max(realExpSpendAttack, updateExpSpendAttack);
+		int pendingAttack = Mathf.Max(realExpSpendAttack, updateExpSpendAttack);
+		updateExpSpendAttack = realExpSpendAttack;
 		// Reapplies unconfirmed local spending on top of the fresh server numbers, so the shown
 		// values keep the pending change.
-		if (realExpSpendAttack != updateExpSpendAttack) {
-			SpendExpAttack(updateExpSpendAttack);
+		if (realExpSpendAttack != pendingAttack) {
+			SpendExpAttack(pendingAttack);
 		}
 
 		realExpSpendDefense = planet.commanders.defenseExp;
-		updateExpSpendDefense = Mathf.Max(realExpSpendDefense, updateExpSpendDefense);
-		if (realExpSpendDefense != updateExpSpendDefense) {
-			SpendExpDefense(updateExpSpendDefense);
+		int pendingDefense = Mathf.Max(realExpSpendDefense, updateExpSpendDefense);
+		updateExpSpendDefense = realExpSpendDefense;
+		if (realExpSpendDefense != pendingDefense) {
+			SpendExpDefense(pendingDefense);
 		}
 
 		GameWindow.RaisePlanetUpdated();
