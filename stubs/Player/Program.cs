@@ -55,6 +55,10 @@ public static class Program {
 			} catch (Exception e) {
 				Console.WriteLine(e);
 			}
+			// The game's own quit button (Application.Quit) ends the player too.
+			if (EngineHost.QuitRequested) {
+				return 0;
+			}
 		}
 		return 0;
 	}

@@ -217,19 +217,27 @@ namespace UnityEngine {
 			return null;
 		}
 
-		// Names separated by '/'; a part "@text" is the first active child that shows that text in a
-		// TextMesh of its own or below (list rows and menu tabs are copies of one template, alike by name).
+		// Names separated by '/'; a part "@text" is an active child that shows that text in a TextMesh of its
+		// own or below (list rows and menu tabs are copies of one template, alike by name), a part "*" any
+		// child; the first that leads to the rest of the path is taken.
 		internal static GameObject FindPath (string path) {
 			string[] parts = path.Trim('/').Split('/');
 			foreach (GameObject root in Roots()) {
 				if (root.name != parts[0]) continue;
-				Transform t = root.tr;
-				for (int i = 1; i < parts.Length && t != null; i++) {
-					string part = parts[i];
-					t = !part.StartsWith("@") ? t.Find(part) : t.children.Find(c => c.go.activeInHierarchy
-						&& c.go.GetComponentsInChildren<TextMesh>().Any(m => m.text != null && m.text.Contains(part.Substring(1))));
-				}
+				Transform t = Follow(root.tr, parts, 1);
 				if (t != null) return t.go;
+			}
+			return null;
+		}
+
+		static Transform Follow (Transform t, string[] parts, int i) {
+			if (i == parts.Length) return t;
+			string part = parts[i];
+			foreach (Transform c in t.children.ToArray()) {
+				bool match = part == "*" || (part.StartsWith("@") ? c.go.activeInHierarchy
+					&& c.go.GetComponentsInChildren<TextMesh>().Any(m => m.text != null && m.text.Contains(part.Substring(1))) : c.go.name == part);
+				Transform found = match ? Follow(c, parts, i + 1) : null;
+				if (found != null) return found;
 			}
 			return null;
 		}
