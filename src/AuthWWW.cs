@@ -34,8 +34,6 @@ public class AuthWWWForm {
 /// connection error with no json.
 /// </summary>
 public class AuthWWW {
-	public const int CONNECTION_ERROR_CODE = 999;
-
 	public readonly AuthWWWForm form = new AuthWWWForm();
 	private readonly string url;
 	private readonly string projectKey;
@@ -70,9 +68,9 @@ public class AuthWWW {
 		Result result = new Result();
 		JSONWrapper error = null;
 		if (!string.IsNullOrEmpty(www.error)) {
-			result.error = new ErrorResponse(CONNECTION_ERROR_CODE, www.error, false);
+			result.error = new ErrorResponse(SpaceClient.ERROR_CODE_NO_CONNECTION, www.error, false);
 		} else if (!JSONWrapper.TryParse(www.text, out result.json)) {
-			result.error = new ErrorResponse(CONNECTION_ERROR_CODE, "The reply is not JSON", false);
+			result.error = new ErrorResponse(SpaceClient.ERROR_CODE_NO_CONNECTION, "The reply is not JSON", false);
 		} else if (result.json.Get("error", ref error)) {
 			result.error = new ErrorResponse(error.GetInt("code", 0), error.GetString("desc", string.Empty), true);
 		}

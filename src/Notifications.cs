@@ -28,9 +28,6 @@ public class Notifications {
 		Push.TokenChanged += delegate(string token) {
 			if (OnNewToken != null) OnNewToken(token);
 		};
-		Push.Received += delegate(string id, string message, string payload) {
-			if (OnNotification != null) OnNotification(id, message, new JSONWrapper(string.IsNullOrEmpty(payload) ? "{}" : payload));
-		};
 	}
 
 	/// <summary>

@@ -17,12 +17,10 @@ public class QuadData {
 	public QuadVertex bottomLeft = new QuadVertex();
 	public QuadVertex bottomRight = new QuadVertex();
 	public float meshWidth;
-	public float meshHeight;
 
 	// A quad of the given size centred on the origin.
 	public QuadData(float width, float height) {
 		meshWidth = width;
-		meshHeight = height;
 		topLeft.pos = new Vector3(-width * 0.5f, -height * 0.5f, 0f);
 		topRight.pos = new Vector3(width * 0.5f, -height * 0.5f, 0f);
 		bottomLeft.pos = new Vector3(-width * 0.5f, height * 0.5f, 0f);

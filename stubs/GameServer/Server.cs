@@ -129,7 +129,7 @@ namespace GameServer {
 		/// The reply to one request, given its form fields. Always a JSON object; errors are reported
 		/// inside it as {"error": {"code", "desc"}}, never by the HTTP status.
 		/// </summary>
-		public static JsonObject Reply(IDictionary<string, string> form) {
+		private static JsonObject Reply(IDictionary<string, string> form) {
 			long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 			JsonObject world = ReadJson("world.json") as JsonObject ?? new JsonObject();
 			string cmd = Field(form, "cmd");

@@ -8,7 +8,6 @@ namespace UnityEngine {
 	public class Camera : Behaviour {
 		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
 		public float orthographicSize = 5f;
-		public int cullingMask = -1;
 		public float fov = 60f;
 		internal float nearClipPlane = 0.3f;
 		public int pixelWidth { get { return Screen.width; } }

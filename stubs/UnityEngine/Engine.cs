@@ -337,7 +337,6 @@ namespace UnityEngine {
 		}
 
 		// ---- scenes and placeholders ----
-		internal static string loadedLevel = "";
 
 		static Type ScriptType (string name) {
 			return AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic)
@@ -353,7 +352,6 @@ namespace UnityEngine {
 			}
 			if (!additive) {
 				foreach (GameObject root in Roots()) if (!root.keepOnLoad) DestroyNow(root);
-				loadedLevel = name;
 			}
 			GameObject go = new GameObject(name);
 			go.placeholder = true;

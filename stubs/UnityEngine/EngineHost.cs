@@ -17,7 +17,6 @@ namespace UnityEngine {
 			Physics.target = null;
 			Random.rng = new System.Random(1);
 			TouchScreenKeyboard.current = null;
-			Engine.loadedLevel = "";
 			QuitRequested = false;
 		}
 

@@ -11,7 +11,6 @@ namespace UnityEngine {
 		public static bool isPlaying { get { return true; } }
 		public static string persistentDataPath { get { return dataPath; } }
 		public static string temporaryCachePath { get { return Path.Combine(dataPath, "Caches"); } }
-		public static string loadedLevelName { get { return Engine.loadedLevel; } }
 		public static void LoadLevel (string name) { Engine.LoadLevel(name, false); }
 		public static void LoadLevelAdditive (string name) { Engine.LoadLevel(name, true); }
 		public static void OpenURL (string url) { Debug.Log("Application.OpenURL: " + url); }
@@ -34,7 +33,6 @@ namespace UnityEngine {
 	public struct Touch {
 		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
 		public TouchPhase phase { get; set; }
 	}
 
@@ -42,7 +40,6 @@ namespace UnityEngine {
 		internal static Touch[] current = new Touch[0];
 		public static Touch[] touches { get { return (Touch[])current.Clone(); } }
 		public static int touchCount { get { return current.Length; } }
-		public static Vector3 mousePosition { get { return current.Length > 0 ? (Vector3)current[0].position : Vector3.zero; } }
 	}
 
 	public static class Screen {

@@ -12,14 +12,13 @@ namespace UnityEngine {
 		public void AddField (string fieldName, int i) { AddField(fieldName, i.ToString()); }
 	}
 
-	public class WWW : IDisposable {
+	public class WWW {
 		static HttpClient client;
 		static System.Net.IWebProxy clientProxy;
 		static readonly object gate = new object();
 		static readonly TimeSpan timeout = TimeSpan.FromSeconds(30);
 		readonly Task task;
 		string result = "", failure;
-		byte[] data = new byte[0];
 
 		public WWW (string url) : this(url, null) { }
 		public WWW (string url, WWWForm form) {
@@ -29,11 +28,9 @@ namespace UnityEngine {
 
 		public bool isDone { get { return task.IsCompleted; } }
 		public string text { get { return isDone ? result : ""; } }
-		public byte[] bytes { get { return isDone ? data : new byte[0]; } }
 		public string error { get { return isDone ? failure : null; } }
 		// Asset bundles cannot be read here.
 		public AssetBundle assetBundle { get { return null; } }
-		public void Dispose () { }
 
 		// Blocks until the request completed (the client's timeout ends it after ~30 s).
 		internal bool WaitDone () {
@@ -58,11 +55,9 @@ namespace UnityEngine {
 				HttpResponseMessage response = form == null ? await c.GetAsync(url).ConfigureAwait(false)
 					: await c.PostAsync(url, new FormUrlEncodedContent(form.fields)).ConfigureAwait(false);
 				byte[] body = await response.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
-				data = body;
 				result = Encoding.UTF8.GetString(body);
 				if (!response.IsSuccessStatusCode) failure = (int)response.StatusCode + " " + response.ReasonPhrase;
 			} catch (Exception e) {
-				data = new byte[0];
 				result = "";
 				failure = e is TaskCanceledException ? "Request timeout" : e.InnerException != null ? e.InnerException.Message : e.Message;
 			}

@@ -84,13 +84,13 @@ public class AccountTests {
 
 	[Fact]
 	public void StartWithoutConnectionWaitsAndRetriesUntilTheServerAnswers () {
+		StartSignedIn("Alnitak");
 		IWebProxy server = HttpClient.DefaultProxy;
 		TcpListener closed = new TcpListener(IPAddress.Loopback, 0);
 		closed.Start();
 		int deadPort = ((IPEndPoint)closed.LocalEndpoint).Port;
 		closed.Stop();
 		try {
-			StartSignedIn("Alnitak");
 			HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + deadPort);
 			// While the start's windows still load the waiting window is not shown; the retry 5 s later shows it.
 			Assert.True(RunUntilReal(() => Game.Find("WaitingWindow") != null, 8), "no waiting window");
