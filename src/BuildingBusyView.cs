@@ -172,7 +172,7 @@ public class BuildingBusyView : SubWindow
 			// Level -1 means not yet built, so the target is level 1; otherwise it is the next
 			// level.
 			actionText.text = building.level == -1 ? "Building.":"Upgrading.";
-			targetText.text = "Level " + (building.level == -1 ? 1 : building.level+1);
+			targetText.text = "Level " + (building.level == -1 ? 1 : building.level+2);
 		} else if (building.status.type == "r") {
 			actionText.text = "Researching.";
 			Research research = building.planet.GetResearch(building.status.research) ?? new Research();

@@ -43,10 +43,7 @@ public class Planet : IJSONEncodable, IJSONEntity {
 	/// </summary>
 	public int maxMetal { get { return Codex.instance.STORAGE_BASE_METAL + (int)GetBonus("sbm")-1;} }
 	public int maxCrystal{ get { return Codex.instance.STORAGE_BASE_CRYSTAL + (int)GetBonus("sbc")-1;} }
-	/// <summary>
-	/// Uses the crystal base value, with the gas bonus.
-	/// </summary>
-	public int maxGas 	{ get { return Codex.instance.STORAGE_BASE_CRYSTAL + (int)GetBonus("sbg")-1; } }
+	public int maxGas 	{ get { return Codex.instance.STORAGE_BASE_GAS + (int)GetBonus("sbg")-1; } }
 	public int maxNanites { get { return Codex.instance.STORAGE_BASE_NANITES + (int)GetBonus("sbn")-1; } }
 	public Color colour = new Color(1,1,1,1);
 	public Commander commanders { get; private set; }

@@ -34,8 +34,8 @@ public class ResearchPanel : MonoBehaviour
 		requirementsButton.input.inputAction += HandleRequirementsButtonAction;
 
 		// Refreshes on every enable so planet data that changed while the panel was hidden is
-		// shown again.
-		UpdateType();
+		// shown again; a new copy is enabled before ResearchView gives it a type, and Start shows it.
+		if (type != Research.Type.None) UpdateType();
 	}
 	//Opens the views listing the requirements for this research
 	private void HandleRequirementsButtonAction(InputElement element, InputElement.InputAction action, IInput input)

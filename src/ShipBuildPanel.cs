@@ -85,6 +85,7 @@ public class ShipBuildPanel : MonoBehaviour
 		// The counters can report values below zero; keep the input at 0 or more.
 		amount = Mathf.Max(0, amount);
 		buildAmountInput.SetText(amount.ToString());
+		UpdateType();
 	}
 	
 	void HandleRequirementsButtonAction(InputElement element, InputElement.InputAction action, IInput input)

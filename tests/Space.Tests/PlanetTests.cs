@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -48,7 +50,7 @@ public class PlanetTests {
 		Assert.Contains("Titanium Mine\nLevel: 2/3\nUPGRADE LEVEL 3", Game.Screen());
 		Tap("BuildingInfoWindow/buildingView/upgradeButton");
 		Assert.True(Game.ServerSaw("cmd=build planetId=planet-jbbuild buildingType=TitaniumMine useNanites=false"));
-		Assert.Contains("Upgrading. Please wait", Game.Screen());
+		Assert.Contains("Level 3\n5\nTitanium Mine\nUpgrading. Please wait", Game.Screen());
 		Assert.Equal("5", Game.Text("BuildingInfoWindow/busyView/BuildingBusyView(Clone)/speedCostText"));
 		Assert.Contains("BuildingAnimations/TitaniumMine_02", Models("TitaniumMine"));
 		Tap("BuildingInfoWindow/busyView/BuildingBusyView(Clone)/speedButton");
@@ -73,7 +75,12 @@ public class PlanetTests {
 	[Fact]
 	public void ResearchAndSpeedItUp () {
 		Boot("JbResearch");
+		TextWriter console = Console.Out;
+		StringWriter log = new StringWriter();
+		Console.SetOut(log);
 		Tap("GameWindow/researchButton");
+		Console.SetOut(console);
+		Assert.DoesNotContain("Exception", log.ToString());
 		Assert.Contains("Weapons\nLevel: 1/3", Game.Screen());
 		Tap("ResearchWindow/researchView/prefab(Clone)/selectButton");
 		Assert.True(Game.ServerSaw("cmd=research planetId=planet-jbresearch researchType=Weapons useNanites=false"));
@@ -87,7 +94,8 @@ public class PlanetTests {
 	public void BuildShipsThenSpeedOrCancel () {
 		Boot("JbShips");
 		Tap("GameWindow/fleetsButton");
-		Game.Type("FleetWindow/buildView/prefab(Clone)/buildAmountInput", "2");
+		Game.Type("FleetWindow/buildView/prefab(Clone)/buildAmountInput", "1");
+		Tap("FleetWindow/buildView/prefab(Clone)/incrementButton");
 		Assert.Contains("Corvette\n5\n2\n00:01:21\n1,200\n600", Game.Screen());
 		Tap("FleetWindow/buildView/prefab(Clone)/buildButton");
 		Assert.True(Game.ServerSaw("cmd=create planetId=planet-jbships shipType=Corvette amount=2 useNanites=false"));

@@ -111,7 +111,7 @@ public class RulesTests {
 	[Fact]
 	public void ResourcesGrowUpToTheCapAndAStoreOverItKeepsItsAmount () {
 		Game.Start();
-		Codex.instance.PopulateFromJSON(new JSONWrapper(@"{""STORAGE_BASE_METAL"": 1000, ""STORAGE_BASE_GAS"": 1000, ""STORAGE_BASE_CRYSTAL"": 1000,
+		Codex.instance.PopulateFromJSON(new JSONWrapper(@"{""STORAGE_BASE_METAL"": 1000, ""STORAGE_BASE_GAS"": 1000, ""STORAGE_BASE_CRYSTAL"": 2000,
 			""DEFAULT_METAL_PRODUCTION"": 1000, ""DEFAULT_GAS_PRODUCTION"": 1000, ""DEFAULT_CRYSTAL_PRODUCTION"": 0}"));
 		Planet planet = new Planet();
 		planet.PopulateFromJSON(new JSONWrapper(@"{""_id"": ""p1"", ""o"": ""me"", ""r"": {""m"": 990, ""g"": 1200, ""c"": 5}}"));
