@@ -16,6 +16,7 @@ public class GalaxyWindow : Window {
 
 	private List<GalaxyLabel> labels = new List<GalaxyLabel>();
 	private List<Planet> planets = new List<Planet>();
+	private Planet centre;
 
 	/// <summary>
 	/// Loads the systems around the player's planet and centres the map on the given planet when it
@@ -23,36 +24,36 @@ public class GalaxyWindow : Window {
 	/// </summary>
 	public void ShowPlanet(StringID planet) {
 		SpaceClient.Send(new GalaxyRequest(SpaceClient.planet.x, SpaceClient.planet.y), delegate(GalaxyRequest request, ClientError error) {
-			ClearAll();
 			planets = request.planets;
-			Planet centre = planets.Find(obj => obj._id == planet) ?? SpaceClient.planet;
-
-			foreach(Planet item in planets) {
-				if(labels.Exists(obj => obj.x == item.x && obj.y == item.y)) {
-					continue;
-				}
-
-				GameObject go = (GameObject)Instantiate(labelPrefab.gameObject);
-				go.SetActive(true);
-				go.transform.parent = labelPrefab.transform.parent;
-				go.transform.localPosition = labelPrefab.transform.localPosition + new Vector3(item.x - centre.x, item.y - centre.y, 0) * spacing;
-
-				GalaxyLabel label = go.GetComponent<GalaxyLabel>();
-				label.x = item.x;
-				label.y = item.y;
-				label.text.text = "X:" + item.x + " Y:" + item.y;
-				go.GetComponent<InputElement>().inputAction += HandleLabelAction;
-				labels.Add(label);
-			}
+			centre = planets.Find(obj => obj._id == planet) ?? SpaceClient.planet;
+			ClearAll();
 		});
 	}
 
 	/// <summary>
-	/// Removes every label from the map.
+	/// Removes every label from the map and lays out the loaded systems again.
 	/// </summary>
 	public void ClearAll() {
 		labels.ForEach(obj => Destroy(obj.gameObject));
 		labels.Clear();
+
+		foreach(Planet item in planets) {
+			if(labels.Exists(obj => obj.x == item.x && obj.y == item.y)) {
+				continue;
+			}
+
+			GameObject go = (GameObject)Instantiate(labelPrefab.gameObject);
+			go.SetActive(true);
+			go.transform.parent = labelPrefab.transform.parent;
+			go.transform.localPosition = labelPrefab.transform.localPosition + new Vector3(item.x - centre.x, item.y - centre.y, 0) * spacing;
+
+			GalaxyLabel label = go.GetComponent<GalaxyLabel>();
+			label.x = item.x;
+			label.y = item.y;
+			label.text.text = "X:" + item.x + " Y:" + item.y;
+			go.GetComponent<InputElement>().inputAction += HandleLabelAction;
+			labels.Add(label);
+		}
 	}
 
 	void HandleLabelAction(InputElement element, InputElement.InputAction action, IInput input) {

@@ -33,7 +33,7 @@ public class WindowManager : StaticScript {
 		get { return loads.Count > 0; }
 	}
 
-	// Open windows, oldest first; closed or destroyed ones drop out.
+	// Open windows, oldest first; a closed one stays until it is destroyed at the end of the frame.
 	public List<Window> windows {
 		get {
 			open.RemoveAll(obj => obj == null);
@@ -55,7 +55,6 @@ public class WindowManager : StaticScript {
 	public void HardLoadWindow<T>(string window, onWindowLoadComplete<T> onLoaded) where T : Window {
 		loads.Clear();
 		started.Clear();
-		open.Clear();
 		Expect<T>(onLoaded);
 		Application.LoadLevel(window);
 	}
@@ -80,7 +79,6 @@ public class WindowManager : StaticScript {
 	}
 
 	internal void Closed(Window window) {
-		open.Remove(window);
 		started.Remove(window);
 	}
 

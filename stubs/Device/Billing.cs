@@ -4,8 +4,11 @@ using System.Collections.Generic;
 
 namespace Device {
 	public static class Billing {
-		/// <summary>Store prices by product id; empty, so the game shows its "loading.." placeholder. A test may add some.</summary>
-		public static readonly Dictionary<string, string> prices = new Dictionary<string, string>();
+		/// <summary>Store prices by product id, one for each product the game asks the store about.</summary>
+		public static readonly Dictionary<string, string> prices = new Dictionary<string, string> {
+			{ "small_nanites", "$0.99" }, { "medium_nanites", "$4.99" }, { "large_nanites", "$9.99" }, { "elite", "$9.99" },
+			{ "huge_nanites", "$19.99" }, { "small_resources", "$1.99" }, { "massive_nanites", "$49.99" }, { "speed_bundle", "$2.99" }
+		};
 
 		static string acceptedReceipt;
 

@@ -21,6 +21,7 @@ namespace UnityEngine {
 		internal static List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
 		static List<Routine> routines = new List<Routine>();
 		static List<Object> destroyQueue = new List<Object>();
+		static List<KeyValuePair<string, bool>> levelQueue = new List<KeyValuePair<string, bool>>();
 		static List<Component> pendingAwake = new List<Component>();
 		static int suspend;
 		static int fillDepth = -1;
@@ -31,9 +32,11 @@ namespace UnityEngine {
 		internal static void Reset () {
 			// A script torn down here may make an object (OnDisable reaching for a manager); it goes too,
 			// or a static would keep it alive, outside the frame loop, into the next run.
-			for (int i = 0; i < 3 && objects.Any(go => go.tr.parentTr == null); i++)
-				foreach (GameObject go in objects.ToArray()) if (go.tr.parentTr == null) DestroyNow(go);
-			objects.Clear(); behaviours.Clear(); routines.Clear(); destroyQueue.Clear(); pendingAwake.Clear();
+			for (int i = 0; i < 3 && objects.Any(go => go.tr.parentTr == null); i++) {
+				foreach (GameObject go in objects.ToArray()) if (go.tr.parentTr == null) QueueDestroy(go);
+				ProcessDestroyQueue();
+			}
+			objects.Clear(); behaviours.Clear(); routines.Clear(); destroyQueue.Clear(); levelQueue.Clear(); pendingAwake.Clear();
 			assets.Clear();
 			suspend = 0; fillDepth = -1;
 		}
@@ -157,11 +160,13 @@ namespace UnityEngine {
 			destroyQueue.Add(o);
 		}
 
+		// What goes away together is all disabled (OnDisable) before any of it is destroyed, as in Unity.
 		internal static void ProcessDestroyQueue () {
 			while (destroyQueue.Count > 0) {
-				Object o = destroyQueue[0];
-				destroyQueue.RemoveAt(0);
-				DestroyNow(o);
+				Object[] batch = destroyQueue.ToArray();
+				destroyQueue.Clear();
+				foreach (GameObject go in batch.OfType<GameObject>()) if (go.activeInHierarchy) ChangeActivity(go, () => go.activeFlag = false);
+				foreach (Object o in batch) DestroyNow(o);
 			}
 		}
 
@@ -271,6 +276,11 @@ namespace UnityEngine {
 			RunRoutines(true);
 			inEndOfFrame = false;
 			ProcessDestroyQueue();
+			while (levelQueue.Count > 0) {
+				KeyValuePair<string, bool> level = levelQueue[0];
+				levelQueue.RemoveAt(0);
+				LoadLevel(level.Key, level.Value);
+			}
 		}
 
 		// ---- coroutines ----
@@ -344,6 +354,9 @@ namespace UnityEngine {
 				.FirstOrDefault(t => t.Name == name && typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract);
 		}
 
+		// Application.LoadLevel(Additive): as in Unity, the level is loaded at the end of the frame.
+		internal static void QueueLevel (string name, bool additive) { levelQueue.Add(new KeyValuePair<string, bool>(name, additive)); }
+
 		internal static void LoadLevel (string name, bool additive) {
 			Type type = ScriptType(name);
 			if (type == null) {
@@ -351,7 +364,8 @@ namespace UnityEngine {
 				return;
 			}
 			if (!additive) {
-				foreach (GameObject root in Roots()) if (!root.keepOnLoad) DestroyNow(root);
+				foreach (GameObject root in Roots()) if (!root.keepOnLoad) QueueDestroy(root);
+				ProcessDestroyQueue();
 			}
 			GameObject go = new GameObject(name);
 			go.placeholder = true;

@@ -20,7 +20,8 @@ namespace UnityEngine {
 			QuitRequested = false;
 		}
 
-		public static void LoadScene (string name) { Application.LoadLevel(name); }
+		// The player's first scene is in place before its first frame.
+		public static void LoadScene (string name) { Engine.LoadLevel(name, false); }
 
 		public static void Frame (float deltaTime) { Engine.Frame(deltaTime); }
 

@@ -11,8 +11,8 @@ namespace UnityEngine {
 		public static bool isPlaying { get { return true; } }
 		public static string persistentDataPath { get { return dataPath; } }
 		public static string temporaryCachePath { get { return Path.Combine(dataPath, "Caches"); } }
-		public static void LoadLevel (string name) { Engine.LoadLevel(name, false); }
-		public static void LoadLevelAdditive (string name) { Engine.LoadLevel(name, true); }
+		public static void LoadLevel (string name) { Engine.QueueLevel(name, false); }
+		public static void LoadLevelAdditive (string name) { Engine.QueueLevel(name, true); }
 		public static void OpenURL (string url) { Debug.Log("Application.OpenURL: " + url); }
 		public static void Quit () {
 			if (EngineHost.QuitRequested) return;

@@ -152,6 +152,7 @@ public class AccountTests {
 	[Fact]
 	public void NewPushTokenIsSentToTheServer () {
 		Game.Boot("Ankaa");
+		Assert.True(Game.ServerSaw("cmd=pushtoken token=" + Device.Push.token + " username=ankaa"));
 		try {
 			Device.Push.SetToken("device-token-1");
 			Game.Wait(1f);
@@ -207,8 +208,10 @@ public class AccountTests {
 		Assert.Null(Game.Find("AlertAccountWindow"));
 
 		OpenProfileTab("Logout");
-		Game.Tap("ProfileWindow/logoutView/logoutButton");
-		Game.WaitFor("UsernameWindow");
+		Assert.DoesNotContain("Exception", Game.Logged(() => {
+			Game.Tap("ProfileWindow/logoutView/logoutButton");
+			Game.WaitFor("UsernameWindow");
+		}));
 		Assert.False(SpaceClient.isLoggedIn);
 		Assert.Null(Game.Find("ProfileWindow"));
 

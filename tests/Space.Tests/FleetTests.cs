@@ -91,6 +91,7 @@ public class FleetTests {
 		Game.Tap("AlertWindow/yesButton");
 		Game.Settle();
 		Assert.True(Game.ServerSaw("cmd=galaxy.load"));
+		Assert.True(Shows("X:501 Y:499"), Game.Screen());
 	}
 
 	[Fact]
@@ -130,7 +131,7 @@ public class FleetTests {
 		Game.Tap("MailWindow/mailboxView/item(Clone)/reportButton");
 		Game.Settle();
 		Assert.True(Shows("Battle VS pirates"), Game.Screen());
-		Game.Tap("ViewBattleReportWindow/viewBattleOptionButton");
+		Assert.DoesNotContain("Exception", Game.Logged(() => Game.Tap("ViewBattleReportWindow/viewBattleOptionButton")));
 		Game.Settle();
 		Assert.NotNull(Game.Find("BattleWindow"));
 		// One exchange every 5 seconds, each told in a caption line.

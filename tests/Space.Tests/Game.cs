@@ -24,10 +24,11 @@ public static class Game {
 			HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + port);
 		}
 		lock (serverLog) { serverLog.Clear(); }
-		Restart.Statics();
 		string data = Path.Combine(Path.GetTempPath(), "space-tests-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(data);
+		// The last test's windows go first, while the statics they reach for (WindowManager's) are theirs.
 		EngineHost.Reset(data);
+		Restart.Statics();
 	}
 
 	/// <summary>
@@ -131,6 +132,20 @@ public static class Game {
 		SpaceClient.Send(request, (r, error) => { result = error; done = true; });
 		Assert.True(EngineHost.RunUntil(() => done, 30f), "no reply to " + typeof(T).Name);
 		return result;
+	}
+
+	/// <summary>Runs the steps and returns what the game logged meanwhile; it goes on to the console too.</summary>
+	public static string Logged (Action steps) {
+		TextWriter console = Console.Out;
+		StringWriter log = new StringWriter();
+		Console.SetOut(log);
+		try {
+			steps();
+		} finally {
+			Console.SetOut(console);
+			console.Write(log);
+		}
+		return log.ToString();
 	}
 
 	public static bool ServerSaw (string text) {

@@ -14,7 +14,7 @@ public class ShopTests {
 		Game.Tap("ShopWindow/packs/medium_nanites/buyButton");
 		Game.Wait(2f);
 		Assert.False(Game.ServerSaw("cmd=purchase"));
-		Assert.Equal("loading..", Game.Find("ShopWindow/packs/medium_nanites/costText").GetComponent<TextMesh>().text);
+		Assert.Equal("$4.99", Game.Find("ShopWindow/packs/medium_nanites/costText").GetComponent<TextMesh>().text);
 		Device.Billing.AcceptNext("receipt-1");
 		Game.Tap("ShopWindow/packs/medium_nanites/buyButton");
 		Assert.True(Saw("cmd=purchase planetId=planet-jgshop userId=jgshop type=medium_nanites receipt=receipt-1"));
