@@ -1,6 +1,4 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -75,12 +73,7 @@ public class PlanetTests {
 	[Fact]
 	public void ResearchAndSpeedItUp () {
 		Boot("JbResearch");
-		TextWriter console = Console.Out;
-		StringWriter log = new StringWriter();
-		Console.SetOut(log);
-		Tap("GameWindow/researchButton");
-		Console.SetOut(console);
-		Assert.DoesNotContain("Exception", log.ToString());
+		Assert.DoesNotContain("Exception", Game.Logged(() => Tap("GameWindow/researchButton")));
 		Assert.Contains("Weapons\nLevel: 1/3", Game.Screen());
 		Tap("ResearchWindow/researchView/prefab(Clone)/selectButton");
 		Assert.True(Game.ServerSaw("cmd=research planetId=planet-jbresearch researchType=Weapons useNanites=false"));
