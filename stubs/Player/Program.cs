@@ -1,7 +1,8 @@
 // Stands in for the Unity player: loads the first scene, InitWindow, and runs frames of 1/30 s of
 // game time as fast as it can, reading one command a line from standard input:
 //   tap PATH | type PATH TEXT | wait SECONDS | screen | quit
-// PATH names an object by its place in the tree, e.g. GameWindow/planetButton.
+// PATH names an object by its place in the tree, e.g. GameWindow/planetButton; tap takes the rest of
+// the line as its PATH, which may hold spaces (@Exit App).
 using System;
 using System.Globalization;
 using System.IO;
@@ -34,7 +35,7 @@ public static class Program {
 			try {
 				switch (parts[0]) {
 				case "tap":
-					EngineHost.Tap(parts[1]);
+					EngineHost.Tap(line.Substring(4));
 					break;
 				case "type":
 					EngineHost.Type(parts[1], parts.Length > 2 ? parts[2] : string.Empty);

@@ -406,6 +406,17 @@ namespace UnityEngine {
 			return false;
 		}
 
+		static bool IsView (Type t) {
+			for (; t != null; t = t.BaseType) if (t.Name == "SubWindow") return true;
+			return false;
+		}
+
+		// A scene is saved with the views its window switches between (its SubWindows) hidden; the window shows one.
+		static GameObject Hidden (GameObject go, bool hidden) {
+			if (hidden) go.SetActive(false);
+			return go;
+		}
+
 		static bool IsList (Type t) { return t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>); }
 		static bool IsPlainSerializable (Type t) {
 			return t.IsClass && !t.IsAbstract && t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Object).IsAssignableFrom(t)
@@ -443,7 +454,7 @@ namespace UnityEngine {
 						if (f.Name.EndsWith("oader")) ((GameObject)f.GetValue(obj)).SetActive(false);
 					}
 					else if (ft == typeof(Transform)) f.SetValue(obj, Child(host, f.Name).tr);
-					else if (Concrete(ft) != null) f.SetValue(obj, Held(host, f.Name, ft) ?? AddFilled(Child(host, f.Name), Concrete(ft), depth - 1));
+					else if (Concrete(ft) != null) f.SetValue(obj, Held(host, f.Name, ft) ?? AddFilled(Hidden(Child(host, f.Name), IsWindow(obj.GetType()) && IsView(ft)), Concrete(ft), depth - 1));
 				} else if (v == null) {
 					if (ft == typeof(string)) f.SetValue(obj, "");
 					else if (ft.IsArray) f.SetValue(obj, Array.CreateInstance(ft.GetElementType(), 0));

@@ -1,7 +1,9 @@
 // Stands in for the game's scene data, which does not exist here: the parts a scene holds that no
-// serialized field of its window script points at, so the placeholder fill cannot make them. They
-// are made before the window script, which looks for them on enable.
+// serialized field of its window script points at, so the placeholder fill cannot make them, parts
+// that sit inside others, and lists with an entry per item of the game's data. They are made before
+// the window script, which looks for them on enable.
 using System;
+using System.Collections;
 using System.Reflection;
 
 namespace UnityEngine {
@@ -19,6 +21,31 @@ namespace UnityEngine {
 				Add(root, "ResourcesPanel", "ResourcesPanel");
 				// The mission guidance arrow; it finds the GameWindow camera by tag, so the scene leaves guiCamera empty.
 				Add(root, "MissionGuidance", "MissionGuidance", c => Set(c, "guiCamera", null));
+				// The back button, which the mission guidance finds by name.
+				Add(root, "closeButton", "InputElement", c => Child(c.go, "CloseMenuButton"));
+				break;
+			case "BuildingInfoWindow":
+				// Where the mission guidance's speed-up arrow points.
+				Child(root, "SpeedUpArrowTarget");
+				// The upgrade's button, label, next level, time and costs sit in upgradeContainer, which a
+				// building at its top level hides.
+				Add(root, "buildingView", "BuildingView", view => {
+					Transform container = ((GameObject)view.GetType().GetField("upgradeContainer").GetValue(view)).transform;
+					foreach (string part in new string[] { "nextLevelText", "timeText", "nextBonusText", "metalCostText", "powerCostText", "upgradeButtonText", "upgradeButton", "requirementsButton" }) {
+						((Component)view.GetType().GetField(part).GetValue(view)).transform.parent = container;
+					}
+				});
+				break;
+			case "MissionWindow":
+				// Where the mission guidance's objective arrow points.
+				Child(root, "HelpTextTarget");
+				break;
+			case "LeaderboardWindow":
+				// The league overview: a bar and a button per league the codex holds.
+				Add(root, "leagueIntroView", "LeagueIntroView", view => {
+					Entries(view, "items", "_leagues");
+					Entries(view, "leagueButtons", "_leagues");
+				});
 				break;
 			case "PlanetWindow":
 				// A building site per Building.Type but None: its BuildingSelector, and the building's
@@ -70,6 +97,11 @@ namespace UnityEngine {
 			case "FlagShipWindow":
 				// The commander tab, a CommanderView in the window's commanderView.
 				Add(root, "commanderView", "CommanderView");
+				// The medals tab: a count and an XP label per medal the codex holds.
+				Add(root, "medalView", "MedalView", view => {
+					Entries(view, "medalCounts", "_medalExp");
+					Entries(view, "medalExp", "_medalExp");
+				});
 				break;
 			case "ProfileWindow":
 				// The options tab, an OptionsView in the window's optionsView, with its sound, fleet
@@ -102,11 +134,12 @@ namespace UnityEngine {
 		}
 
 		// Adds the script of that class, filled, to a new child of that name (or to parent itself when the
-		// name is null); set runs before its Awake. Nothing is made when the class does not exist.
+		// name is null); set runs before its Awake. A view (SubWindow) of the window starts hidden, as in Fill.
+		// Nothing is made when the class does not exist.
 		static Component Add (GameObject parent, string child, string script, Action<Component> set = null, int depth = FillLevels) {
 			Type type = ScriptType(script);
 			if (type == null) return null;
-			return AddFilled(child == null ? parent : Child(parent, child), type, depth, set);
+			return AddFilled(child == null ? parent : Hidden(Child(parent, child), parent.tr.parentTr == null && IsView(type)), type, depth, set);
 		}
 
 		// Points a reference field at value, dropping the blank placeholder the fill put there.
@@ -114,6 +147,18 @@ namespace UnityEngine {
 			FieldInfo f = c.GetType().GetField(field);
 			DestroyNow(((Component)f.GetValue(c)).go);
 			f.SetValue(c, value);
+		}
+
+		// Fills a list or array field with a blank entry per item of a codex list: children 0, 1, … of a
+		// child named after the field.
+		static void Entries (Component c, string field, string codexList) {
+			FieldInfo f = c.GetType().GetField(field);
+			Type codex = Type.GetType("Codex, Assembly-CSharp"), type = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.GetGenericArguments()[0];
+			int count = ((ICollection)codex.GetField(codexList, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(codex.GetField("instance").GetValue(null))).Count;
+			Array entries = Array.CreateInstance(type, count);
+			GameObject holder = Child(c.go, field);
+			for (int i = 0; i < count; i++) entries.SetValue(AddFilled(Child(holder, i.ToString()), type, FillLevels), i);
+			f.SetValue(c, f.FieldType.IsArray ? entries : Activator.CreateInstance(f.FieldType, entries));
 		}
 
 		static void SetEnum (Component c, string field, string value) {

@@ -26,6 +26,10 @@ public class InfoTests {
 		string screen = Game.Screen();
 		Assert.Contains("Division 1", screen);
 		Assert.Contains("zara\n600", screen);
+		// Each league's button shows that league's first division.
+		Game.TapTab("Leagues");
+		Game.Tap("LeaderboardWindow/leagueIntroView/leagueButtons/1");
+		Assert.True(Game.ServerSaw("cmd=leaderboard.planetLeague page=3"));
 
 		Game.TapTab("Alliances");
 		Assert.Contains("Outer Rim", Game.Screen());

@@ -45,8 +45,8 @@ public class PlanetTests {
 	public void UpgradeABuildingAndSpeedItUp () {
 		Boot("JbBuild");
 		Tap("PlanetWindow/TitaniumMine");
-		Assert.Contains("Titanium Mine\nLevel: 2/3\nUPGRADE LEVEL 3", Game.Screen());
-		Tap("BuildingInfoWindow/buildingView/upgradeButton");
+		Assert.Contains("Titanium Mine\nLevel: 2/3\nMines titanium.\nTitanium income +20%\nUPGRADE LEVEL 3", Game.Screen());
+		Tap("BuildingInfoWindow/buildingView/upgradeContainer/upgradeButton");
 		Assert.True(Game.ServerSaw("cmd=build planetId=planet-jbbuild buildingType=TitaniumMine useNanites=false"));
 		Assert.Contains("Upgrading. Please wait", Game.Screen());
 		Assert.Equal("5", Game.Text("BuildingInfoWindow/busyView/BuildingBusyView(Clone)/speedCostText"));
@@ -54,19 +54,20 @@ public class PlanetTests {
 		Tap("BuildingInfoWindow/busyView/BuildingBusyView(Clone)/speedButton");
 		Assert.True(Game.ServerSaw("cmd=speed.construction planetId=planet-jbbuild buildingType=TitaniumMine"));
 		Assert.Contains("Titanium Mine\nLevel: 3/3", Game.Screen());
+		Assert.False(Game.Find("BuildingInfoWindow/buildingView/upgradeContainer/upgradeButton").activeInHierarchy);
 		Assert.Equal(45f, SpaceClient.planet.resources.nanites);
 		// Short of the cost, the upgrade offers the nanite conversion instead.
 		Game.Send(new Ask("test.lowResources"));
 		Tap("GameWindow/closeButton");
 		Tap("PlanetWindow/PowerPlant");
-		Tap("BuildingInfoWindow/buildingView/upgradeButton");
+		Tap("BuildingInfoWindow/buildingView/upgradeContainer/upgradeButton");
 		Assert.Equal("1", Game.Text("NotEnoughResourcesWindow/nanitesRequiredText"));
 		Tap("NotEnoughResourcesWindow/convertButton");
 		Assert.True(Game.ServerSaw("cmd=build planetId=planet-jbbuild buildingType=PowerPlant useNanites=true"));
 		// A building whose requirements are not met offers them instead of the upgrade.
 		Tap("GameWindow/closeButton");
 		Tap("PlanetWindow/SensorArray");
-		Tap("BuildingInfoWindow/buildingView/requirementsButton");
+		Tap("BuildingInfoWindow/buildingView/upgradeContainer/requirementsButton");
 		Assert.Contains("Requirements for: Sensor Array Level 1\nShip Yard\nLevel: 3", Game.Screen());
 	}
 

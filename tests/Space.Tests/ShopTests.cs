@@ -71,6 +71,12 @@ public class ShopTests {
 		Game.Tap("MissionWindow/redeemButton");
 		Assert.True(Saw("cmd=reward.mission"));
 		Game.Wait(1f);
+		// An unfinished mission's window points at its objective.
+		SpaceClient.user.tutorialStage = 0;
+		SpaceClient.user.tutorialCompleted = false;
+		SpaceClient.user.mailBox.totalMail = 0;
+		Game.Wait(0.5f);
+		Assert.Contains("Mission Objective", Game.Screen());
 	}
 
 	[Fact]
