@@ -254,7 +254,10 @@ namespace UnityEngine {
 				if (type.IsInstanceOfType(go)) list.Add(go);
 				foreach (Component c in go.comps) if (type.IsInstanceOfType(c) && !c.destroyed) list.Add(c);
 			}
-			return list.ToArray();
+			// An array of the asked type, as Unity's, so scripts may cast it (as BuildingSelector[]).
+			Object[] found = (Object[])Array.CreateInstance(type, list.Count);
+			list.CopyTo(found);
+			return found;
 		}
 
 		// ---- frame loop ----
@@ -468,7 +471,11 @@ namespace UnityEngine {
 						if (f.Name.EndsWith("oader")) ((GameObject)f.GetValue(obj)).SetActive(false);
 					}
 					else if (ft == typeof(Transform)) f.SetValue(obj, Child(host, f.Name).tr);
-					else if (Concrete(ft) != null) f.SetValue(obj, Held(host, f.Name, ft) ?? AddFilled(Hidden(Child(host, f.Name), IsWindow(obj.GetType()) && IsView(ft)), Concrete(ft), depth - 1));
+					else if (Concrete(ft) != null) {
+						f.SetValue(obj, Held(host, f.Name, ft) ?? AddFilled(Hidden(Child(host, f.Name), IsWindow(obj.GetType()) && IsView(ft)), Concrete(ft), depth - 1));
+						// A scene's minus buttons (IncrementalButton) count down.
+						if (f.Name == "deincrementButton") ft.GetField("deincrement").SetValue(f.GetValue(obj), true);
+					}
 				} else if (v == null) {
 					if (ft == typeof(string)) f.SetValue(obj, "");
 					else if (ft.IsArray) f.SetValue(obj, Array.CreateInstance(ft.GetElementType(), 0));

@@ -90,6 +90,8 @@ public class PlanetTests {
 		Tap("GameWindow/fleetsButton");
 		Game.Type("FleetWindow/buildView/prefab(Clone)/buildAmountInput", "1");
 		Tap("FleetWindow/buildView/prefab(Clone)/incrementButton");
+		Tap("FleetWindow/buildView/prefab(Clone)/incrementButton");
+		Tap("FleetWindow/buildView/prefab(Clone)/deincrementButton");
 		Assert.Contains("Corvette\n5\n2\n00:01:21\n1,200\n600", Game.Screen());
 		Tap("FleetWindow/buildView/prefab(Clone)/buildButton");
 		Assert.True(Game.ServerSaw("cmd=create planetId=planet-jbships shipType=Corvette amount=2 useNanites=false"));

@@ -71,12 +71,15 @@ public class ShopTests {
 		Game.Tap("MissionWindow/redeemButton");
 		Assert.True(Saw("cmd=reward.mission"));
 		Game.Wait(1f);
-		// An unfinished mission's window points at its objective.
+		// An unfinished mission's window points at its objective, then the planet view at its building.
 		SpaceClient.user.tutorialStage = 0;
 		SpaceClient.user.tutorialCompleted = false;
 		SpaceClient.user.mailBox.totalMail = 0;
-		Game.Wait(0.5f);
+		Game.Tap("GameWindow/closeButton");
+		Game.Open("tutorialButton", "MissionWindow");
 		Assert.Contains("Mission Objective", Game.Screen());
+		Game.Tap("GameWindow/closeButton");
+		Assert.Contains("Select the building", Game.Screen());
 	}
 
 	[Fact]

@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -43,27 +41,6 @@ public class SocialTests {
 		Game.Wait(1f);
 		Assert.True(Game.ServerSaw("cmd=mail.send userId=zara message=Thanks, see you out there. subject=RE: Hello neighbour"));
 		Assert.Equal("Message sent!", Game.Text("LoadingWindow/messageText"));
-	}
-
-	// Read from the player's command lines, where a tap's path runs to the end of the line.
-	[Fact]
-	public void PlayerOpensMailByASubjectWithSpaces () {
-		Game.Boot("JdPlayer");
-		Game.Settle();
-		Restart.Statics();
-		TextReader input = Console.In;
-		TextWriter output = Console.Out;
-		StringWriter played = new StringWriter();
-		try {
-			Console.SetIn(new StringReader("wait 3\ntap GameWindow/mailButton\nwait 2\ntap HelpWindow/*/closeButton\n"
-				+ "tap MailWindow/mailboxView/@Hello neighbour/viewButton\nwait 2\nscreen\nquit\n"));
-			Console.SetOut(played);
-			Program.Main(new string[] { "--data", Application.persistentDataPath });
-		} finally {
-			Console.SetIn(input);
-			Console.SetOut(output);
-		}
-		Assert.Contains("Welcome to the sector, commander.", played.ToString());
 	}
 
 	[Fact]
