@@ -98,9 +98,9 @@ public class AlertManager : StaticScript
             }
         }
 
-        // Only the first alert whose start-to-end window covers the current UTC time is considered
-        // each frame.
-        AlertItem item = alerts.Find(o => (DateTime)o.start <= DateTime.UtcNow && (DateTime)o.end >= DateTime.UtcNow);
+        // Only the first alert not yet opened whose start-to-end window covers the current UTC time
+        // is considered each frame.
+        AlertItem item = alerts.Find(o => !opened.Contains(o._id) && (DateTime)o.start <= DateTime.UtcNow && (DateTime)o.end >= DateTime.UtcNow);
 
         if (item != null)
         {

@@ -70,8 +70,8 @@ public class DispatchView : SubWindow {
 
 		}
 
-		// Picks up every ShipDispatchPanel under this object, including the prefab if it holds
-		// one.
+		// Picks up every ShipDispatchPanel under this object, including the template's, which has no
+		// ship type; Refresh keeps that one off.
 		dispatchPanels = GetComponentsInChildren<ShipDispatchPanel> ();
 	}
 	
@@ -196,7 +196,7 @@ public class DispatchView : SubWindow {
 			
 			int amount = ship==null?0:ship.amount;
 			
-			panel.gameObject.SetActive (true);
+			panel.gameObject.SetActive (panel.type != Ship.Type.None);
 			
 			if (panel.gameObject.activeSelf) {
 				

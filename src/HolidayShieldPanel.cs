@@ -38,9 +38,9 @@ public class HolidayShieldPanel : MonoBehaviour
 	//return a value in seconds, if negative we don't need to wait for the shield anymore.
 	float RechargeTime()
 	{
-		// Last holiday shield start plus the recharge period, minus now; negative means it can be
-		// bought.
-		return (SpaceClient.planet.holidayShield.sec + Codex.instance.SHIELD_HOLIDAY_RECHARGE - MongoDate.NowUTC.sec);
+		// Last holiday shield start minus now, in whole seconds before the float recharge period is
+		// added; negative means it can be bought.
+		return (SpaceClient.planet.holidayShield.sec - MongoDate.NowUTC.sec + Codex.instance.SHIELD_HOLIDAY_RECHARGE);
 	}
 
 	private void DoPurchase()

@@ -15,7 +15,7 @@ public class RookieAllianceItem : MonoBehaviour {
 }
 
 /// <summary>
-/// Rookie alliance leaderboard, rebuilt from scratch on each refresh.
+/// Rookie alliance leaderboard, asked for and rebuilt from scratch on each showing.
 /// </summary>
 public class RookieAlliancesView : SubWindow {
 	public RookieAllianceItem prefab;
@@ -23,8 +23,8 @@ public class RookieAlliancesView : SubWindow {
 	
 	List<RookieAllianceItem> items = new List<RookieAllianceItem>();
 	
-	override public void Refresh() {
-		base.Refresh();
+	override public void Show() {
+		base.Show();
 
 		SpaceClient.Send(new AllianceRookieLeaderboardRequest(), LeadboardLoaded);
 		

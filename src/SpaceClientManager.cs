@@ -85,7 +85,8 @@ public class SpaceClientManager : StaticScript {
 		if(SpaceClient.isLoggedIn) {
 			LoadingWindow.Hide();
 			WaitingWindow.Show(reason);
-			SchedulePing(MongoDate.NowUTC.AddSeconds(5));
+			// Five seconds on from the server's clock, which is the 1970 epoch before the first reply.
+			SchedulePing(SpaceClient.serverTime.AddSeconds(5 + (int)(System.DateTime.Now - SpaceClient.localTime).TotalSeconds));
 		}
 	}
 

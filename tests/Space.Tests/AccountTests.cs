@@ -15,6 +15,7 @@ public class AccountTests {
 		GlobalCameraInputHandler.SetEnabled(true);
 		SpaceClient.Init();
 		Assert.Null(Game.Send(new RegisterRequest(commander, "pw-" + commander)));
+		Restart.Statics();
 		EngineHost.Reset(Application.persistentDataPath);
 		EngineHost.LoadScene("InitWindow");
 	}
@@ -40,7 +41,7 @@ public class AccountTests {
 	/// Restarts the server stand-in on its port with the world of the test data and these reply files
 	/// (null: its own data); registered commanders are kept in a file across the restart.
 	/// </summary>
-	static void Serve (params string[] replies) {
+	internal static void Serve (params string[] replies) {
 		string dir = null;
 		if (replies.Length > 0) {
 			dir = Path.Combine(Path.GetTempPath(), "space-tests-server-" + Guid.NewGuid().ToString("N"));

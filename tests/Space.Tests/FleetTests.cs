@@ -24,6 +24,8 @@ public class FleetTests {
 		// The system's planets, NPC bases first; the first panel's attack button aims the dispatch at the pirates.
 		Game.Tap("GalaxyPlanetWindow/planetPrefab(Clone)/attackButton");
 		Game.Settle();
+		// A panel per ship type, the template's left out.
+		Assert.Contains("== FleetWindow\nCorvette\n5\n", Game.Screen());
 		Game.Type("FleetWindow/dispatchView/prefab(Clone)/dispatchAmountInput", "3");
 		Game.Tap("FleetWindow/dispatchView/dispatchButton");
 		Game.Settle();

@@ -52,6 +52,8 @@ public class InfoTests {
 
 	[Fact]
 	public void ServerAlertShowsOnceThenEliteOfferAndAnnouncements () {
+		// A server whose commanders outlive its restart below.
+		AccountTests.Serve();
 		Game.Boot("Carina");
 		Game.Tap(HelpPanel() + "/closeButton");
 		Game.WaitFor("AlertItemWindow");
@@ -74,6 +76,19 @@ public class InfoTests {
 
 		Game.Open("annoucementsButton", "AnnouncementsWindow");
 		Assert.Contains("Welcome to the server stand-in, commander.", Game.Screen());
+
+		// On the next start a new alert listed after the one seen opens.
+		try {
+			AccountTests.Serve("alerts", "{\"alerts\": [{\"_id\": \"welcome-1\", \"start\": {\"in\": -60}, \"end\": {\"in\": 600}},"
+				+ " {\"_id\": \"fleet-5\", \"title\": \"Fleet week\", \"start\": {\"in\": -60}, \"end\": {\"in\": 600}}]}");
+			Restart.Statics();
+			EngineHost.Reset(Application.persistentDataPath);
+			EngineHost.LoadScene("InitWindow");
+			Game.WaitFor("AlertItemWindow");
+			Assert.Contains("Fleet week", Game.Screen());
+		} finally {
+			AccountTests.Serve();
+		}
 	}
 
 	[Fact]

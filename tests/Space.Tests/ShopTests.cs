@@ -56,6 +56,14 @@ public class ShopTests {
 		Game.Tap("ShieldsWindow/shieldsView/panel/buyButton");
 		Assert.True(Saw("cmd=shield.buy"));
 		Game.Wait(1f);
+		// Each second either side of the end of the 30-day recharge shows its side, whatever the clock's low bits
+		// (a float sum of the dates is off by up to 64 s).
+		for (int age = 2592000 - 64; age <= 2592000 + 64; age++) {
+			if (Mathf.Abs(age - 2592000) < 2) continue;
+			SpaceClient.planet.holidayShield = new MongoDate(MongoDate.NowUTC.sec - age);
+			EngineHost.Frame(0.01f);
+			Assert.Equal(age < 2592000 ? "Available 1 days." : "7 days protection", Game.Text("ShieldsWindow/holidayShieldPanel/durationText"));
+		}
 		Game.Tap("ShieldsWindow/holidayShieldPanel/buyButton");
 		Game.Wait(1f);
 	}

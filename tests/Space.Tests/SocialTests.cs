@@ -107,6 +107,13 @@ public class SocialTests {
 		Assert.True(Game.ServerSaw("cmd=alliance.leave"));
 		Assert.Null(SpaceClient.planet.alliance);
 		Assert.True(Game.Find("AllianceWindow/createView").activeSelf);
+
+		// The rookie alliances to join are asked for once while their list shows.
+		Game.Open("feedbackButton", "FeedbackWindow");
+		Game.TapTab("Alliances");
+		Game.Wait(3f);
+		Assert.Contains("Outer Rim\n250", Game.Screen());
+		Assert.Equal(1, Game.serverLog.Count(line => line.Contains("cmd=leaderboard.rookieAllaince")));
 	}
 
 	[Fact]
