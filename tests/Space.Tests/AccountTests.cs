@@ -15,8 +15,7 @@ public class AccountTests {
 		GlobalCameraInputHandler.SetEnabled(true);
 		SpaceClient.Init();
 		Assert.Null(Game.Send(new RegisterRequest(commander, "pw-" + commander)));
-		Restart.Statics();
-		EngineHost.Reset(Application.persistentDataPath);
+		Game.Relaunch();
 		EngineHost.LoadScene("InitWindow");
 	}
 

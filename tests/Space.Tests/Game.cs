@@ -31,6 +31,12 @@ public static class Game {
 		Restart.Statics();
 	}
 
+	/// <summary>A new start on this install: the windows go, then the statics are as a new process has them.</summary>
+	public static void Relaunch () {
+		EngineHost.Reset(Application.persistentDataPath);
+		Restart.Statics();
+	}
+
 	/// <summary>
 	/// Starts the game as the player does: the first scene, InitWindow, with a fresh install. With a
 	/// commander name, that commander is registered first, so the start reconnects as a signed-in
@@ -46,8 +52,7 @@ public static class Game {
 			if (error != null) {
 				Assert.Null(Send(new LoginRequest(commander, "pw-" + commander)));
 			}
-			Restart.Statics();
-			EngineHost.Reset(Application.persistentDataPath);
+			Relaunch();
 		}
 		EngineHost.LoadScene("InitWindow");
 		Assert.True(EngineHost.RunUntil(() => Find("GameWindow") != null && Find("PlanetWindow") != null, 10f), "the planet view did not load");

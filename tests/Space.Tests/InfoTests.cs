@@ -85,8 +85,7 @@ public class InfoTests {
 		try {
 			AccountTests.Serve("alerts", "{\"alerts\": [{\"_id\": \"welcome-1\", \"start\": {\"in\": -60}, \"end\": {\"in\": 600}},"
 				+ " {\"_id\": \"fleet-5\", \"title\": \"Fleet week\", \"start\": {\"in\": -60}, \"end\": {\"in\": 600}}]}");
-			Restart.Statics();
-			EngineHost.Reset(Application.persistentDataPath);
+			Game.Relaunch();
 			EngineHost.LoadScene("InitWindow");
 			Game.WaitFor("AlertItemWindow");
 			Assert.Contains("Fleet week", Game.Screen());

@@ -95,8 +95,7 @@ public class RulesTests {
 	public void StoredPlanetIsReadBackOnTheNextStart () {
 		Game.Boot("JrZoë");
 		Planet planet = SpaceClient.planet;
-		Restart.Statics();
-		EngineHost.Reset(Application.persistentDataPath);
+		Game.Relaunch();
 		SpaceClient.Init();
 		Assert.NotSame(planet, SpaceClient.planet);
 		Assert.Equal("jrzoë", (string)SpaceClient.planet.owner);
