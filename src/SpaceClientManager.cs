@@ -85,7 +85,7 @@ public class SpaceClientManager : StaticScript {
 		if(SpaceClient.isLoggedIn) {
 			LoadingWindow.Hide();
 			WaitingWindow.Show(reason);
-			// Five seconds on from the server's clock, which is the 1970 epoch before the first reply.
+			// Five seconds on: the server's clock as last heard (the 1970 epoch before any reply) plus the time since.
 			SchedulePing(SpaceClient.serverTime.AddSeconds(5 + (int)(System.DateTime.Now - SpaceClient.localTime).TotalSeconds));
 		}
 	}
