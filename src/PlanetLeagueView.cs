@@ -25,8 +25,9 @@ public class PlanetLeagueView : PaginatedWindow
 
 	protected override void Reload()
 	{
-		// Set before base.Reload so the pagination bounds are already correct.
-		maxPages = Leagues.TotalLeaguePages();
+		// Set before base.Reload so the pagination bounds are already correct; maxPages is the last
+		// page index, one less than the count of divisions.
+		maxPages = Leagues.TotalLeaguePages() - 1;
 		base.Reload();
 
 		// track we are looking at divisions

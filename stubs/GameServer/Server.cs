@@ -3,9 +3,10 @@
 // server: it applies no game rules. It listens on 127.0.0.1, logs each request on one line, and
 // answers every command with serverTime, the echoed cmdId, codexVersion and the codex when the
 // client's is older, the user and planet of the signed-in commander (from world.json), and
-// replies/<cmd>.json merged in. register and login remember the name and hand back a userKey
-// (changePassword keeps the new password and email); a request whose userKey does not match gets
-// the error 996 (no such user). In the data files a date
+// replies/<cmd>.json merged in; user.planet of a registered commander gives that commander's own
+// planet. register and login remember the name and hand back a userKey (changePassword keeps the
+// new password and email); a request whose userKey does not match gets the error 996 (no such
+// user). In the data files a date
 // may be written {"in": seconds from now}, and a string "$user", "$planet" or "$<form field>" is
 // filled in per request.
 using System;
@@ -192,6 +193,16 @@ namespace GameServer {
 				}
 				if (cmd == "galaxy.load" && account != null && account.galaxy != null) {
 					reply["data"] = account.galaxy;
+				}
+				// A registered commander's planet is their own, as their planet reply gives it.
+				Account owner = null;
+				if (cmd == "user.planet") {
+					lock (sync) {
+						accounts.TryGetValue(Field(form, "userId").ToLowerInvariant(), out owner);
+					}
+				}
+				if (owner != null) {
+					reply["userPlanet"] = PlanetOf(world, owner);
 				}
 			}
 			JsonObject resolved = (JsonObject)Resolve(reply, now, account, form);

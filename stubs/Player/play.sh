@@ -9,6 +9,8 @@ mkdir -p "$data"
 log="$data/gameserver.log"
 dotnet build stubs/Player -v q -nologo >&2
 dotnet build stubs/GameServer -v q -nologo >&2
+# The log exists before the wait loop reads it, whether or not the server has opened it yet.
+: >"$log"
 dotnet run --no-build --project stubs/GameServer -- --port 0 --users "$data/users.json" >"$log" 2>&1 &
 server=$!
 trap 'kill $server 2>/dev/null || true' EXIT

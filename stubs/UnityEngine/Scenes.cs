@@ -29,12 +29,7 @@ namespace UnityEngine {
 				Child(root, "SpeedUpArrowTarget");
 				// The upgrade's button, label, next level, time and costs sit in upgradeContainer, which a
 				// building at its top level hides.
-				Add(root, "buildingView", "BuildingView", view => {
-					Transform container = ((GameObject)view.GetType().GetField("upgradeContainer").GetValue(view)).transform;
-					foreach (string part in new string[] { "nextLevelText", "timeText", "nextBonusText", "metalCostText", "powerCostText", "upgradeButtonText", "upgradeButton", "requirementsButton" }) {
-						((Component)view.GetType().GetField(part).GetValue(view)).transform.parent = container;
-					}
-				});
+				Add(root, "buildingView", "BuildingView", view => Within(view, "upgradeContainer", "nextLevelText", "timeText", "nextBonusText", "metalCostText", "powerCostText", "upgradeButtonText", "upgradeButton", "requirementsButton"));
 				break;
 			case "MissionWindow":
 				// Where the mission guidance's objective arrow points.
@@ -64,9 +59,13 @@ namespace UnityEngine {
 				break;
 			case "FleetWindow":
 				// The shipyard's build list: its template panel, which BuildView clones for the other ships, is the Fighter's.
+				// The panel's time and costs sit in selectedView, which no ships to build hides.
 				Add(root, "buildView", "BuildView", view => {
 					GameObject prefab = (GameObject)view.GetType().GetField("prefab").GetValue(view);
-					Add(prefab, null, "ShipBuildPanel", c => SetEnum(c, "type", "Fighter"));
+					Add(prefab, null, "ShipBuildPanel", c => {
+						SetEnum(c, "type", "Fighter");
+						Within(c, "selectedView", "timeText", "metalText", "gasText");
+					});
 				});
 				Add(root, "shipyardBusyView", "LoadBuildingBusyView", c => SetEnum(c, "type", "ShipYard"));
 				// The colour tab's colour wheel: a textured mesh whose FleetColourButton reads the pixel under the tap.
@@ -118,6 +117,13 @@ namespace UnityEngine {
 				Component results = Add(root, "resultsView", "ScanResultsView");
 				Add(root, "costView", "ScanCostView", c => Set(c, "resultsView", results));
 				break;
+			case "FeedbackWindow":
+				// A rookie alliance row's name opens that alliance.
+				Add(root, "alliancesView", "RookieAlliancesView", view => {
+					Component row = (Component)view.GetType().GetField("prefab").GetValue(view);
+					SetEnum((Component)row.GetType().GetField("profile").GetValue(row), "profileType", "Alliance");
+				});
+				break;
 			case "AlertAccountWindow":
 				// The email and password form.
 				Add(root, "UpdatePasswordForm", "UpdatePasswordForm");
@@ -159,6 +165,12 @@ namespace UnityEngine {
 			GameObject holder = Child(c.go, field);
 			for (int i = 0; i < count; i++) entries.SetValue(AddFilled(Child(holder, i.ToString()), type, FillLevels), i);
 			f.SetValue(c, f.FieldType.IsArray ? entries : Activator.CreateInstance(f.FieldType, entries));
+		}
+
+		// Moves the parts of c named into the GameObject its field container names.
+		static void Within (Component c, string container, params string[] parts) {
+			Transform holder = ((GameObject)c.GetType().GetField(container).GetValue(c)).transform;
+			foreach (string part in parts) ((Component)c.GetType().GetField(part).GetValue(c)).transform.parent = holder;
 		}
 
 		static void SetEnum (Component c, string field, string value) {

@@ -30,6 +30,8 @@ public class InfoTests {
 		Game.TapTab("Leagues");
 		Game.Tap("LeaderboardWindow/leagueIntroView/leagueButtons/1");
 		Assert.True(Game.ServerSaw("cmd=leaderboard.planetLeague page=3"));
+		// The pager counts the codex's 193 divisions, the last one's index being 192.
+		Assert.Contains("4/193", Game.Screen());
 
 		Game.TapTab("Alliances");
 		Assert.Contains("Outer Rim", Game.Screen());

@@ -87,7 +87,7 @@ public class RulesTests {
 		} finally {
 			Codex.OnUpdate -= counted;
 		}
-		Assert.Equal(2, SpaceClient.codexVersion);
+		Assert.Equal(3, SpaceClient.codexVersion);
 		Assert.Equal(1, updates);
 	}
 
