@@ -6,9 +6,8 @@
 // replies/<cmd>.json merged in; user.planet of a registered commander gives that commander's own
 // planet. register and login remember the name and hand back a userKey (changePassword keeps the
 // new password and email); a request whose userKey does not match gets the error 996 (no such
-// user). In the data files a date
-// may be written {"in": seconds from now}, and a string "$user", "$planet" or "$<form field>" is
-// filled in per request.
+// user). In the data files a date may be written {"in": seconds from now}, and a string "$user",
+// "$planet" or "$<form field>" is filled in per request.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -195,14 +194,14 @@ namespace GameServer {
 					reply["data"] = account.galaxy;
 				}
 				// A registered commander's planet is their own, as their planet reply gives it.
-				Account owner = null;
 				if (cmd == "user.planet") {
+					Account owner;
 					lock (sync) {
 						accounts.TryGetValue(Field(form, "userId").ToLowerInvariant(), out owner);
 					}
-				}
-				if (owner != null) {
-					reply["userPlanet"] = PlanetOf(world, owner);
+					if (owner != null) {
+						reply["userPlanet"] = PlanetOf(world, owner);
+					}
 				}
 			}
 			JsonObject resolved = (JsonObject)Resolve(reply, now, account, form);
