@@ -83,7 +83,11 @@ public class BattleTester : MonoBehaviour
             }
         }
         
-        // Starts from the first report, so an empty results list throws here.
+        // Starts from the first report; an empty results list has no battle to play.
+        if (battleReports.Count == 0)
+        {
+            yield break;
+        }
         BattleReport selection = battleReports[0];
 
         foreach (BattleReport report in battleReports)

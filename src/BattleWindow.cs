@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -272,11 +273,11 @@ public class BattleWindow : Window {
 	}
 
 	/// <summary>
-	/// Shuffles the active ships first so that repeated searches do not always return the same
-	/// match.
+	/// Shuffles the active ships first, each by a random key drawn once, so that repeated searches
+	/// do not always return the same match.
 	/// </summary>
 	public ShipBattleModel Find(Predicate<ShipBattleModel> search) {
-		activeShips.Sort ((x, y) => UnityEngine.Random.value > 0.5f ? 1 : -1);
+		activeShips = activeShips.OrderBy (obj => UnityEngine.Random.value).ToList ();
 		return activeShips.Find(search);
 	}
 

@@ -50,11 +50,10 @@ public class EventsManager : StaticScript
 	/// @ingroup ResultMethod
 	public static SpaceEvent NextEvent ()
 	{
-		// Starts from the first event, and that event wins if no later one starts sooner. It
-		// returns null when the list is empty.
-		SpaceEvent next = (events.Count > 0)?events[0]:null;
+		// The upcoming event that starts soonest; null when no event is still to start.
+		SpaceEvent next = null;
 		foreach (SpaceEvent e in events) {
-			if (e.startDate > SpaceClient.serverTime && e.startDate < next.startDate) {
+			if (e.startDate > SpaceClient.serverTime && (next == null || e.startDate < next.startDate)) {
 				next = e;
 			}
 		}

@@ -215,8 +215,8 @@ public class Planet : IJSONEncodable, IJSONEntity {
 	}
 
 	public bool IsBotBanned() {
-		// Reads botBan without a null check, and botBan is null when "botBan" is absent.
-		return botBan.banDate.sec > (SpaceClient.serverTime).sec;
+		// botBan is null when "botBan" is absent, and then the planet is not banned.
+		return botBan != null && botBan.banDate.sec > (SpaceClient.serverTime).sec;
 	}
 
 	public bool IsRookie () {

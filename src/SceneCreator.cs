@@ -34,10 +34,11 @@ public static class SceneCreator {
 				continue;
 			}
 			modelDefender.markedForDeath = deaths > 0;
+			modelDefender.SetBattleState(true, isPlayer ? enemyColor : playerColor);
+			// Added after SetBattleState, which removes a leftover death timer from an earlier scene.
 			if(modelDefender.markedForDeath) {
 				modelDefender.gameObject.AddComponent<DeathEffect>();
 			}
-			modelDefender.SetBattleState(true, isPlayer ? enemyColor : playerColor);
 			newDefenders.Add(modelDefender);
 			results.Add(modelDefender);
 			modelDefender.target = null;

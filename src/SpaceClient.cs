@@ -300,6 +300,9 @@ public class SpaceClient
 		realExpSpendAttack = 0;
 		updateExpSpendDefense = 0;
 		realExpSpendDefense = 0;
+		targetCommander = -1;
+		realCommander = -1;
+		pendingPlayerColor = null;
 		RaiseLogoutEvent();
 	}
 

@@ -52,9 +52,9 @@ public class TickResult
 			damageRemainingAfterShields = 0;
 		}
 		damageRemainingAfterShields += damageCarriedOver;
-		// Carried damage can finish one more ship per tick, and only one, even when the carry
-		// covers several hulls.
-		if (damageRemainingAfterShields >= defender.hull)
+		// Carried damage can finish one more surviving ship per tick, and only one, even when the
+		// carry covers several hulls.
+		if (killed < defendingAmount && damageRemainingAfterShields >= defender.hull)
 		{
 			damageRemainingAfterShields -= defender.hull;
 			killed++;

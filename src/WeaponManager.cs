@@ -52,9 +52,9 @@ public class WeaponManager : MonoBehaviour {
 	private void Update() {
 	    lastFire += Time.deltaTime;
 	    // Every pooled shot moves each frame, active or not, at 90 units per second along its own
-	    // up axis.
-	    cache.ForEach(obj => obj.transform.Translate(obj.transform.up * Time.deltaTime * 90));
-	    plasmaCache.ForEach(obj => obj.transform.Translate(obj.transform.up * Time.deltaTime * 90));
+	    // up axis, which is a world direction.
+	    cache.ForEach(obj => obj.transform.Translate(obj.transform.up * Time.deltaTime * 90, Space.World));
+	    plasmaCache.ForEach(obj => obj.transform.Translate(obj.transform.up * Time.deltaTime * 90, Space.World));
 	}
 	public void Fire(Transform fromPosition, Vector3 direction, bool plasma, float scale) {
 		GameObject cloe;

@@ -86,7 +86,7 @@ namespace DravaRel
 		#region Constructor
 		public GameClient(string serverHost, ServerMode mode)
 		{
-			serverAddress   = "http://" + (mode == ServerMode.Live ? "api." : mode == ServerMode.Staging ? "apistaging." : "apidev.") + serverHost;
+			serverAddress   = "https://" + (mode == ServerMode.Live ? "api." : mode == ServerMode.Staging ? "apistaging." : "apidev.") + serverHost;
 			serverMode      = mode;
 
 			_User = new T ();

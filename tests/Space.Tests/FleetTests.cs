@@ -138,6 +138,13 @@ public class FleetTests {
 		Assert.NotNull(Game.Find("BattleWindow"));
 		// One exchange every 5 seconds, each told in a caption line.
 		Assert.True(EngineHost.RunUntil(() => Shows("Your 10 Fighters"), 10f), Game.Screen());
+		// The defenders marked to die keep their death timers, and a shot flies along its aim.
+		Assert.True(EngineHost.RunUntil(() => UnityEngine.Object.FindObjectsOfType(typeof(DeathEffect)).Length > 0, 5f));
+		Transform muzzle = new GameObject("muzzle").transform;
+		muzzle.position = new Vector3(1000f, 0f, 0f);
+		WeaponManager.instance.Fire(muzzle, Vector3.right, false, 1f);
+		EngineHost.Frame(0.1f);
+		Assert.Contains(WeaponManager.instance.GetComponentsInChildren<Transform>(true), shot => Vector3.Distance(shot.position, new Vector3(1009f, 0f, 0f)) < 0.01f);
 		Assert.True(EngineHost.RunUntil(() => Shows("pirates's 5 Fighters"), 10f), Game.Screen());
 		// After the last exchange and the result, the replay hands back to the report.
 		Assert.True(EngineHost.RunUntil(() => Game.Find("ViewBattleReportWindow") != null, 60f), Game.Screen());

@@ -44,6 +44,8 @@ public class InfoTests {
 
 	[Fact]
 	public void EventWindowShowsCurrentEventsAndTheirLeaders () {
+		// A server whose commanders outlive its restart below.
+		AccountTests.Serve();
 		Game.Boot("Auriga");
 		Game.Settle();
 		Game.Open("eventButton", "EventWindow");
@@ -54,6 +56,19 @@ public class InfoTests {
 		Game.TapTab("Leaders");
 		Assert.True(Game.ServerSaw("cmd=events.current page=0"));
 		Assert.Contains("zara\n340", Game.Screen());
+
+		// With no event on, the countdown is to the next one to start, not to a past one listed first.
+		try {
+			AccountTests.Serve("events.list", "{\"events\": [{\"_id\": \"past\", \"type\": \"pirates\", \"startDate\": {\"in\": -72000}, \"endDate\": {\"in\": -3600}},"
+				+ " {\"_id\": \"next\", \"type\": \"pirates\", \"startDate\": {\"in\": 36000}, \"endDate\": {\"in\": 72000}}]}");
+			Game.Relaunch();
+			EngineHost.LoadScene("InitWindow");
+			Game.WaitFor("PlanetWindow");
+			Game.Open("eventButton", "EventWindow");
+			Assert.Contains("09:59:", Game.Screen());
+		} finally {
+			AccountTests.Serve();
+		}
 	}
 
 	[Fact]

@@ -33,6 +33,8 @@ public class PlanetRulesTests {
 		Assert.Equal(0.25f, planet.GetBonus("sdb"), 5);
 		Assert.Equal(0.5f, planet.GetBonus("rb"), 5);
 		Assert.Equal(0f, planet.GetBonus("ssb"));
+		// A planet read without "botBan" is not banned.
+		Assert.False(planet.IsBotBanned());
 	}
 
 	[Fact]

@@ -62,6 +62,8 @@ public class RulesTests {
 	[Fact]
 	public void ReplyToTheSignOutRequestDoesNotBringThePlanetBack () {
 		Game.Boot("JrLogout");
+		SpaceClient.SetDefenseCommander();
+		SpaceClient.UpdatePlayerColour(Color.red);
 		int before = PlanetRequests();
 		SpaceClient.Logout();
 		Game.Wait(1f);
@@ -70,6 +72,11 @@ public class RulesTests {
 		Assert.Null(SpaceClient.planet.owner);
 		Assert.Null(SpaceClient.user._id);
 		Assert.Equal("", PlayerPrefs.GetString("SpaceClient_lastPlanetJson", ""));
+		// The commander and colour picked before signing out are not sent for the next sign-in.
+		lock (Game.serverLog) { Game.serverLog.Clear(); }
+		Assert.Null(Game.Send(new LoginRequest("JrLogout", "pw-JrLogout")));
+		Assert.False(Game.ServerSaw("updateCommander") || Game.ServerSaw("updateColour"));
+		Assert.Equal(0, SpaceClient.planet.commanders.active);
 	}
 
 	[Fact]
