@@ -86,8 +86,12 @@ public class AlertItemWindow : Window
 
 	private void HandleButtonAction(InputElement element, InputElement.InputAction action, IInput input)
 	{
-		// Any action type closes the window; everything that is not the left button counts as the
-		// right one.
+		// Only a finished tap closes the window; everything that is not the left button counts as
+		// the right one.
+		if (action != InputElement.InputAction.UP)
+		{
+			return;
+		}
 		if (element == leftButton.input)
 		{
 			DoAction(definition.leftAction);

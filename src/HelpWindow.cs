@@ -60,6 +60,7 @@ public class HelpWindow : Window {
         GlobalCameraInputHandler.FindAll(obj => true).ForEach(obj => obj.ClearInputs());
         HelpWindow window = WindowManager.defaultManager.getWindowOfType<HelpWindow>();
         if(window != null) {
+            window.ShowHelp(helpName, panel);
         } else {
             isLoading = true;
             WindowManager.defaultManager.LoadWindow<HelpWindow>("HelpWindow", (helpWindow) => {

@@ -429,7 +429,7 @@ public class MissionGuidance : WorldToGUI {
 	}
 		
 	/// <summary>
-	/// The swipe hint overrides the text unless the target is reported as off to the left or right.
+	/// The swipe hint overrides the text unless the target is reported on screen, left or right.
 	/// </summary>
 	void SetSwipeText (ScreenPositionType isOnScreen)
 	{

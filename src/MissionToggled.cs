@@ -28,7 +28,7 @@ public class MissionToggled : MonoBehaviour {
         shown = shown ? SpaceClient.user.mission.id == missionID : shown;
         // Requires a GameWindow in the default manager, and hides while it is viewing a window.
         shown = shown ? !WindowManager.defaultManager.getWindowOfType<GameWindow>().IsViewingWindow() : shown;
-	    shown = shown ? onceComplete == SpaceClient.user.tutorialCompleted || (!hasSeenMissionPage && !MissionWindow.HasSeenMission()) || hasSeenMissionPage : shown;
+	    shown = shown ? onceComplete == SpaceClient.user.tutorialCompleted && ((!hasSeenMissionPage && !MissionWindow.HasSeenMission()) || hasSeenMissionPage) : shown;
 
 
 	    child.SetActive(shown);

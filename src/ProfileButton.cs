@@ -26,7 +26,7 @@ public class ProfileButton : MonoBehaviour {
 		// With no id set, the id is taken from the TextMesh text on the same object.
 		if(_id.IsNullOrEmpty() && GetComponent<TextMesh>() != null) {
 			SetId(new StringID(GetComponent<TextMesh>().text));
-		} else if(!_id.IsNullOrEmpty()) {
+		} else {
 			SetId(_id);
 		}
 	}
@@ -55,8 +55,10 @@ public class ProfileButton : MonoBehaviour {
 	void OnEnable() {
 		inputElement.inputAction += HandleInputAction;
 		// Re-applies the id so the collider matches the current text whenever the button is
-		// re-enabled.
-		SetId(_id);
+		// re-enabled; an empty id is left to Start, which may read it from the text.
+		if(!_id.IsNullOrEmpty()) {
+			SetId(_id);
+		}
 	}
 	
 	void OnDisable() {

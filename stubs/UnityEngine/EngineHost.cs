@@ -41,7 +41,8 @@ namespace UnityEngine {
 		public static GameObject Find (string path) { return Engine.FindPath(path); }
 
 		// A finger down on the object for one frame, then up for one frame; rays hit its collider meanwhile.
-		public static void Tap (string path) {
+		// With slideOff the finger slides off the object before it lifts, which is no tap.
+		public static void Tap (string path, bool slideOff = false) {
 			GameObject go = Find(path);
 			if (go == null) { Debug.LogError("tap: no object " + path); return; }
 			if (!go.activeInHierarchy) { Debug.LogError("tap: " + path + " is not active"); return; }
@@ -52,6 +53,7 @@ namespace UnityEngine {
 			try {
 				Input.current = new Touch[] { new Touch { fingerId = 0, position = p, phase = TouchPhase.Began } };
 				Frame(1f / 30f);
+				if (slideOff) { Physics.target = null; p.x += 100; }
 				Input.current = new Touch[] { new Touch { fingerId = 0, position = p, phase = TouchPhase.Ended } };
 				Frame(1f / 30f);
 			} finally {

@@ -64,6 +64,9 @@ public class InfoTests {
 		Game.Tap(HelpPanel() + "/closeButton");
 		Game.WaitFor("AlertItemWindow");
 		Assert.Contains("Welcome, commander", Game.Screen());
+		// A finger that slides off the button before it lifts leaves the alert open.
+		EngineHost.Tap("AlertItemWindow/leftButton", true);
+		Assert.NotNull(Game.Find("AlertItemWindow"));
 		Game.Tap("AlertItemWindow/leftButton");
 		Game.Wait(2f);
 		Assert.Null(Game.Find("AlertItemWindow"));
@@ -114,5 +117,11 @@ public class InfoTests {
 		Game.Tap("GameWindow/helpButton");
 		Game.WaitFor("HelpWindow");
 		Assert.Equal("HelpWindow/LeagueIntroViewHelp(Clone)", HelpPanel());
+		// A help asked for while one is open shows its panel too: the tutorial's captain at stage 5.
+		SpaceClient.user.mailBox.totalMail = 0;
+		SpaceClient.user.tutorialCompleted = false;
+		SpaceClient.user.tutorialStage = 5;
+		Game.Wait(1f);
+		Assert.NotNull(Game.Find("HelpWindow/Mission5CaptainHelp(Clone)"));
 	}
 }

@@ -88,6 +88,23 @@ public class ShopTests {
 		Assert.Contains("Mission Objective", Game.Screen());
 		Game.Tap("GameWindow/closeButton");
 		Assert.Contains("Select the building", Game.Screen());
+		// A building below the view pins the arrow to the bottom edge.
+		Transform arrow = Game.Find("GameWindow/MissionGuidance/arrow").transform;
+		arrow.position = new Vector3(0, 0, 10);
+		Game.Find("PlanetWindow/" + SpaceClient.user.mission.building).transform.position = new Vector3(0, -100, 10);
+		Game.Wait(3f);
+		Assert.InRange(arrow.position.y - Game.Find("GameWindow/GUICamera").transform.position.y, -6f, -5f);
+		// A marker of this mission shows only in the tutorial state it was placed for.
+		GameObject marker = new GameObject("marker");
+		new GameObject("arrow").transform.parent = marker.transform;
+		MissionToggled toggled = marker.AddComponent<MissionToggled>();
+		toggled.missionID = SpaceClient.user.mission.id;
+		toggled.hasSeenMissionPage = true;
+		Game.Wait(0.1f);
+		Assert.True(marker.transform.GetChild(0).gameObject.activeSelf);
+		toggled.onceComplete = true;
+		Game.Wait(0.1f);
+		Assert.False(marker.transform.GetChild(0).gameObject.activeSelf);
 	}
 
 	[Fact]

@@ -118,6 +118,19 @@ public class SocialTests {
 	}
 
 	[Fact]
+	public void NameWithoutIdOpensTheProfileItShows () {
+		Game.Boot("JdName");
+		Game.Settle();
+		GameObject name = new GameObject("name");
+		name.transform.parent = Game.Find("GameWindow").transform;
+		name.AddComponent<TextMesh>().text = "zara";
+		name.AddComponent<ProfileButton>();
+		Game.Tap("GameWindow/name");
+		Game.Settle();
+		Assert.True(Game.ServerSaw("cmd=user.planet userId=zara"));
+	}
+
+	[Fact]
 	public void ProfileFindPlayerAndViewTheirProfileAndPlanet () {
 		Game.Boot("JdFind");
 		Game.Settle();
