@@ -44,7 +44,12 @@ public class DailyRewardWindow : BaseWindow
         {
             SpaceClient.Send<RedeemDailyRewardRequest>(new RedeemDailyRewardRequest(SpaceClient.planet._id), delegate(RedeemDailyRewardRequest arg1, ClientError arg2) 
             {
-                // Closes whether the request failed or not; the error is not read.
+                // A failed request leaves the window open and shows the error.
+                if (arg2 != null)
+                {
+                    LoadingWindow.SetCloseMessage(arg2.description);
+                    return;
+                }
                 this.CloseButtonPressed();
                 LoadingWindow.Hide();
             });

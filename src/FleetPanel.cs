@@ -60,8 +60,8 @@ public class FleetPanel : SubWindow {
 	void HandleScanButtonAction (InputElement element, InputElement.InputAction action, IInput input)
 	{
 
-		// Opens the scan on a click that is not the release, so it fires once per tap.
-		if (!input.IsConsideredClick() || action == InputElement.InputAction.UP)
+		// Opens the scan on the release of a click, so it fires once per tap.
+		if (!input.IsConsideredClick() || action != InputElement.InputAction.UP)
 			return;
 
 		ScanWindow.Show (fleet._id, ScanWindow.ScanType.Fleet);

@@ -103,14 +103,20 @@ public class OptionsView : SubWindow {
 	}
 
 	void OnSave(GalaxySaveRequest request, ClientError error) {
-		// Errors are not shown to the user. Busy is cleared either way.
+		// Busy is cleared either way; a failure is shown to the user.
+		if(error != null) {
+			AlertWindow.Show(error.description);
+		}
 		isBusy = false;
 		Refresh();
 	}
 
 	void OnLoad(GalaxyLoadRequest request, ClientError error) {
 		// Local labels are replaced only when the server returned data, but ClearAll still runs on
-		// an open GalaxyWindow.
+		// an open GalaxyWindow; a failure is shown to the user.
+		if(error != null) {
+			AlertWindow.Show(error.description);
+		}
 		if(request.data != null) {
 			GalaxyWindow.interestPoints.LoadAll(request.data);
 		}

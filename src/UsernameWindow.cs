@@ -50,6 +50,9 @@ public class UsernameWindow : Window {
 
 	void HandleIntroInputAction (InputElement element, InputElement.InputAction action, IInput input)
 	{
+		if(action != InputElement.InputAction.Click) {
+			return;
+		}
         introScreen.SetActive(false);
         formScreen.SetActive(true);
         RawplotItem i = null;
