@@ -57,8 +57,8 @@ public class FeedbackView : SubWindow {
 	
 	void HandleChatUpdate (FeedbackRequest chat, ClientError error){
 
-		// Shown whether or not the request failed.
-		AlertWindow.Show("Thank you for your feedback");
+		// A failed request shows its error instead of the thanks.
+		AlertWindow.Show(error == null ? "Thank you for your feedback" : error.description);
 	
 	}
 	

@@ -137,13 +137,32 @@ public class ShopTests {
 
 	[Fact]
 	public void FeedbackIsSent () {
+		// A server whose commanders outlive its restart below.
+		AccountTests.Serve();
 		Game.Boot("Pollux");
+		SendFeedback();
+		Assert.True(Saw("cmd=feedback"));
+		Assert.Contains("Thank you for your feedback", Game.Screen());
+		// A send the server refuses says why instead.
+		try {
+			AccountTests.Serve("feedback", "{\"error\": {\"code\": 5, \"desc\": \"Feedback is closed\"}}");
+			Game.Relaunch();
+			EngineHost.LoadScene("InitWindow");
+			Game.WaitFor("PlanetWindow");
+			SendFeedback();
+			Assert.Contains("Feedback is closed", Game.Screen());
+			Assert.DoesNotContain("Thank you", Game.Screen());
+		} finally {
+			AccountTests.Serve();
+		}
+	}
+
+	static void SendFeedback () {
 		Game.Open("feedbackButton", "FeedbackWindow");
 		Game.TapTab("Feedback");
 		Game.Settle();
 		Game.Type("FeedbackWindow/feedbackView/textInputButton", "More ships please");
 		Game.Tap("FeedbackWindow/feedbackView/sendButton");
-		Assert.True(Saw("cmd=feedback"));
 		Game.Wait(1f);
 	}
 }
