@@ -53,8 +53,8 @@ public class AllianceLeaderboardView : PaginatedWindow {
 				paginationActive = true;
                 if(error == null) {
                     cache.Set(request.page+"", new TTLData<List<Alliance>>(request.leaderboard, CACHE_TTL));
-					// With max=50: floor(49/7)-1 = 6.
-					maxPages = _maxPages.current = Mathf.FloorToInt((request.max-1) / (float)PAGE_SIZE)-1;
+					// The last page index: with max=50, floor(49/7) = 7.
+					maxPages = _maxPages.current = Mathf.Max(0, Mathf.FloorToInt((request.max-1) / (float)PAGE_SIZE));
                 }
 				// Data is loaded even on error, using whatever leaderboard the request holds.
 				page = request.page;

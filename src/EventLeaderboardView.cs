@@ -37,7 +37,7 @@ public class EventLeaderboardView : PaginatedWindow {
 
 		// Within 300 seconds either side of the event end the results count as being calculated,
 		// hiding both the active and inactive panels.
-		bool isCalculating = EventsManager.CurrentEvent() != null && Mathf.Abs( EventsManager.CurrentEvent().endDate.GetSecondsBetween() ) < 300;
+		bool isCalculating = EventsManager.events.Exists( e => Mathf.Abs( e.endDate.GetSecondsBetween() ) < 300 );
 
 		eventActive.SetActive(!isCalculating && EventsManager.CurrentEvent() != null );
 		eventInActive.SetActive(!isCalculating && EventsManager.CurrentEvent() == null );
@@ -78,8 +78,8 @@ public class EventLeaderboardView : PaginatedWindow {
 					if( error == null ) {
 						cache.Set( (isAlliance ? "alliance_" : "user_") + request.page.ToString(), new TTLData<List<EventEntry>>(request.leaderboard, CACHE_TTL) );
 						// Pages are zero-based, so max 250 entries at 50 per page gives a last
-						// page index of 4; the value is also saved for later sessions.
-						maxPages = Mathf.Max(0, _maxPages.current = ((request.max / ItemsPerPage) - 1));
+						// page index of (250-1)/50 = 4; the value is also saved for later sessions.
+						maxPages = Mathf.Max(0, _maxPages.current = ((request.max - 1) / ItemsPerPage));
 					}
 
 					// The page and list are loaded even on error, with whatever the request holds.

@@ -39,9 +39,8 @@ public class LeaderboardView : PaginatedWindow {
 				paginationActive = true;
                 if(error == null) {
                     cache.Set(request.page+"", new TTLData<List<Planet>>(request.leaderboard, CACHE_TTL));
-					// With max=50: floor(50/7)-1 = 6; this differs from the alliance board, which
-					// uses max-1.
-					maxPages = _maxPages.current = Mathf.FloorToInt(request.max / (float)PAGE_SIZE)-1;
+					// The last page index, as on the alliance board: with max=50, floor(49/7) = 7.
+					maxPages = _maxPages.current = Mathf.Max(0, Mathf.FloorToInt((request.max-1) / (float)PAGE_SIZE));
                 }
 				page = request.page;
                 Load(request.leaderboard);

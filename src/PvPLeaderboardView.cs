@@ -66,9 +66,9 @@ public class PvPLeaderboardView : PaginatedWindow
 					{
 						cache.Set(request.page.ToString(), new TTLData<List<PvPLeaderboardItem>>(request.leaderboard, CACHE_TTL));
 						// Converts the total entry count into the last page index; 120 entries at
-						// 50 per page gives 120/50-1 = 1, so pages 0 and 1. The result is
+						// 50 per page gives (120-1)/50 = 2, so pages 0 to 2. The result is
 						// persisted and then clamped to 0 or more.
-						maxPages = Mathf.Max(0, (_maxPages.current = request.max / ItemsPerPage - 1));
+						maxPages = Mathf.Max(0, (_maxPages.current = (request.max - 1) / ItemsPerPage));
 						currentEvent = request.activeEvent;
 					}
 					page = request.page;
@@ -91,11 +91,12 @@ public class PvPLeaderboardView : PaginatedWindow
 
 		if (currentEvent != null)
 		{
-			// Abs makes these distances, so times already passed still count as near.
-			var secondsToEnd = Mathf.Abs(SpaceClient.GetSecondsBetween(currentEvent.endTime));
+			// The time to the end is signed, negative once it has passed, so the countdowns to it
+			// keep counting down; Abs makes the start a distance, so a start passed still counts as near.
+			var secondsToEnd = SpaceClient.GetSecondsBetween(currentEvent.endTime);
 			var secondsToStart = Mathf.Abs(SpaceClient.GetSecondsBetween(currentEvent.startTime));
 
-			if (secondsToEnd < Codex.instance.EventCountdownDuration)
+			if (secondsToEnd > 0 && secondsToEnd < Codex.instance.EventCountdownDuration)
 			{
 				eventTimeLeft.text = DateTimeExtensions.NiceFormatCountdown(secondsToEnd);
 				lastWinnerContainer.SetActive(false);
@@ -118,7 +119,7 @@ public class PvPLeaderboardView : PaginatedWindow
 			}
 
 			// figure out when the leaderboard is showing
-			if (secondsToEnd < 5f * 60f)
+			if (Mathf.Abs(secondsToEnd) < 5f * 60f)
 			{
 				showLeaderboard = false;
 				calculatingTimeText.text = DateTimeExtensions.NiceFormatCountdown((5f * 60f) + secondsToEnd);

@@ -40,6 +40,31 @@ public class InfoTests {
 		Game.TapTab("Medals");
 		Assert.Contains("kato\n70", Game.Screen());
 		Assert.True(Game.ServerSaw("cmd=leaderboard.commanders page=0"));
+		// The alliance board's two alliances make one page, its last page index 0.
+		Game.TapTab("Alliances");
+		Assert.Contains("1/1", Game.Screen());
+		Assert.False(Game.ServerSaw("page=-1"));
+	}
+
+	[Fact]
+	public void PvPBoardPagesToItsLastEntriesAndCountsDownPastTheEnd () {
+		AccountTests.Serve();
+		Game.Boot("Lacerta");
+		Game.Open("leaderboardButton", "LeaderboardWindow");
+		try {
+			// 120 entries at 50 a page; the event ended a minute ago, so the results come in four.
+			AccountTests.Serve("leaderboard.pvp", "{\"leaderboardMax\": 120, \"leaderboard\": [], \"event\": {\"startTime\": {\"in\": -86400}, \"endTime\": {\"in\": -60}}}");
+			Game.TapTab("PvP");
+			Game.Tap("LeaderboardWindow/pvpLeaderboardView/nextButton");
+			Game.Tap("LeaderboardWindow/pvpLeaderboardView/nextButton");
+			Assert.True(Game.ServerSaw("cmd=leaderboard.pvp page=2"));
+			string screen = Game.Screen();
+			Assert.Contains("3/3", screen);
+			Assert.Matches("\n00:0[34]:[0-5][0-9]\n", screen);
+			Assert.DoesNotContain("00:01:", screen);
+		} finally {
+			AccountTests.Serve();
+		}
 	}
 
 	[Fact]
