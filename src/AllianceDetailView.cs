@@ -106,12 +106,20 @@ public class AllianceDetailView : SubWindow
 		if (action == InputElement.InputAction.SELECT && input.IsConsideredClick())
 		{
 			descriptionInputText.GetComponent<Renderer>().enabled = false;
-			// The local copy changes before the request is sent and is not rolled back; the
-			// request result is ignored.
+			// The local copy changes before the request is sent; a failed save puts the old
+			// description back and shows the error.
+			Alliance alliance = current;
+			string saved = current.description;
 			current.description = descriptionInputText.GetText();
 			UpdateDescriptionText();
-			SpaceClient.Send(new AllianceUpdateDescriptionRequest(current.description), delegate
+			SpaceClient.Send(new AllianceUpdateDescriptionRequest(current.description), delegate(AllianceUpdateDescriptionRequest request, ClientError error)
 			{
+				if (error != null)
+				{
+					alliance.description = saved;
+					if (!(this == null)) UpdateDescriptionText();
+					AlertWindow.Show(error.description);
+				}
 			});
 		}
 	}
@@ -217,11 +225,16 @@ public class AllianceDetailView : SubWindow
 		if (!(this == null))
 		{
 			isLoading = false;
-			// On error the loader stays up and the container stays hidden.
+			// On error the loader goes and the container stays hidden, with the error shown.
 			if (error == null)
 			{
 				SetCached(request.alliance);
 				ShowAlliance(request.alliance);
+			}
+			else
+			{
+				smallLoader.SetActive(false);
+				AlertWindow.Show(error.description);
 			}
 		}
 	}

@@ -25,11 +25,11 @@ public class AllianceMembersView : PaginatedWindow {
 		// ties within a rank go by rating, highest first.
 		alliance.members.Sort((x, y) => {
 
-			if(x.status == AllianceMember.Status.admin){
+			if(x.status == AllianceMember.Status.admin && y.status != AllianceMember.Status.admin){
 				return -1;
 			}
 
-			if(y.status == AllianceMember.Status.admin){
+			if(x.status != AllianceMember.Status.admin && y.status == AllianceMember.Status.admin){
 				return 1;
 			}
 

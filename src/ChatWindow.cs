@@ -353,8 +353,8 @@ public class ChatWindow : BaseWindow
         newLog.AddRange(log);
         log = newLog;
         
-        // Newest first by seconds; equal times never return 0, so their order is not fixed.
-        log.Sort((FeedItem a, FeedItem b) => { return a.dateAdded.sec < b.dateAdded.sec ? 1 : -1; });
+        // Newest first by seconds; equal times compare as 0.
+        log.Sort((FeedItem a, FeedItem b) => { return b.dateAdded.sec.CompareTo(a.dateAdded.sec); });
 
         loader.SetActive(false);
 
@@ -426,8 +426,8 @@ public class ChatWindow : BaseWindow
     }
 
     /// <summary>
-    /// Merges the fetched items into the cached log, trims it, caches it under the request's own
-    /// key and redraws.
+    /// Merges the fetched items into the request's cached log, trims it, caches it under the
+    /// request's own key and redraws if that channel is on show.
     /// </summary>
     void HandleFeedUpdate(FeedRequest feedRequest, ClientError error)
     {
@@ -442,8 +442,9 @@ public class ChatWindow : BaseWindow
             return;
         }
 
-        // With a cache, any returned item marks the log as updated.
-        List<FeedItem> log = LoadFromCache();
+        // With a cache of the request's channel, any returned item marks the log as updated.
+        TTLData<List<FeedItem>> cached = ChatWindow.cache.Get(GetKey(feedRequest.type, feedRequest.target));
+        List<FeedItem> log = cached != null ? cached.data : null;
         bool isUpdated = false;
 
         if (log != null)
@@ -473,8 +474,8 @@ public class ChatWindow : BaseWindow
             }
         }
 
-        // If there wasn't a match on existing log, let's just use the new items provided
-        if (!isUpdated)
+        // Without a cached log, the new items provided are the log
+        if (log == null)
         {
             log = feedRequest.feed;
         }
@@ -492,6 +493,10 @@ public class ChatWindow : BaseWindow
         // own channel.
         ChatWindow.cache.Set(GetKey(feedRequest.type, feedRequest.target), new TTLData<List<FeedItem>>(log, CACHE_TTL));
 
-        Display(log);
+        // A reply for a channel no longer shown is only cached.
+        if (GetKey(feedRequest.type, feedRequest.target) == GetKey(this.feedType, this.feedTarget))
+        {
+            Display(log);
+        }
     }
 }

@@ -40,9 +40,9 @@ public class MailBoxView : SubWindow
 	List<MailItem> items = new List<MailItem>();
 
 	/// <summary>
-	/// The last page index; 8 mails at 4 per page gives 2, which yields an empty third page.
+	/// The last page index; 8 mails at 4 per page gives (8-1)/4 = 1, so two pages.
 	/// </summary>
-	public int maxPages { get { return Mathf.FloorToInt(SpaceClient.user.mailBox.totalMail/ PAGE_SIZE); } }
+	public int maxPages { get { return Mathf.FloorToInt((SpaceClient.user.mailBox.totalMail - 1)/ PAGE_SIZE); } }
 
 	void Awake()
 	{

@@ -74,14 +74,14 @@ public class ViewAllianceView : MonoBehaviour, IWindowView
 		allianceNameText.text = SpaceClient.user.alliance.name;
 		allianceNameText.Commit();
 
-		if(cacheTimer.secondsSinceUpdate < CACHE_TIME && cache != null)
+		if(cacheTimer.secondsSinceUpdate < CACHE_TIME && cache != null && cache.name == SpaceClient.user.alliance.name)
 		{
 			ShowUsers(cache);
         }
 		else
         {
             // The timer restarts when the request is sent, not answered. After a failed reply the
-            // previous static cache, if any, is shown until 60 s pass.
+            // previous static cache of this alliance, if any, is shown until 60 s pass.
             cacheTimer.Reset();
 
 			smallLoader.SetActive(true);
@@ -96,6 +96,11 @@ public class ViewAllianceView : MonoBehaviour, IWindowView
 				{
 					cache = req.alliance;
                     ShowUsers(req.alliance);
+				}
+				else
+				{
+					smallLoader.SetActive(false);
+					AlertWindow.Show(err.description);
 				}
 			});
         }

@@ -74,9 +74,9 @@ public class ViewMailWindow : BaseWindow {
         bodyText.text  = item.message.Wrap(34);
         fromText.GetComponent<ProfileButton>().SetId(item.fromId);
         this.replyButton.gameObject.SetActive(!User.IsNPC(item.fromId));
-        // Content grows 0.21 per line beyond the first two; a 5-line message adds 0.63 to the
-        // visible height.
-        scrollArea.contentExtents.height = scrollArea.boundExtents.height + Mathf.Max(0, item.message.Split(new[] { "\n" },StringSplitOptions.None).Length - 2) * 0.21f;
+        // Content grows 0.21 per shown (wrapped) line beyond the first two; a 5-line body adds 0.63
+        // to the visible height.
+        scrollArea.contentExtents.height = scrollArea.boundExtents.height + Mathf.Max(0, bodyText.text.Split(new[] { "\n" },StringSplitOptions.None).Length - 2) * 0.21f;
         scrollArea.contentExtents.y = -scrollArea.contentExtents.height;
         scrollArea.ScrollToTop();
         this.reportButton.gameObject.SetActive(!User.IsNPC(item.fromId));

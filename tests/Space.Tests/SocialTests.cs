@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -44,6 +45,26 @@ public class SocialTests {
 	}
 
 	[Fact]
+	public void MailOfLongLinesScrollsToItsEnd () {
+		AccountTests.Serve();
+		Game.Boot("JdLongMail");
+		Game.Settle();
+		try {
+			AccountTests.Serve("mail", "{\"mail\": [{\"_id\": {\"$id\": \"64b000000000000000000003\"}, \"f\": \"zara\", \"st\": \"Trade offer\", \"dd\": {\"in\": -60}, \"sequence\": 2,"
+				+ " \"m\": \"I have titanium to spare and need gas for my shipyard, so send your freighters over and we both win.\"}]}");
+			Game.Tap("GameWindow/mailButton");
+			Game.Settle();
+			TapRow("MailWindow/mailboxView", "Trade offer", "viewButton");
+			Game.Settle();
+			Assert.Equal(3, Game.Text("ViewMailWindow/bodyText").Split('\n').Length);
+			ScrollArea scroll = Game.Find("ViewMailWindow/scrollArea").GetComponent<ScrollArea>();
+			Assert.True(scroll.contentExtents.height > scroll.boundExtents.height);
+		} finally {
+			AccountTests.Serve();
+		}
+	}
+
+	[Fact]
 	public void ChatShowsFeedSendsAndBlocksOrReportsPlayer () {
 		Game.Boot("JdChat");
 		Game.Settle();
@@ -68,6 +89,55 @@ public class SocialTests {
 		Game.Tap("UserProfileWindow/reportButton");
 		Confirm("Are you sure?");
 		Assert.True(Game.ServerSaw("cmd=reportUser userId=zara username="));
+	}
+
+	static int Requests (string text) {
+		lock (Game.serverLog) { return Game.serverLog.Count(line => line.Contains(text)); }
+	}
+
+	static int newsId;
+
+	// A feed reply of news items, each a text and its date in seconds from now.
+	static string News (params string[] items) {
+		string feed = "";
+		for (int i = 0; i < items.Length; i += 2) {
+			feed += (i > 0 ? ", " : "") + "{\"t\": \"GenericFeedItem\", \"_id\": {\"$id\": \"64c0000000000000000000" + (++newsId).ToString("D2") + "\"}, \"d\": {\"in\": " + items[i + 1] + "}, \"m\": \"" + items[i] + "\"}";
+		}
+		return "{\"feed\": [" + feed + "]}";
+	}
+
+	[Fact]
+	public void ChatKeepsEachChannelsLogInOrder () {
+		AccountTests.Serve();
+		Game.Boot("JdChatLog");
+		Game.Settle();
+		try {
+			AccountTests.Serve("feed", News("Zara attacked.", "-60", "Kato attacked.", "-60", "Nova built a shipyard.", "-120", "Zara destroyed a pirate base.", "-300"));
+			Game.Tap("GameWindow/chatButton");
+			Game.Settle();
+			// News of one second keep the server's order, newest first.
+			Assert.Matches("(?s)Zara attacked.*Kato attacked.*Nova built", Game.Screen());
+
+			// A poll that brings nothing new keeps the log on show.
+			AccountTests.Serve("feed", News());
+			int feeds = Requests("cmd=feed");
+			Assert.True(EngineHost.RunUntil(() => { Thread.Sleep(5); return Requests("cmd=feed") > feeds; }, 600f), "no poll");
+			Game.Wait(1f);
+			Assert.Contains("Kato attacked.", Game.Screen());
+
+			// The reply to a message sent just before a tab change joins the log of the channel it was sent on.
+			AccountTests.Serve("feed", News("Hello all", "0"));
+			Game.Type("ChatWindow/textInputButton", "Hello all");
+			EngineHost.Tap("ChatWindow/sendButton");
+			EngineHost.Tap("GameWindow/menu/topLeftContainer/@Alliance");
+			Game.Wait(1f);
+			Assert.True(Game.ServerSaw("msg=Hello all"));
+			Assert.DoesNotContain("Hello all", Game.Screen());
+			Game.TapTab("Global");
+			Assert.Matches("(?s)Hello all.*Kato attacked", Game.Screen());
+		} finally {
+			AccountTests.Serve();
+		}
 	}
 
 	[Fact]
@@ -115,6 +185,24 @@ public class SocialTests {
 		Game.Wait(3f);
 		Assert.Contains("Outer Rim\n250", Game.Screen());
 		Assert.Equal(1, Game.serverLog.Count(line => line.Contains("cmd=leaderboard.rookieAllaince")));
+	}
+
+	[Fact]
+	public void AllianceThatFailsToLoadShowsTheError () {
+		AccountTests.Serve();
+		Game.Boot("JdAllyFail");
+		Game.Open("leaderboardButton", "LeaderboardWindow");
+		Game.TapTab("Alliances");
+		try {
+			AccountTests.Serve("alliance.detail", "{\"error\": {\"code\": 5, \"desc\": \"No such alliance.\"}}");
+			TapRow("LeaderboardWindow/allianceLeaderboardView", "Iron Fleet", "profile");
+			Game.Settle();
+			Assert.True(Game.ServerSaw("cmd=alliance.detail name=Iron Fleet"));
+			Assert.Contains("No such alliance.", Game.Screen());
+			Assert.False(Game.Find("AllianceWindow/detailView/smallLoader").activeSelf);
+		} finally {
+			AccountTests.Serve();
+		}
 	}
 
 	[Fact]
