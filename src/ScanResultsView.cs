@@ -47,6 +47,13 @@ public class ScanResultsView : SubWindow
 
 		loader.SetActive(false);
 		content.SetActive(true);
+
+		// A failed scan shows why, in place of the results.
+		if (error != null)
+		{
+			resultsText.text = error.description;
+			return;
+		}
 		
 		string message = "Results: ".SetOrange() + "\n\n";
 		// Accuracy comes back as a fraction, e.g. 0.734 shows as "73%".

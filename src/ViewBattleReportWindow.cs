@@ -252,11 +252,11 @@ public class ViewBattleReportWindow : BaseWindow {
             report.yourShipsLost.ForEach(shipInfo => killedByEnemy += shipInfo.type == st ? shipInfo.amount : 0);
             int killedByYou = 0;
             report.enemyShipsLost.ForEach(shipInfo => killedByYou += shipInfo.type == st ? shipInfo.amount : 0);
-            if (report.yourShips.Find(obj => obj.type == st) != null)
+            if (report.yourShips.Find(obj => obj.type == st && obj.amount != 0) != null)
             {
                 var ship = report.yourShips.Find(obj => obj.type == st);
-                // A zero-amount entry on your side skips the whole type with continue, so the
-                // enemy row for that type is skipped too.
+                // A zero-amount entry on your side is passed over above, so the enemy row for that
+                // type is still listed.
                 if (ship.amount == 0)
                 {
                     continue;

@@ -125,6 +125,26 @@ public class FleetTests {
 	}
 
 	[Fact]
+	public void FailedScanShowsTheError () {
+		AccountTests.Serve();
+		Game.Boot("JcScanFail");
+		Game.Settle();
+		Game.Tap("GameWindow/fleetsButton");
+		Game.Settle();
+		TapLabel("GameWindow/menu/topLeftContainer", "Active");
+		Game.Tap("FleetWindow/flightView/item(Clone)/scanButton");
+		Game.Settle();
+		try {
+			AccountTests.Serve("scan.fleet", "{\"error\": {\"code\": 5, \"desc\": \"The fleet is out of range.\"}}");
+			Game.Tap("ScanWindow/costView/scanButton");
+			Assert.True(Shows("The fleet is out of range."), Game.Screen());
+			Assert.False(Shows("No Ships detected"));
+		} finally {
+			AccountTests.Serve();
+		}
+	}
+
+	[Fact]
 	public void ReadAndReplayBattleReport () {
 		Game.Boot("JcBattle");
 		Game.Settle();
