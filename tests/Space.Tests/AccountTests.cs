@@ -30,7 +30,7 @@ public class AccountTests {
 		return true;
 	}
 
-	static int Requests (string text) {
+	internal static int Requests (string text) {
 		lock (Game.serverLog) { return Game.serverLog.FindAll(line => line.Contains(text)).Count; }
 	}
 

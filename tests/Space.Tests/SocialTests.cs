@@ -91,10 +91,6 @@ public class SocialTests {
 		Assert.True(Game.ServerSaw("cmd=reportUser userId=zara username="));
 	}
 
-	static int Requests (string text) {
-		lock (Game.serverLog) { return Game.serverLog.Count(line => line.Contains(text)); }
-	}
-
 	static int newsId;
 
 	// A feed reply of news items, each a text and its date in seconds from now.
@@ -120,8 +116,8 @@ public class SocialTests {
 
 			// A poll that brings nothing new keeps the log on show.
 			AccountTests.Serve("feed", News());
-			int feeds = Requests("cmd=feed");
-			Assert.True(EngineHost.RunUntil(() => { Thread.Sleep(5); return Requests("cmd=feed") > feeds; }, 600f), "no poll");
+			int feeds = AccountTests.Requests("cmd=feed");
+			Assert.True(EngineHost.RunUntil(() => { Thread.Sleep(5); return AccountTests.Requests("cmd=feed") > feeds; }, 600f), "no poll");
 			Game.Wait(1f);
 			Assert.Contains("Kato attacked.", Game.Screen());
 
