@@ -117,7 +117,10 @@ public class AllianceDetailView : SubWindow
 				if (error != null)
 				{
 					alliance.description = saved;
-					if (!(this == null)) UpdateDescriptionText();
+					if (!(this == null))
+					{
+						UpdateDescriptionText();
+					}
 					AlertWindow.Show(error.description);
 				}
 			});
