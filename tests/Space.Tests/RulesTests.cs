@@ -3,7 +3,7 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The client's rules under the jobs: pings, commander exp, replies, the stored planet and storage caps.</summary>
+/// <summary>The client's rules: pings, commander exp, replies, the stored planet and storage caps.</summary>
 public class RulesTests {
 	static int PlanetRequests () {
 		lock (Game.serverLog) { return Game.serverLog.FindAll(line => line.Contains("cmd=planet ")).Count; }
