@@ -76,7 +76,7 @@ namespace GameServer {
 			builder.Logging.ClearProviders();
 			builder.WebHost.ConfigureKestrel(options => options.Listen(IPAddress.Loopback, port));
 			app = builder.Build();
-			((IApplicationBuilder)app).Run(Handle);
+			app.Run(Handle);
 			app.StartAsync().GetAwaiter().GetResult();
 
 			string address = app.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>().Addresses.First();
