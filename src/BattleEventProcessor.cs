@@ -162,13 +162,13 @@ public static class BattleEventProcessor {
             // A tick is recorded before the end check, so the last round is always included.
             ticks.Add(new BattleTick { enemyAttacks = enemyAttacks, yourAttacks = yourAttacks });
 
-	        // Despite the name, true means one side is wiped out and the loop stops.
-	        var mustContinue = enemyShips.TrueForAll(obj => obj.remaining <= 0);
-			if (!mustContinue) {
-				mustContinue = yourShips.TrueForAll(obj => obj.remaining <= 0);
+	        // True once one side is wiped out; the loop then stops.
+	        var battleOver = enemyShips.TrueForAll(obj => obj.remaining <= 0);
+			if (!battleOver) {
+				battleOver = yourShips.TrueForAll(obj => obj.remaining <= 0);
 				
 			}
-            if (mustContinue) {
+            if (battleOver) {
                 break;
             }
 
