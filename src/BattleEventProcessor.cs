@@ -242,7 +242,7 @@ public static class BattleEventProcessor {
     /// Each surviving attacker group fires at one defender group chosen by GetNearestShip.
     /// </summary>
     private static List<BattleExchange> ProcessShips(List<ShipBattleInfo> attackers, List<ShipBattleInfo> enemyShips, float attackBonus, float armorBonus, float shieldBonus) {
-        var exchange = new List<BattleExchange>();
+        var exchanges = new List<BattleExchange>();
 
         foreach (var attackerInfo in attackers) {
 			if (attackerInfo.remaining <= 0) {
@@ -291,9 +291,9 @@ public static class BattleEventProcessor {
                 attacker = new Ship{amount=attackerInfo.remaining, type = attackerInfo.ship.type}, 
                 defender = new Ship{amount=defenderInfo.remaining + killed, type=defenderInfo.ship.type}
             };
-            exchange.Add(exch);
+            exchanges.Add(exch);
         }
-        return exchange;
+        return exchanges;
     }
 	
     /// <summary>
