@@ -301,7 +301,7 @@ public static class BattleEventProcessor {
     /// get a 2000 penalty, so they are chosen only when no military ship is left.
     /// </summary>
     private static ShipBattleInfo GetNearestShip(ShipBattleInfo attacker, List<ShipBattleInfo> defenders) {
-        ShipBattleInfo shipBattleInfo = null;
+        ShipBattleInfo nearest = null;
         var smallestSpeedDelta = float.MaxValue;
 
         foreach (var defender in defenders) {
@@ -309,8 +309,8 @@ public static class BattleEventProcessor {
             if (defender.remaining <= 0) {
                 continue;
             }
-            if (shipBattleInfo == null) {
-                shipBattleInfo = defender;
+            if (nearest == null) {
+                nearest = defender;
                 smallestSpeedDelta = Mathf.Abs(attacker.ship.info.targetSpeed - defender.ship.info.speed);
                 if (defender.ship.info.catagory != ShipInfo.Catagory.Military) {
                     smallestSpeedDelta += 2000;
@@ -323,11 +323,11 @@ public static class BattleEventProcessor {
             }
             if (speedDelta < smallestSpeedDelta) {
                 smallestSpeedDelta = speedDelta;
-                shipBattleInfo = defender;
+                nearest = defender;
             }
         }
 
-        return shipBattleInfo;
+        return nearest;
     }
 
 }
