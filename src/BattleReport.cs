@@ -205,13 +205,13 @@ public class BattleReport : IJSONEncodable, IJSONEntity
         defenderColor = default(Color);
         attackerColor = default(Color);
 
-        string defaultColor = json.GetString("defenderColor", string.Empty);
+        string defenderColorHex = json.GetString("defenderColor", string.Empty);
 
         // A server-sent colour wins; otherwise your own side gets 00ffd4 and any other side gets
         // FF0000.
-        if (!string.IsNullOrEmpty(defaultColor))
+        if (!string.IsNullOrEmpty(defenderColorHex))
         {
-            defenderColor = defaultColor.FromHex();
+            defenderColor = defenderColorHex.FromHex();
         }
         else
         {
