@@ -225,11 +225,11 @@ public class BattleReport : IJSONEncodable, IJSONEntity
             }
         }
 
-        string defaultColor2 = json.GetString("attackerColor", string.Empty);
+        string attackerColorHex = json.GetString("attackerColor", string.Empty);
 
-        if (!string.IsNullOrEmpty(defaultColor2))
+        if (!string.IsNullOrEmpty(attackerColorHex))
         {
-            attackerColor = defaultColor2.FromHex();
+            attackerColor = attackerColorHex.FromHex();
         }
         else
         {
