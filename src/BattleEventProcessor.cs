@@ -162,13 +162,13 @@ public static class BattleEventProcessor {
             // A tick is recorded before the end check, so the last round is always included.
             ticks.Add(new BattleTick { enemyAttacks = enemyAttacks, yourAttacks = yourAttacks });
 
-	        // Despite the name, true means one side is wiped out and the loop stops.
-	        var mustContinue = enemyShips.TrueForAll(obj => obj.remaining <= 0);
-			if (!mustContinue) {
-				mustContinue = yourShips.TrueForAll(obj => obj.remaining <= 0);
+	        // True once one side is wiped out; the loop then stops.
+	        var battleOver = enemyShips.TrueForAll(obj => obj.remaining <= 0);
+			if (!battleOver) {
+				battleOver = yourShips.TrueForAll(obj => obj.remaining <= 0);
 				
 			}
-            if (mustContinue) {
+            if (battleOver) {
                 break;
             }
 
@@ -242,7 +242,7 @@ public static class BattleEventProcessor {
     /// Each surviving attacker group fires at one defender group chosen by GetNearestShip.
     /// </summary>
     private static List<BattleExchange> ProcessShips(List<ShipBattleInfo> attackers, List<ShipBattleInfo> enemyShips, float attackBonus, float armorBonus, float shieldBonus) {
-        var exchange = new List<BattleExchange>();
+        var exchanges = new List<BattleExchange>();
 
         foreach (var attackerInfo in attackers) {
 			if (attackerInfo.remaining <= 0) {
@@ -291,9 +291,9 @@ public static class BattleEventProcessor {
                 attacker = new Ship{amount=attackerInfo.remaining, type = attackerInfo.ship.type}, 
                 defender = new Ship{amount=defenderInfo.remaining + killed, type=defenderInfo.ship.type}
             };
-            exchange.Add(exch);
+            exchanges.Add(exch);
         }
-        return exchange;
+        return exchanges;
     }
 	
     /// <summary>
@@ -301,7 +301,7 @@ public static class BattleEventProcessor {
     /// get a 2000 penalty, so they are chosen only when no military ship is left.
     /// </summary>
     private static ShipBattleInfo GetNearestShip(ShipBattleInfo attacker, List<ShipBattleInfo> defenders) {
-        ShipBattleInfo shipBattleInfo = null;
+        ShipBattleInfo nearest = null;
         var smallestSpeedDelta = float.MaxValue;
 
         foreach (var defender in defenders) {
@@ -309,8 +309,8 @@ public static class BattleEventProcessor {
             if (defender.remaining <= 0) {
                 continue;
             }
-            if (shipBattleInfo == null) {
-                shipBattleInfo = defender;
+            if (nearest == null) {
+                nearest = defender;
                 smallestSpeedDelta = Mathf.Abs(attacker.ship.info.targetSpeed - defender.ship.info.speed);
                 if (defender.ship.info.catagory != ShipInfo.Catagory.Military) {
                     smallestSpeedDelta += 2000;
@@ -323,11 +323,11 @@ public static class BattleEventProcessor {
             }
             if (speedDelta < smallestSpeedDelta) {
                 smallestSpeedDelta = speedDelta;
-                shipBattleInfo = defender;
+                nearest = defender;
             }
         }
 
-        return shipBattleInfo;
+        return nearest;
     }
 
 }
