@@ -9,7 +9,7 @@ public class EventsManager : StaticScript
 	public static List<SpaceEvent> ambientEvents = new List<SpaceEvent>();
 	public static List<EventEntry> entrys = new List<EventEntry>();
 
-	public static event Action OnEvenSpaceEventtRefresh;
+	public static event Action OnEventRefresh;
 
 	private static TimedEvent callTimer;
 	private static TimedEvent callDataTimer;
