@@ -24,14 +24,14 @@ public class FileKeyStore
 		if (unityHelper == null)
 			unityHelper = new GameObject("FileKeyStoreUnity").AddComponent<FileKeyStoreUnity>();
 
-		FileKeyStore ggkStore = null;
-		if (!stores.TryGetValue(collection, out ggkStore))
+		FileKeyStore store = null;
+		if (!stores.TryGetValue(collection, out store))
 		{
-			ggkStore = new FileKeyStore(collection, type, signingKey);
-			stores.Add(collection, ggkStore);
+			store = new FileKeyStore(collection, type, signingKey);
+			stores.Add(collection, store);
 		}
 
-		return ggkStore;
+		return store;
 	}
 
 	public static void SaveAll()
