@@ -182,8 +182,7 @@ public class FileKeyStore
 
 	public string GetValue(string key)
 	{
-		string defaultValue = string.Empty;
-		return GetValue(key, defaultValue);
+		return GetValue(key, string.Empty);
 	}
 
 	public void DeleteValue(string key)
