@@ -336,9 +336,9 @@ public class Planet : IJSONEncodable, IJSONEntity {
 	}
 	
 	public void SetShip (Ship ship) {
-		Ship exiting = GetShip(ship.type);
-		if(exiting != null) {
-			ships.Remove(exiting);
+		Ship existing = GetShip(ship.type);
+		if(existing != null) {
+			ships.Remove(existing);
 		}
 		ships.Add(ship);
 		GameWindow.RaiseUpdateEvent(ship.type);
@@ -349,9 +349,9 @@ public class Planet : IJSONEncodable, IJSONEntity {
 	}
 
 	public void SetResearch (Research rese) {
-		Research exiting = GetResearch(rese.type);
-		if(exiting != null) {
-			research.Remove(exiting);
+		Research existing = GetResearch(rese.type);
+		if(existing != null) {
+			research.Remove(existing);
 		}
 		research.Add(rese);	
 		GameWindow.RaiseUpdateEvent(rese.type);
