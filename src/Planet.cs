@@ -348,13 +348,13 @@ public class Planet : IJSONEncodable, IJSONEntity {
 		return research.Find((obj)=> obj.type == type);
 	}
 
-	public void SetResearch (Research rese) {
-		Research existing = GetResearch(rese.type);
+	public void SetResearch (Research researchItem) {
+		Research existing = GetResearch(researchItem.type);
 		if(existing != null) {
 			research.Remove(existing);
 		}
-		research.Add(rese);	
-		GameWindow.RaiseUpdateEvent(rese.type);
+		research.Add(researchItem);	
+		GameWindow.RaiseUpdateEvent(researchItem.type);
 	}
 
 	/// <summary>
