@@ -2,4 +2,3 @@
 namespace SPACE { }
 namespace SPACE.Networking { }
 namespace SpaceAPI.Database { }
-namespace AssemblyCSharp { }
