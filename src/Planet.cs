@@ -336,9 +336,9 @@ public class Planet : IJSONEncodable, IJSONEntity {
 	}
 	
 	public void SetShip (Ship ship) {
-		Ship exiting = GetShip(ship.type);
-		if(exiting != null) {
-			ships.Remove(exiting);
+		Ship existing = GetShip(ship.type);
+		if(existing != null) {
+			ships.Remove(existing);
 		}
 		ships.Add(ship);
 		GameWindow.RaiseUpdateEvent(ship.type);
@@ -348,13 +348,13 @@ public class Planet : IJSONEncodable, IJSONEntity {
 		return research.Find((obj)=> obj.type == type);
 	}
 
-	public void SetResearch (Research rese) {
-		Research exiting = GetResearch(rese.type);
-		if(exiting != null) {
-			research.Remove(exiting);
+	public void SetResearch (Research researchItem) {
+		Research existing = GetResearch(researchItem.type);
+		if(existing != null) {
+			research.Remove(existing);
 		}
-		research.Add(rese);	
-		GameWindow.RaiseUpdateEvent(rese.type);
+		research.Add(researchItem);	
+		GameWindow.RaiseUpdateEvent(researchItem.type);
 	}
 
 	/// <summary>
