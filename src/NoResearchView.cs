@@ -5,24 +5,24 @@ public class NoResearchView : SubWindow
 
     void OnEnable()
     {                
-        GameWindow.OnBuildingUpdated += HandleShipyardUpdated;
+        GameWindow.OnBuildingUpdated += HandleResearchCenterUpdated;
     }
 
     void OnDisable()
     {
-        GameWindow.OnBuildingUpdated -= HandleShipyardUpdated;
+        GameWindow.OnBuildingUpdated -= HandleResearchCenterUpdated;
     }
 
     /// <summary>
     /// When a research center appears, the owning window is refreshed so it can leave this view.
     /// </summary>
-    void HandleShipyardUpdated(Building.Type type)
+    void HandleResearchCenterUpdated(Building.Type type)
     {
         if (type != Building.Type.ResearchCenter) return;
 
-        Building shipyard = SpaceClient.planet.GetBuilding(Building.Type.ResearchCenter);
+        Building researchCenter = SpaceClient.planet.GetBuilding(Building.Type.ResearchCenter);
 
-        if (shipyard != null)
+        if (researchCenter != null)
         {
             WindowManager.defaultManager.getWindowOfType<ResearchWindow>().Refresh();
         }
