@@ -9,15 +9,15 @@ public class ResearchWindow : BaseWindow
     {
         base.Refresh();
 
-        Building research = SpaceClient.planet.GetBuilding(Building.Type.ResearchCenter);
+        Building researchCenter = SpaceClient.planet.GetBuilding(Building.Type.ResearchCenter);
 
         // With a research center and no status, the research view opens. With no building, the
         // no-research view opens. With a status set (the building is busy), the busy view opens.
-        if (research != null && research.status == null)
+        if (researchCenter != null && researchCenter.status == null)
         {
             views.View(researchView);
         }
-        else if (research == null)
+        else if (researchCenter == null)
         {
             views.View(noResearchView);
         }
