@@ -92,14 +92,14 @@ public class GameWindow : Window {
 		// stack tweens or fire the alert twice.
 		if(gameObject.GetComponent<DMoveTween>() == null) {
 			// Tween and trigger the window's alert when complete
-			DMoveTween rotateTween = this.gameObject.AddComponent<DMoveTween>();
-			rotateTween.duration = 0.5f;
-			rotateTween.onComplete += () => {
+			DMoveTween moveTween = this.gameObject.AddComponent<DMoveTween>();
+			moveTween.duration = 0.5f;
+			moveTween.onComplete += () => {
 				TryTriggerAlert(window);
 			};
 			// A relative move of zero leaves the window in place; the tween serves only as a
 			// half-second timer before the window's alert is tried.
-			rotateTween.moveToRelative(Vector3.zero);
+			moveTween.moveToRelative(Vector3.zero);
 		}
 
 		// Show window if found
@@ -480,10 +480,9 @@ public class GameWindow : Window {
 
 		// Update the help button
 		if(childWindow != null && CanOpenAlertWindows()) {
-            // Despite its name, nohelp is true when help exists, and then the button text turns
-            // white.
-            bool nohelp = HelpWindow.HasHelp(childWindow.CurrentView) || HelpWindow.HasHelp(childWindow);
-			helpButtonText.color = nohelp ? Color.white : Color.gray;
+            // The button text turns white when help exists.
+            bool hasHelp = HelpWindow.HasHelp(childWindow.CurrentView) || HelpWindow.HasHelp(childWindow);
+			helpButtonText.color = hasHelp ? Color.white : Color.gray;
 		}
 	}
 
@@ -610,12 +609,12 @@ public class GameWindow : Window {
 		} else if (element == profileButton.input) {
 			SwapView<ProfileWindow>("ProfileWindow", delegate(ProfileWindow profileWindow) {});
 		} else if (element == shopButton.input) {
-			SwapView<ShopWindow>("ShopWindow", delegate(ShopWindow profileWindow) {});
+			SwapView<ShopWindow>("ShopWindow", delegate(ShopWindow shopWindow) {});
 		} else if (element == leaderboardButton.input) {
-			SwapView<LeaderboardWindow>("LeaderboardWindow", delegate(LeaderboardWindow profileWindow) {});
+			SwapView<LeaderboardWindow>("LeaderboardWindow", delegate(LeaderboardWindow leaderboardWindow) {});
 		} else if (element == alllianceButton.input) {
-			SwapView<AllianceWindow>("AllianceWindow", delegate(AllianceWindow profileWindow) {
-				profileWindow.ViewMyAlliance();
+			SwapView<AllianceWindow>("AllianceWindow", delegate(AllianceWindow allianceWindow) {
+				allianceWindow.ViewMyAlliance();
 			});
 		} else if (element == tutorialButton.input) {
 			SwapView<MissionWindow>("MissionWindow", delegate(MissionWindow missionWindow) {});
