@@ -9,7 +9,7 @@ public class MissionWindow : BaseWindow {
 	public TextMesh missionDescriptionText;
 	public TextMesh missionTitleText;
 	public TextMesh missionText;
-	static bool missionPage;
+	static bool hasSeenMissionPage;
 	public GameObject completeContainer;
 	public GameObject missionContainer;
 	public TextMesh rookieText;
@@ -24,9 +24,9 @@ public class MissionWindow : BaseWindow {
 		}
 		if(lastMission != SpaceClient.user.mission.id){
 			lastMission = SpaceClient.user.mission.id;
-			missionPage = false;
+			hasSeenMissionPage = false;
 		}
-		return missionPage;
+		return hasSeenMissionPage;
 	}
 
 	public override void Refresh ()
@@ -42,7 +42,7 @@ public class MissionWindow : BaseWindow {
 		// Called first so a changed mission id resets the seen flag before it is set to true
 		// below.
 		HasSeenMission();
-		missionPage = true;
+		hasSeenMissionPage = true;
 		if(mission == null){
 			completeContainer.SetActive(true);
 			missionContainer.SetActive(false);
