@@ -122,9 +122,9 @@ public class OptionsView : SubWindow {
 		}
 		isBusy = false;
 		Refresh();
-		var windowOfType = WindowManager.defaultManager.getWindowOfType<GalaxyWindow>();
-		if(windowOfType != null) {
-			windowOfType.ClearAll();
+		var galaxyWindow = WindowManager.defaultManager.getWindowOfType<GalaxyWindow>();
+		if(galaxyWindow != null) {
+			galaxyWindow.ClearAll();
 		}
 	}
 }
