@@ -51,9 +51,9 @@ public class ScanWindow : Window {
 		ScanWindow.id = id;
 		ScanWindow.type = type;
 
-		WindowManager.defaultManager.LoadWindow<ScanWindow>("ScanWindow", delegate(ScanWindow window1)
+		WindowManager.defaultManager.LoadWindow<ScanWindow>("ScanWindow", delegate(ScanWindow scanWindow)
 		{
-			window1.Scan();
+			scanWindow.Scan();
 		});
 
 	}
