@@ -27,12 +27,12 @@ public class UsernameWindow : Window {
 		// Clears pending inputs so that touches made before this window opened do not leak
 		// through.
 		GlobalCameraInputHandler.FindAll(obj=>true).ForEach(obj=>obj.ClearInputs());
-        RawplotItem i = null;
+        RawplotItem item = null;
         // The "intro_slide" event is tracked only when the game definition has that item. Here it
         // records "view", and the intro click records "click".
-        if(GameSettings.instance.definition.GetRawplotItem(ref i, "intro_slide")) {
-            i.stringParamOne = "view";
-            Rawplot.Track(i);
+        if(GameSettings.instance.definition.GetRawplotItem(ref item, "intro_slide")) {
+            item.stringParamOne = "view";
+            Rawplot.Track(item);
         }
 
     }
@@ -55,10 +55,10 @@ public class UsernameWindow : Window {
 		}
         introScreen.SetActive(false);
         formScreen.SetActive(true);
-        RawplotItem i = null;
-        if(GameSettings.instance.definition.GetRawplotItem(ref i, "intro_slide")) {
-            i.stringParamOne = "click";
-            Rawplot.Track(i);
+        RawplotItem item = null;
+        if(GameSettings.instance.definition.GetRawplotItem(ref item, "intro_slide")) {
+            item.stringParamOne = "click";
+            Rawplot.Track(item);
         }
     }
 
@@ -173,11 +173,11 @@ public class UsernameWindow : Window {
             
                 // The entered name and the outcome are tracked for both success and failure,
                 // before the error is shown.
-                RawplotItem i = null;
-                if(GameSettings.instance.definition.GetRawplotItem(ref i, "enter_name")) {
-                    i.stringParamOne = usernameText;
-                    i.stringParamTwo = error == null ? "success" : "fail";
-                    Rawplot.Track(i);
+                RawplotItem item = null;
+                if(GameSettings.instance.definition.GetRawplotItem(ref item, "enter_name")) {
+                    item.stringParamOne = usernameText;
+                    item.stringParamTwo = error == null ? "success" : "fail";
+                    Rawplot.Track(item);
                 }
                 if(error != null) {
 					LoadingWindow.SetCloseMessage(error.description);
