@@ -39,27 +39,27 @@ public class RookieAlliancesView : SubWindow {
 	void Load(List<Alliance> alliances) {
 		
 		// Old rows are destroyed rather than reused.
-		foreach(RookieAllianceItem i in items)
-			GameObject.Destroy(i.gameObject);
+		foreach(RookieAllianceItem item in items)
+			GameObject.Destroy(item.gameObject);
 		
 		items.Clear();
 		
 		container.ScrollToTop();
 		
-		foreach(Alliance a in alliances) {
-			GameObject o =  GameObject.Instantiate(prefab.gameObject) as GameObject;
-			RookieAllianceItem pl = o.GetComponent<RookieAllianceItem>();
-			pl.Set( a );
+		foreach(Alliance alliance in alliances) {
+			GameObject row =  GameObject.Instantiate(prefab.gameObject) as GameObject;
+			RookieAllianceItem item = row.GetComponent<RookieAllianceItem>();
+			item.Set( alliance );
 			
-			o.SetActive( true );
-			o.transform.parent = prefab.transform.parent;
+			row.SetActive( true );
+			row.transform.parent = prefab.transform.parent;
 			// Rows stack downward from the prefab 1.3 units apart, using the count before this row
 			// is added.
-			o.transform.position = prefab.transform.position + new Vector3( 0, -items.Count * 1.3f, 0 );
+			row.transform.position = prefab.transform.position + new Vector3( 0, -items.Count * 1.3f, 0 );
 			
-			items.Add ( pl );
+			items.Add ( item );
 			
-			container.contentExtents.height = Mathf.Abs(o.transform.localPosition.y) + 1.3f;
+			container.contentExtents.height = Mathf.Abs(row.transform.localPosition.y) + 1.3f;
 			container.contentExtents.y = -container.contentExtents.height;
 			
 		}
