@@ -30,10 +30,10 @@ public class ShopBuyView : SubWindow {
 		}
 		// Pads each end by 0.4 of an item, so with itemWidth 10 and three items the width is 30 +
 		// 8 = 38, starting at x = -4.
-		float halfItem = itemWidth * 0.4f;
+		float endPadding = itemWidth * 0.4f;
 		
-		scrollArea.contentExtents.width = push + halfItem * 2f;
-		scrollArea.contentExtents.x = -halfItem;
+		scrollArea.contentExtents.width = push + endPadding * 2f;
+		scrollArea.contentExtents.x = -endPadding;
 		// Centres the scroll only on the first refresh, so later refreshes keep the player's
 		// position.
 		if (isFirst) {
