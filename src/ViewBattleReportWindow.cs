@@ -243,18 +243,18 @@ public class ViewBattleReportWindow : BaseWindow {
         // real ship.
         foreach (var value in Enum.GetValues(typeof (Ship.Type)))
         {
-            var st = (Ship.Type) value;
-            if (st == Ship.Type.None)
+            var shipType = (Ship.Type) value;
+            if (shipType == Ship.Type.None)
             {
                 continue;
             }
             int killedByEnemy = 0;
-            report.yourShipsLost.ForEach(shipInfo => killedByEnemy += shipInfo.type == st ? shipInfo.amount : 0);
+            report.yourShipsLost.ForEach(shipInfo => killedByEnemy += shipInfo.type == shipType ? shipInfo.amount : 0);
             int killedByYou = 0;
-            report.enemyShipsLost.ForEach(shipInfo => killedByYou += shipInfo.type == st ? shipInfo.amount : 0);
-            if (report.yourShips.Find(obj => obj.type == st && obj.amount != 0) != null)
+            report.enemyShipsLost.ForEach(shipInfo => killedByYou += shipInfo.type == shipType ? shipInfo.amount : 0);
+            if (report.yourShips.Find(obj => obj.type == shipType && obj.amount != 0) != null)
             {
-                var ship = report.yourShips.Find(obj => obj.type == st);
+                var ship = report.yourShips.Find(obj => obj.type == shipType);
                 // A zero-amount entry on your side is passed over above, so the enemy row for that
                 // type is still listed.
                 if (ship.amount == 0)
@@ -267,12 +267,12 @@ public class ViewBattleReportWindow : BaseWindow {
                 go.transform.localPosition = this.prefab.transform.localPosition + new Vector3(.5f, leftScroll -= 1.5f, 0);
                 this.infoItems.Add(go);
                 var item = go.GetComponent<ReportItem>();
-                item.typeText.text = st.ToString().Wordify() + ": " + (ship == null ? "0" : ship.amount.ThousandSeperate());
+                item.typeText.text = shipType.ToString().Wordify() + ": " + (ship == null ? "0" : ship.amount.ThousandSeperate());
                 item.detailText.text = "Lost: "+killedByEnemy.ThousandSeperate();
             }
-            if (report.enemyShips.Find(obj => obj.type == st) != null)
+            if (report.enemyShips.Find(obj => obj.type == shipType) != null)
             {
-                var ship = report.enemyShips.Find(obj => obj.type == st);
+                var ship = report.enemyShips.Find(obj => obj.type == shipType);
                 if (ship.amount == 0)
                 {
                     continue;
@@ -283,7 +283,7 @@ public class ViewBattleReportWindow : BaseWindow {
                 go.transform.localPosition = this.prefab.transform.localPosition + new Vector3(9f, rightScroll -= 1.5f, 0);
                 this.infoItems.Add(go);
                 var item = go.GetComponent<ReportItem>();
-                item.typeText.text = st.ToString().Wordify() + ": " + (ship == null ? "0" : ship.amount.ThousandSeperate());
+                item.typeText.text = shipType.ToString().Wordify() + ": " + (ship == null ? "0" : ship.amount.ThousandSeperate());
                 item.detailText.text = "Killed: " + killedByYou.ThousandSeperate();
             }
 
