@@ -101,9 +101,9 @@ public class PaginatedWindow : SubWindow {
 		if(unusedItems.Count == 0){
 			return null;
 		}
-		var re = unusedItems[0];
+		var reused = unusedItems[0];
 		unusedItems.RemoveAt(0);
-		return re;
+		return reused;
 	}
 
 	protected void AddItem(GameObject go, float spaceing){
