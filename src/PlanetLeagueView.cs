@@ -78,11 +78,11 @@ public class PlanetLeagueView : PaginatedWindow
 		// reset scroll to top
 		container.ScrollToTop();
 
-        var leagueRank = Leagues.PageToDivision(page);
+        var division = Leagues.PageToDivision(page);
         var league = Leagues.PageToLeague(page);
-        var devisions = Leagues.DivisionsInLeage(league);
+        var divisions = Leagues.DivisionsInLeage(league);
 
-        Debug.Log("Division: " + leagueRank + "/" + devisions + " League: " + league + " Page:" + page);
+        Debug.Log("Division: " + division + "/" + divisions + " League: " + league + " Page:" + page);
 
 		backButton.gameObject.SetActive((page > 0));
 		// maxPages is an index, so the next button hides only on the final page.
