@@ -118,26 +118,26 @@ public class MailBoxView : SubWindow
 		// load last to end, assume sequence has no holes
 		for(var i = startSequence; i > endSequence; i--) 
 		{
-			var item = cache.Get(i.ToString());
-			if (item == null) 
+			var cached = cache.Get(i.ToString());
+			if (cached == null) 
 			{
 				Debug.LogWarning("We had no cached item for sequce " + i);
 				// A single missing sequence makes the whole page come from the server.
 				return null;
 			}
 
-			mails.Add(item.data);
+			mails.Add(cached.data);
 		}
 
 		return mails;
 	}
 
-	void CacheMail(Mail item)
+	void CacheMail(Mail mail)
 	{
 		// store the last sequence here
-		cachedSequence = Mathf.Max(cachedSequence, item.sequence);
+		cachedSequence = Mathf.Max(cachedSequence, mail.sequence);
 
-		cache.Set(item.sequence.ToString(), new TTLData<Mail>(item, CACHE_TTL));
+		cache.Set(mail.sequence.ToString(), new TTLData<Mail>(mail, CACHE_TTL));
 	}
 
 	void Update()
@@ -226,19 +226,19 @@ public class MailBoxView : SubWindow
 
 		for(var i = 0; i < data.Count; i++)
 		{
-			var item = data[i];
+			var mail = data[i];
 
 			var instance = GameObject.Instantiate(this.item) as GameObject;
-			var comp = instance.GetComponent<MailItem>();
+			var mailItem = instance.GetComponent<MailItem>();
 			instance.transform.parent = this.item.transform.parent;
 			instance.transform.localPosition = this.item.transform.localPosition + new Vector3(0, i * -1.7f, 0);
 		
-			items.Add(comp);
+			items.Add(mailItem);
 
 			// Rows follow the view's active state, so rows created while the view is hidden are
 			// not shown.
 			instance.SetActive(this.gameObject.activeSelf);
-			comp.Set(item);
+			mailItem.Set(mail);
 		}
 
 		smallLoader.SetActive(false);
