@@ -98,8 +98,8 @@ public class HelpWindow : Window {
     /// </summary>
     public void ShowHelp(string window, GameObject panel) {
         SetShown(window, true);
-        GameObject temp = (GameObject)Instantiate(panel);
-        temp.transform.parent = transform;
-        temp.transform.localPosition = Vector3.zero;
+        GameObject panelCopy = Instantiate(panel);
+        panelCopy.transform.parent = transform;
+        panelCopy.transform.localPosition = Vector3.zero;
     }
 }
