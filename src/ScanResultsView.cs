@@ -26,11 +26,11 @@ public class ScanResultsView : SubWindow
 		
 		if(ScanWindow.type == ScanWindow.ScanType.Planet)
 		{
-			SpaceClient.Send(new ScanPlanetRequest(SpaceClient.planet._id, ScanWindow.id), new Action<ScanRequest, ClientError>(OnScanResult));
+			SpaceClient.Send(new ScanPlanetRequest(SpaceClient.planet._id, ScanWindow.id), OnScanResult);
 		}
 		else
 		{
-			SpaceClient.Send(new ScanFleetRequest(SpaceClient.planet._id, ScanWindow.id), new Action<ScanRequest, ClientError>(OnScanResult));
+			SpaceClient.Send(new ScanFleetRequest(SpaceClient.planet._id, ScanWindow.id), OnScanResult);
 		}
 	}
 
