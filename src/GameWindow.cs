@@ -161,7 +161,7 @@ public class GameWindow : Window {
 		isLoadingView = true;
 		LoadWindow<PlanetWindow>("PlanetWindow", delegate(PlanetWindow newWindow) {
 			planetWindow = newWindow;
-			HelpWindow.Show(newWindow as MonoBehaviour);
+			HelpWindow.Show(newWindow);
 			isLoadingView = false;
 		});
 	}
@@ -195,7 +195,7 @@ public class GameWindow : Window {
 		LoadWindow<GalaxyWindow>("GalaxyWindow", delegate(GalaxyWindow newWindow) {
 			galaxyWindow = newWindow;
 			galaxyWindow.ShowPlanet(planet);
-			HelpWindow.Show(newWindow as MonoBehaviour);
+			HelpWindow.Show(newWindow);
 			isLoadingView = false;
 		});
 	}
@@ -435,7 +435,7 @@ public class GameWindow : Window {
 
 		// Show pending level popup
 		if(panelsEnabled && level != null && CanOpenAlertWindows()) {
-			GameObject popup = GameObject.Instantiate(ResourceCache.Load<GameObject>("LevelUpPopup")) as GameObject;
+			GameObject popup = GameObject.Instantiate(ResourceCache.Load<GameObject>("LevelUpPopup"));
 			popup.transform.parent = transform;
 			popup.GetComponent<LevelUpPopup>().levelText.text = level.name;
 			level = null;
@@ -444,7 +444,7 @@ public class GameWindow : Window {
 		// Show help by default on planet views
 		if(!IsViewingWindow() && CanOpenAlertWindows() && planetWindow != null) {
 			// Called every frame on the main planet view; showing help once is left to HelpWindow.
-			HelpWindow.Show(planetWindow as MonoBehaviour);
+			HelpWindow.Show(planetWindow);
 		}
 
 		// Current capped planet resources

@@ -30,7 +30,7 @@ public class IventoryItemView : SubWindow {
 			if(itemIndex==0) // use current
 				obj = panel;
 			else{
-				obj = (GameObject.Instantiate(panel) as GameObject);
+				obj = GameObject.Instantiate(panel);
 				obj.transform.parent = panel.transform.parent;
 			}
 

@@ -51,7 +51,7 @@ public class LeaderboardView : PaginatedWindow {
     void Load(List<Planet> data) {
         for(int i = 0; i < data.Count; i++) {
             var planet = data[i];
-            var item = Instantiate(this.item) as GameObject;
+            var item = Instantiate(this.item);
             item.SetActive(true);
             var leaderboardItem = item.GetComponent<LeadboardItem>();
 

@@ -8,7 +8,7 @@ public class LoadBuildingBusyView : SubWindow {
 	public Building.Type type;
 	
 	void Awake () {
-		GameObject container = (GameObject)Instantiate(ResourceCache.Load<GameObject>("BuildingBusyView"));
+		GameObject container = Instantiate(ResourceCache.Load<GameObject>("BuildingBusyView"));
 		container.transform.parent = transform;
 		container.transform.localPosition = Vector3.zero;
 		view = container.GetComponent<BuildingBusyView>();

@@ -228,7 +228,7 @@ public class MailBoxView : SubWindow
 		{
 			var mail = data[i];
 
-			var instance = GameObject.Instantiate(this.item) as GameObject;
+			var instance = GameObject.Instantiate(this.item);
 			var mailItem = instance.GetComponent<MailItem>();
 			instance.transform.parent = this.item.transform.parent;
 			instance.transform.localPosition = this.item.transform.localPosition + new Vector3(0, i * -1.7f, 0);

@@ -68,7 +68,7 @@ public class RequirementsWindow : BaseWindow
             
             // The template panel stays hidden (see Refresh), and each row is a clone placed under
             // the same parent.
-            GameObject contain = GameObject.Instantiate(panel.gameObject) as GameObject;
+            GameObject contain = GameObject.Instantiate(panel.gameObject);
             contain.SetActive(true);
 
             RequirementPanel newPanel = contain.GetComponent<RequirementPanel>();            

@@ -33,7 +33,7 @@ public class ResearchView : SubWindow {
 			// prefab's own position.
 			column++;
 			
-			GameObject go = Instantiate(prefab) as GameObject;
+			GameObject go = Instantiate(prefab);
 			go.SetActive(true);
 			go.transform.parent = prefab.transform.parent;
 

@@ -47,7 +47,7 @@ public class RookieAlliancesView : SubWindow {
 		container.ScrollToTop();
 		
 		foreach(Alliance alliance in alliances) {
-			GameObject row =  GameObject.Instantiate(prefab.gameObject) as GameObject;
+			GameObject row =  GameObject.Instantiate(prefab.gameObject);
 			RookieAllianceItem item = row.GetComponent<RookieAllianceItem>();
 			item.Set( alliance );
 			

@@ -261,7 +261,7 @@ public class ViewBattleReportWindow : BaseWindow {
                 {
                     continue;
                 }
-                go = GameObject.Instantiate(this.prefab) as GameObject;
+                go = GameObject.Instantiate(this.prefab);
                 go.SetActive(true);
                 go.transform.parent = this.scrollArea.target;
                 go.transform.localPosition = this.prefab.transform.localPosition + new Vector3(.5f, leftScroll -= 1.5f, 0);
@@ -277,7 +277,7 @@ public class ViewBattleReportWindow : BaseWindow {
                 {
                     continue;
                 }
-                go = GameObject.Instantiate(this.prefab) as GameObject;
+                go = GameObject.Instantiate(this.prefab);
                 go.SetActive(true);
                 go.transform.parent = this.scrollArea.target;
                 go.transform.localPosition = this.prefab.transform.localPosition + new Vector3(9f, rightScroll -= 1.5f, 0);
