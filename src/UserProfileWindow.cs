@@ -51,11 +51,11 @@ public class UserProfileWindow : BaseWindow {
 		smallLoader.SetActive(true);
 
 		// Cache entries are keyed by the owner's string form, the same key OnLoaded writes under.
-		var data = cache.Get(_id.ToString());
-		if (data == null) {
+		var cached = cache.Get(_id.ToString());
+		if (cached == null) {
 			SpaceClient.Send(new UserPlanetRequest(_id), HandleUserLoaded);
 		} else {
-			OnLoaded(data.data);
+			OnLoaded(cached.data);
 		}
 	}
 
