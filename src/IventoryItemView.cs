@@ -34,9 +34,9 @@ public class IventoryItemView : SubWindow {
 				obj.transform.parent = panel.transform.parent;
 			}
 
-			InventoryPanel p = obj.GetComponent<InventoryPanel>();
-			p.item = item;
-			p.Refresh();
+			InventoryPanel itemPanel = obj.GetComponent<InventoryPanel>();
+			itemPanel.item = item;
+			itemPanel.Refresh();
 						
 			int xx = itemIndex;
 			int yy = 0;
