@@ -94,51 +94,51 @@ public class PlanetLeagueView : PaginatedWindow
 
 		for(var i = 0; i < data.Count; i++)
 		{
-			var item = data[i];
+			var planet = data[i];
 
 			var instance = ReuseItem();
 			if (instance == null)
 				instance = Instantiate(this.item);
 
 			instance.SetActive(true);
-			var comp = instance.GetComponent<LeadboardItem>();
+			var leaderboardItem = instance.GetComponent<LeadboardItem>();
 			// Ranks are counted within the page, starting at 1.
-			comp.rankText.text = (i+1).ThousandSeperate();
+			leaderboardItem.rankText.text = (i+1).ThousandSeperate();
 
-			comp.nameText.text = item.owner == SpaceClient.user._id ? item.owner.ToString().SetRed() : item.owner.ToString();
-			comp.profile.SetId(item.owner);
+			leaderboardItem.nameText.text = planet.owner == SpaceClient.user._id ? planet.owner.ToString().SetRed() : planet.owner.ToString();
+			leaderboardItem.profile.SetId(planet.owner);
 
-			comp.ratingText.text = item.rank.currentRating.ThousandSeperate();
+			leaderboardItem.ratingText.text = planet.rank.currentRating.ThousandSeperate();
 
-			minRankOnPage = Mathf.Min((int)item.rank.currentTotalRating, minRankOnPage);
-			maxRankOnPage = Mathf.Max((int)item.rank.currentTotalRating, maxRankOnPage);
+			minRankOnPage = Mathf.Min((int)planet.rank.currentTotalRating, minRankOnPage);
+			maxRankOnPage = Mathf.Max((int)planet.rank.currentTotalRating, maxRankOnPage);
 
 			bool isNew;
 			// The absolute position is page*leagueSize+i; with a leagueSize of 50, row 3 on page 2
 			// is position 102.
-			var movement = item.rank.GetMovementFrom((page*Codex.instance.leagueSize)+i, out isNew);
+			var movement = planet.rank.GetMovementFrom((page*Codex.instance.leagueSize)+i, out isNew);
 			
 			if (isNew)
 			{
-				comp.movementText.text = string.Empty;
-				comp.movementDown.gameObject.SetActive(false);
-				comp.movementNew.gameObject.SetActive(true);
-				comp.movementUp.gameObject.SetActive(false);
-				comp.movementSame.gameObject.SetActive(false);
+				leaderboardItem.movementText.text = string.Empty;
+				leaderboardItem.movementDown.gameObject.SetActive(false);
+				leaderboardItem.movementNew.gameObject.SetActive(true);
+				leaderboardItem.movementUp.gameObject.SetActive(false);
+				leaderboardItem.movementSame.gameObject.SetActive(false);
 			}
 			else 
 			{
-				comp.movementText.text = movement == 0 ? string.Empty : movement.ThousandSeperate();
-				comp.movementDown.gameObject.SetActive((movement < 0));
-				comp.movementNew.gameObject.SetActive(false);
-				comp.movementUp.gameObject.SetActive((movement > 0));
-				comp.movementSame.gameObject.SetActive((movement == 0));
+				leaderboardItem.movementText.text = movement == 0 ? string.Empty : movement.ThousandSeperate();
+				leaderboardItem.movementDown.gameObject.SetActive((movement < 0));
+				leaderboardItem.movementNew.gameObject.SetActive(false);
+				leaderboardItem.movementUp.gameObject.SetActive((movement > 0));
+				leaderboardItem.movementSame.gameObject.SetActive((movement == 0));
 			}
 
-			comp.iconSprite.SwapSprite(UserRatingChart.GetSpriteForLevel(item.ownerLevel));
+			leaderboardItem.iconSprite.SwapSprite(UserRatingChart.GetSpriteForLevel(planet.ownerLevel));
 
-			if (comp.elite != null)
-				comp.elite.SetActive(item.IsPremium());
+			if (leaderboardItem.elite != null)
+				leaderboardItem.elite.SetActive(planet.IsPremium());
 
 			AddItem(instance, -1.1f);
 			// The scroll extent grows with each row so it always reaches the lowest one.
