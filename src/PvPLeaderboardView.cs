@@ -158,14 +158,14 @@ public class PvPLeaderboardView : PaginatedWindow
 				instance = Instantiate(this.item);
 
 			instance.SetActive(true);
-			var comp = instance.GetComponent<LeadboardItem>();
+			var leaderboardItem = instance.GetComponent<LeadboardItem>();
 			// The rank is absolute; row 0 on page 2 shows 101.
-			comp.rankText.text = ((page*ItemsPerPage)+(i+1)).ThousandSeperate();
+			leaderboardItem.rankText.text = ((page*ItemsPerPage)+(i+1)).ThousandSeperate();
 
-			comp.nameText.text = item.username == (string)SpaceClient.user._id ? item.username.ToString() : item.username.ToString();
-			comp.profile.SetId(new StringID(item.username));
+			leaderboardItem.nameText.text = item.username == (string)SpaceClient.user._id ? item.username.ToString() : item.username.ToString();
+			leaderboardItem.profile.SetId(new StringID(item.username));
 
-			comp.ratingText.text = item.score.ThousandSeperate();
+			leaderboardItem.ratingText.text = item.score.ThousandSeperate();
 
 			AddItem(instance, -1.1f);
 			container.contentExtents.height = Mathf.Abs(instance.transform.localPosition.y) + 1.0f ;
