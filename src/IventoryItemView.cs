@@ -30,13 +30,13 @@ public class IventoryItemView : SubWindow {
 			if(itemIndex==0) // use current
 				obj = panel;
 			else{
-				obj = (GameObject.Instantiate(panel) as GameObject);
+				obj = GameObject.Instantiate(panel);
 				obj.transform.parent = panel.transform.parent;
 			}
 
-			InventoryPanel p = obj.GetComponent<InventoryPanel>();
-			p.item = item;
-			p.Refresh();
+			InventoryPanel itemPanel = obj.GetComponent<InventoryPanel>();
+			itemPanel.item = item;
+			itemPanel.Refresh();
 						
 			int xx = itemIndex;
 			int yy = 0;
