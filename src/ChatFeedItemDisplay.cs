@@ -22,11 +22,11 @@ public class ChatFeedItemDisplay : MonoBehaviour {
 		string final = chatItem.user.ToString().SetGreen() + " " + wrapped;
 		// Privilege 4 is admin, 3 moderator and 2 advisor, each with a colour that settings can
 		// override; other values stay untinted.
-		if (chatItem.privilege == 4) {
+		if (chatItem.privilege == User.USER_PRIVILEGE_ADMIN) {
 			final = final.SetHex(GameSettings.instance.definition.data.GetString("textColorAdmin", "4acbf7"));
-		} else if (chatItem.privilege == 3) {
+		} else if (chatItem.privilege == User.USER_PRIVILEGE_MODERATOR) {
 			final = final.SetHex(GameSettings.instance.definition.data.GetString("textColorModerator", "f7931d"));
-		} else if (chatItem.privilege == 2) {
+		} else if (chatItem.privilege == User.USER_PRIVILEGE_ADVISOR) {
 			final = final.SetHex(GameSettings.instance.definition.data.GetString("textColorAdvisor", "f9ed75"));
 		}
 		message.text = string.Format("{0:t}", SpaceClient.GetServerTime(chatItem.dateAdded)) + " " + final;
