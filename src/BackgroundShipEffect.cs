@@ -35,7 +35,7 @@ public class BackgroundShipEffect : MonoBehaviour {
 
 	void Spawn(){
 		for(var i = 0; i < count; i ++){
-			var model = Instantiate(prefab) as GameObject;
+			var model = Instantiate(prefab);
 			model.transform.parent = transform;
 			model.transform.localPosition = Vector3.zero + new Vector3(0, Random.value * 5, 0);
 			model.transform.localPosition += Random.onUnitSphere * 13;

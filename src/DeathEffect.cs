@@ -22,7 +22,7 @@ public class DeathEffect : MonoBehaviour {
 			// Skips the explosion if a trigger hit or a new scene has already deactivated the
 			// ship.
 			if(this.gameObject.GetComponent<ShipBattleModel>().IsBattleActive()) {
-				GameObject go = (GameObject)GameObject.Instantiate(ResourceCache.Load<GameObject>(effect));
+				GameObject go = GameObject.Instantiate(ResourceCache.Load<GameObject>(effect));
 				go.transform.position = transform.position;
 				go.transform.parent = transform.parent;
 				this.gameObject.GetComponent<ShipBattleModel>().SetBattleState(false, Color.black);
