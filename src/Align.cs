@@ -23,7 +23,6 @@ public class Align : MonoBehaviour
 
     void LateUpdate()
     {
-        var b = transform.GetBounds();
         transform.localPosition = start + transform.CenterX();
     }
 }
