@@ -20,13 +20,13 @@ public class BattleTester : MonoBehaviour
     /// </summary>
     IEnumerator Get()
 	{
-		WWW error = new WWW("http://admin.game.example/battlelogs.php?hey=YOUR_ACCESS_KEY");
+		WWW www = new WWW("http://admin.game.example/battlelogs.php?hey=YOUR_ACCESS_KEY");
         
-        yield return error;
+        yield return www;
 
         // Trimmed before parsing so stray whitespace around the response does not break the JSON
         // read.
-        var json = new JSONWrapper(error.text.Trim());
+        var json = new JSONWrapper(www.text.Trim());
 
     	var battleReports = new List<BattleReport>();
     	json.Get<BattleReport>("results", ref battleReports);
