@@ -8,8 +8,8 @@ public class GenericFeedItemDisplay : MonoBehaviour {
 	public GeekSprite notice;
 
 	public void SetFeedItem(GenericFeedItem item) {
-		string thishit = item.message.ToIconString(message.GetComponent<Renderer>());
-		message.text = string.Format("{0:t}", SpaceClient.GetServerTime(item.dateAdded)) + " " + thishit;
+		string iconMessage = item.message.ToIconString(message.GetComponent<Renderer>());
+		message.text = string.Format("{0:t}", SpaceClient.GetServerTime(item.dateAdded)) + " " + iconMessage;
 		// Overwrites the timestamped text set just above; only the indented, wrapped message stays
 		// visible.
 		message.text = "      " + item.message.ToIconString(message.GetComponent<Renderer>()).Wrap(55);
