@@ -14,8 +14,8 @@ public class MovementPath : MonoBehaviour{
 		if(connections.Count == 0){
 			return null;
 		}
-		var re = Random.Range(0, connections.Count);
-		var target = connections[re];
+		var index = Random.Range(0, connections.Count);
+		var target = connections[index];
 		if(target == null){
 			return null;
 		}
@@ -23,11 +23,11 @@ public class MovementPath : MonoBehaviour{
 			if(connections.Count == 1){
 				return null;
 			}
-			re ++;
-			if(re >= connections.Count){
-				re = 0;
+			index ++;
+			if(index >= connections.Count){
+				index = 0;
 			}
-			target = connections[re];
+			target = connections[index];
 		}
 		return target;
 	}
