@@ -32,22 +32,22 @@ public class LeagueOverviewItem : MonoBehaviour
 		// The icon restarts at y=3 and eases to height; taller items start later (height 10 waits
 		// 0.5+1.0=1.5 s).
 		icon.transform.localPosition = new Vector3(0, 3, icon.transform.localPosition.z);
-		var move = icon.gameObject.AddComponent<DMoveTween>();
-		move.moveTo(new Vector3(0, height, icon.transform.localPosition.z));
-		move.easing = DTween.Easing.EASEOUTSINE;
-		move.delay = 0.5f + height * 0.1f;
-		move.duration = 1f;
-		move.onComplete += delegate 
+		var iconMove = icon.gameObject.AddComponent<DMoveTween>();
+		iconMove.moveTo(new Vector3(0, height, icon.transform.localPosition.z));
+		iconMove.easing = DTween.Easing.EASEOUTSINE;
+		iconMove.delay = 0.5f + height * 0.1f;
+		iconMove.duration = 1f;
+		iconMove.onComplete += delegate 
 		{
 			shouldScaleBox = false; 
 		};
 
 		ratingText.transform.localPosition = new Vector3(0, 1.6f, ratingText.transform.localPosition.z);
-		var move2 = ratingText.gameObject.AddComponent<DMoveTween>();
-		move2.moveTo(new Vector3(0, 1.6f, icon.transform.localPosition.z));
-		move2.easing = DTween.Easing.EASEOUTSINE;
-		move2.delay = 0.6f + height * 0.1f;
-		move2.duration = 1f;	
+		var ratingMove = ratingText.gameObject.AddComponent<DMoveTween>();
+		ratingMove.moveTo(new Vector3(0, 1.6f, icon.transform.localPosition.z));
+		ratingMove.easing = DTween.Easing.EASEOUTSINE;
+		ratingMove.delay = 0.6f + height * 0.1f;
+		ratingMove.duration = 1f;	
 	}
 
 	void Update()
