@@ -279,19 +279,19 @@ public class MissionGuidance : WorldToGUI {
 			}
 		} else if (GameWindow.gameWindow.IsViewingWindow()) {
 			if (galaxyPlanetWindow != null && galaxyPlanetWindow.enabled) {
-				bool foundallyPlanets = false;
+				bool foundMissionPlanet = false;
 				PlanetPanel[] allPlanetUI = galaxyPlanetWindow.GetComponentsInChildren<PlanetPanel>();
 				foreach (PlanetPanel ui in allPlanetUI) {
 					// Targets are the planets owned by the mission user; the first one found gets
 					// the arrow.
 					if (ui.planet.owner == User.USER_MISSION) {
-						foundallyPlanets = true;
+						foundMissionPlanet = true;
 						var camera = GlobalCameraInputHandler.Find (obj => obj.HasTag ("GalaxyPlanetWindow"));
 						MoveGUIPoint (arrow.transform, ui.attackButton.transform.position, camera, guiCamera, false, Vector3.zero);
 						break;
 					}
 				}
-				if (!foundallyPlanets) {
+				if (!foundMissionPlanet) {
 					MoveGUIPoint (arrow.transform, backButtonLocation, guiCamera, guiCamera, false, Vector3.zero);
 				}
 			} else if (fleetWindow != null && SpaceClient.planet.GetBuilding(Building.Type.ShipYard).status != null &&
