@@ -422,18 +422,18 @@ public class MissionGuidance : WorldToGUI {
 			}			
 			var camera = GlobalCameraInputHandler.Find (obj => obj.HasTag ("World"));
 			// The screen position result drives whether the swipe hint replaces the text.
-			ScreenPositionType isOnScreen = MoveGUIPoint (arrow.transform, selector.transform.position, camera, guiCamera, false, Vector3.zero);
+			ScreenPositionType screenPosition = MoveGUIPoint (arrow.transform, selector.transform.position, camera, guiCamera, false, Vector3.zero);
 			arrowText.SetText("Select the building");
-			SetSwipeText(isOnScreen);
+			SetSwipeText(screenPosition);
 		}
 	}
 		
 	/// <summary>
 	/// The swipe hint overrides the text unless the target is reported on screen, left or right.
 	/// </summary>
-	void SetSwipeText (ScreenPositionType isOnScreen)
+	void SetSwipeText (ScreenPositionType screenPosition)
 	{
-		if (isOnScreen == ScreenPositionType.OnLeft || isOnScreen == ScreenPositionType.OnRight) {
+		if (screenPosition == ScreenPositionType.OnLeft || screenPosition == ScreenPositionType.OnRight) {
 		} else {
             arrowText.SetText ("SWIPE TO SCROLL");       
 		}
