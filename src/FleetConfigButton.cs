@@ -12,7 +12,7 @@ public class FleetConfig {
 	
 	public static FleetConfig Load(int index){
 		
-		FleetConfig load = new FleetConfig ();
+		FleetConfig config = new FleetConfig ();
 
 		// If nothing is stored the preset is empty, and Get returns 0 for every type.
 		string json = PlayerPrefs.GetString ("FleetConfig_"+index, null);
@@ -22,11 +22,11 @@ public class FleetConfig {
 			// Reads every enum value with a default of 0, so types added later still load.
 			foreach(Ship.Type type in Enum.GetValues(typeof(Ship.Type))){
 
-				load.ships.Add(type,j.GetInt(type.ToString(),0));
+				config.ships.Add(type,j.GetInt(type.ToString(),0));
 			}
 		}
 
-		return load;
+		return config;
 	}
 
 	public int Get(Ship.Type type){
