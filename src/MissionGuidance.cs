@@ -279,19 +279,19 @@ public class MissionGuidance : WorldToGUI {
 			}
 		} else if (GameWindow.gameWindow.IsViewingWindow()) {
 			if (galaxyPlanetWindow != null && galaxyPlanetWindow.enabled) {
-				bool foundallyPlanets = false;
+				bool foundMissionPlanet = false;
 				PlanetPanel[] allPlanetUI = galaxyPlanetWindow.GetComponentsInChildren<PlanetPanel>();
 				foreach (PlanetPanel ui in allPlanetUI) {
 					// Targets are the planets owned by the mission user; the first one found gets
 					// the arrow.
 					if (ui.planet.owner == User.USER_MISSION) {
-						foundallyPlanets = true;
+						foundMissionPlanet = true;
 						var camera = GlobalCameraInputHandler.Find (obj => obj.HasTag ("GalaxyPlanetWindow"));
 						MoveGUIPoint (arrow.transform, ui.attackButton.transform.position, camera, guiCamera, false, Vector3.zero);
 						break;
 					}
 				}
-				if (!foundallyPlanets) {
+				if (!foundMissionPlanet) {
 					MoveGUIPoint (arrow.transform, backButtonLocation, guiCamera, guiCamera, false, Vector3.zero);
 				}
 			} else if (fleetWindow != null && SpaceClient.planet.GetBuilding(Building.Type.ShipYard).status != null &&
@@ -422,18 +422,18 @@ public class MissionGuidance : WorldToGUI {
 			}			
 			var camera = GlobalCameraInputHandler.Find (obj => obj.HasTag ("World"));
 			// The screen position result drives whether the swipe hint replaces the text.
-			ScreenPositionType isOnScreen = MoveGUIPoint (arrow.transform, selector.transform.position, camera, guiCamera, false, Vector3.zero);
+			ScreenPositionType screenPosition = MoveGUIPoint (arrow.transform, selector.transform.position, camera, guiCamera, false, Vector3.zero);
 			arrowText.SetText("Select the building");
-			SetSwipeText(isOnScreen);
+			SetSwipeText(screenPosition);
 		}
 	}
 		
 	/// <summary>
 	/// The swipe hint overrides the text unless the target is reported on screen, left or right.
 	/// </summary>
-	void SetSwipeText (ScreenPositionType isOnScreen)
+	void SetSwipeText (ScreenPositionType screenPosition)
 	{
-		if (isOnScreen == ScreenPositionType.OnLeft || isOnScreen == ScreenPositionType.OnRight) {
+		if (screenPosition == ScreenPositionType.OnLeft || screenPosition == ScreenPositionType.OnRight) {
 		} else {
             arrowText.SetText ("SWIPE TO SCROLL");       
 		}
