@@ -6,7 +6,7 @@ using UnityEngine;
 public class AllianceDetailView : SubWindow
 {
 	/// <summary>
-	/// Unused here; SetCached uses a literal 10 seconds.
+	/// Seconds a cached alliance is kept.
 	/// </summary>
 	public const float CACHE_TTL = 10f;
 
@@ -60,7 +60,7 @@ public class AllianceDetailView : SubWindow
 	public static void SetCached(Alliance alliance)
 	{
 		// Cached by _id; lookups use the viewed id's string, so both must give the same text.
-		cache.Set(alliance._id.ToString(), new TTLData<Alliance>(alliance, 10.0));
+		cache.Set(alliance._id.ToString(), new TTLData<Alliance>(alliance, CACHE_TTL));
 	}
 
 	public override void Refresh()
