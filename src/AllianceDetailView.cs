@@ -53,8 +53,8 @@ public class AllianceDetailView : SubWindow
 
 	public static Alliance GetCached(StringID id)
 	{
-		TTLData<Alliance> tTLData = cache.Get(id.ToString());
-		return (tTLData != null) ? tTLData.data : null;
+		TTLData<Alliance> cached = cache.Get(id.ToString());
+		return (cached != null) ? cached.data : null;
 	}
 
 	public static void SetCached(Alliance alliance)
