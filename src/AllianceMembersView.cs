@@ -55,7 +55,7 @@ public class AllianceMembersView : PaginatedWindow {
 
 		for(int i = index; i < max; i++){
 			AllianceMember member = alliance.members[i];
-			GameObject obj = ReuseItem() ?? (GameObject)GameObject.Instantiate(item);
+			GameObject obj = ReuseItem() ?? GameObject.Instantiate(item);
 			obj.SetActive(true);
 			MemberPanel panel = obj.GetComponent<MemberPanel>();
 			panel.Display(alliance, member);

@@ -26,7 +26,7 @@ public class AnnouncementsWindow : BaseWindow {
 		
 		foreach(Announcement announcement in Codex.instance.GetAnnouncements()){
 			
-			GameObject obj = (GameObject)Instantiate (prefab);
+			GameObject obj = Instantiate (prefab);
 			obj.SetActive(true);
 			obj.transform.parent = prefab.transform.parent;
 			obj.transform.position = prefab.transform.position + new Vector3(0, yShift);

@@ -26,7 +26,7 @@ public class BuildView : SubWindow {
 			// prefab and does not cover it.
 			index++;
 
-			GameObject obj = GameObject.Instantiate(prefab) as GameObject;
+			GameObject obj = GameObject.Instantiate(prefab);
 			obj.SetActive(true);
 			obj.transform.parent = prefab.transform.parent;
 

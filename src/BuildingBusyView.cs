@@ -140,7 +140,7 @@ public class BuildingBusyView : SubWindow
 		}
 
 		if (building != null && building.status == null) {
-			FleetWindow window = WindowManager.defaultManager.getWindowOfType<FleetWindow>() as FleetWindow;
+			FleetWindow window = WindowManager.defaultManager.getWindowOfType<FleetWindow>();
 			if (window != null) {
 				window.ShowBuildView();
 			}

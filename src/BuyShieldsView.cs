@@ -36,7 +36,7 @@ public class BuyShieldsView : SubWindow
 		foreach(Shield s in shields)
 		{
 			// Index 0 reuses the template; later shields get clones.
-			GameObject go = (index == 0 ? panel : Instantiate(panel) as GameObject);
+			GameObject go = (index == 0 ? panel : Instantiate(panel));
 			go.SetActive(true);
 			go.SetActive(true);
 			go.transform.parent = panel.transform.parent;

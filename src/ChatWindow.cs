@@ -383,7 +383,7 @@ public class ChatWindow : BaseWindow
         {
             if (feedItem.GetType() == typeof(ChatFeedItem))
             {
-                GameObject instance = GameObject.Instantiate( chatMessage.gameObject ) as GameObject;
+                GameObject instance = GameObject.Instantiate( chatMessage.gameObject );
 
                 ChatFeedItemDisplay display = instance.GetComponent<ChatFeedItemDisplay>();
                 display.transform.parent = container.target;
@@ -402,7 +402,7 @@ public class ChatWindow : BaseWindow
             }
             else if (feedItem.GetType() == typeof(GenericFeedItem))
             {
-                GameObject instance = GameObject.Instantiate( genericFeedItem.gameObject ) as GameObject;
+                GameObject instance = GameObject.Instantiate( genericFeedItem.gameObject );
 
                 GenericFeedItemDisplay display = instance.GetComponent<GenericFeedItemDisplay>();
                 display.transform.parent = container.target;

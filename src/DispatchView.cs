@@ -62,7 +62,7 @@ public class DispatchView : SubWindow {
 				continue;
 			}
 
-			GameObject obj = GameObject.Instantiate(prefab) as GameObject;
+			GameObject obj = GameObject.Instantiate(prefab);
 			obj.transform.parent = prefab.transform.parent;
 			
 			obj.GetComponentInChildren<ShipDispatchPanel>().type = ship.type;

@@ -98,7 +98,7 @@ public class EventLeaderboardView : PaginatedWindow {
 		for( int j = 0; j < data.Count; j++ ) {
 			EventEntry e = data[j];
 
-			GameObject o = ReuseItem() ?? (GameObject)GameObject.Instantiate (item);
+			GameObject o = ReuseItem() ?? GameObject.Instantiate (item);
 			o.SetActive( true );
 			EventLeaderboardItem pl = o.GetComponent<EventLeaderboardItem>();
 			// Ranks continue across pages: row 3 on page 2 is 2*50+3 = 103.

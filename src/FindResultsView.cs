@@ -130,7 +130,7 @@ public class FindResultsView : PaginatedWindow {
         int end = Mathf.Min(start+PAGE_SIZE, currentResults.Count);
         for(int i = start; i < end; i++) {
             var result = currentResults[i];
-            GameObject item = Instantiate(this.item) as GameObject;
+            GameObject item = Instantiate(this.item);
             item.SetActive(true);
             var searchItem = item.GetComponent<SearchResultItem>();
 

@@ -50,7 +50,7 @@ public class FlightView : SubWindow {
 		current.Clear ();
 
 		foreach (Fleet fleet in SpaceClient.planet.fleets) {
-			GameObject obj = GameObject.Instantiate(item) as GameObject;
+			GameObject obj = GameObject.Instantiate(item);
 			obj.SetActive(true);
 			obj.transform.parent = item.transform.parent;
 			

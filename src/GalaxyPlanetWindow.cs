@@ -42,7 +42,7 @@ public class GalaxyPlanetWindow : BaseWindow
 		
 		foreach (Planet planet in planets)
 		{
-			GameObject obj = (GameObject)Instantiate(planetPrefab.gameObject);
+			GameObject obj = Instantiate(planetPrefab.gameObject);
 			obj.SetActive(true);
 			
 			obj.transform.parent = planetPrefab.transform.parent;

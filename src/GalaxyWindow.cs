@@ -42,7 +42,7 @@ public class GalaxyWindow : Window {
 				continue;
 			}
 
-			GameObject go = (GameObject)Instantiate(labelPrefab.gameObject);
+			GameObject go = Instantiate(labelPrefab.gameObject);
 			go.SetActive(true);
 			go.transform.parent = labelPrefab.transform.parent;
 			go.transform.localPosition = labelPrefab.transform.localPosition + new Vector3(item.x - centre.x, item.y - centre.y, 0) * spacing;
