@@ -51,10 +51,10 @@ public class AlertEliteWindow : Window
 		resourceSpeedText.text = Codex.instance.PREMIUM_RESOURCE_BONUS + "x";
 		// The speed bonus is a time factor, so the speed it gives is its inverse: a factor of 0.5
 		// shows as "2x".
-		float num = 1f / (1f * Codex.instance.PREMIUM_SPEED_BONUS);
-		shipSpeedText.text = num + "x";
-		constructionSpeedText.text = num + "x";
-		researchSpeedText.text = num + "x";
+		float speedMultiplier = 1f / (1f * Codex.instance.PREMIUM_SPEED_BONUS);
+		shipSpeedText.text = speedMultiplier + "x";
+		constructionSpeedText.text = speedMultiplier + "x";
+		researchSpeedText.text = speedMultiplier + "x";
 		DScaleTween dScaleTween = resourceSpeedText.gameObject.AddComponent<DScaleTween>();
 		dScaleTween.easing = DTween.Easing.EASEOUTBACK;
 		dScaleTween.duration = 0.5f;
