@@ -210,11 +210,10 @@ public class BattleWindow : Window {
 		}
 		// Each side's share is half the bar minus its losses. For example, 40% player losses and
 		// 10% enemy losses give 0.5 - 0.3 + 0.45 = 0.65.
-		var tp = 0.5f * (1 - totalPlayerShipsDestroyed);
-		var ep = 0.5f * (1 - totalEnemyShipsDestroyed);
-		var p = 0.5f - tp + ep;
+		var playerShare = 0.5f * (1 - totalPlayerShipsDestroyed);
+		var enemyShare = 0.5f * (1 - totalEnemyShipsDestroyed);
 		// This overwrites the ratio computed above, so only the half-share value reaches the bar.
-		progressBar.progress = p;
+		progressBar.progress = 0.5f - playerShare + enemyShare;
 		this.tick++;
 		// Alternates between the two caption lines: the new one scales in while the previous one
 		// scales out.
@@ -254,17 +253,17 @@ public class BattleWindow : Window {
 			for (int j = i + 1; j < activeShips.Count; j++) {
 				ShipBattleModel shipB = activeShips[j];
 				var v = shipA.transform.position - shipB.transform.position;
-				var disSqr = Vector3.Distance(shipA.transform.position, shipB.transform.position);
-				var mra = (shipA.avoidanceRange + shipB.avoidanceRange) * 1f;
+				var distance = Vector3.Distance(shipA.transform.position, shipB.transform.position);
+				var minDistance = (shipA.avoidanceRange + shipB.avoidanceRange) * 1f;
 				// The distance is floored at 0.1 so the ratio below never divides by zero for
 				// coincident ships.
-				if (disSqr < 0.1f) {
-					disSqr = 0.1f;
+				if (distance < 0.1f) {
+					distance = 0.1f;
 				}
-				if (disSqr >= mra) {
+				if (distance >= minDistance) {
 					continue;
 				}
-				var ratio = (disSqr - mra) / disSqr;
+				var ratio = (distance - minDistance) / distance;
 				var vector = new Vector3(v.x, v.y, v.z) * 0.5f * ratio * force;
 				shipA.transform.position -= vector;
 				shipB.transform.position += vector;
