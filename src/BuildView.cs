@@ -32,10 +32,10 @@ public class BuildView : SubWindow {
 
 			
 			
-			int xx = index;
-			int yy = 0;
+			int column = index;
+			int row = 0;
 			
-			obj.transform.localPosition = prefab.transform.localPosition + new Vector3(width*xx,-height*yy,0);
+			obj.transform.localPosition = prefab.transform.localPosition + new Vector3(width*column,-height*row,0);
 			obj.GetComponentInChildren<ShipBuildPanel>().type = ship.type;
 			obj.GetComponentInChildren<ShipPrefab>().type = ship.type;
 			// Extent is the last clone's offset plus two widths; with no buildable ships it is
