@@ -106,7 +106,7 @@ public class BuildingView : SubWindow
         descriptionText.text = info.description.Wrap(45);
 
         List<Requirement> requirements = UpgradeRequirements();
-        ResourceCollection nums = UpgradeCost();   
+        ResourceCollection cost = UpgradeCost();   
 
         // Button state
         requirementsButton.Set(Button.State.Up, false);
@@ -157,8 +157,8 @@ public class BuildingView : SubWindow
 
             timeText.text = TimeSpan.FromSeconds(buildSpeed).NiceFormat();
             // Each cost is marked as an error when the planet holds less of that resource.
-            metalCostText.text = nums.metal.ThousandSeperate().SetError(SpaceClient.planet.resources.metal < nums.metal);
-            powerCostText.text = nums.gas.ThousandSeperate().SetError(SpaceClient.planet.resources.gas < nums.gas);
+            metalCostText.text = cost.metal.ThousandSeperate().SetError(SpaceClient.planet.resources.metal < cost.metal);
+            powerCostText.text = cost.gas.ThousandSeperate().SetError(SpaceClient.planet.resources.gas < cost.gas);
             
             nextBonusText.text = building == null ? info.levels[0].ReadableString() : building.nextLevelInfo.ReadableString();
 
@@ -217,7 +217,7 @@ public class BuildingView : SubWindow
     {
         Building existingBuilding = SpaceClient.planet.GetBuilding(type);
         List<Requirement> requirements = UpgradeRequirements();
-        ResourceCollection nums = UpgradeCost();
+        ResourceCollection cost = UpgradeCost();
 
         // Requirements are checked first so the alert wins over the not-enough-resources prompt.
         if ( !SpaceClient.planet.HasRequirements(requirements) )
@@ -228,9 +228,9 @@ public class BuildingView : SubWindow
         
         // Short on resources without nanites offers a nanite purchase instead; with nanites the
         // resource check is skipped.
-        if ( !(SpaceClient.planet.resources >= nums) && !nanites )
+        if ( !(SpaceClient.planet.resources >= cost) && !nanites )
         {
-            NotEnoughResourcesWindow.Show(nums, new NotEnoughResourcesWindow.Convert(PurchaseWithNanites));
+            NotEnoughResourcesWindow.Show(cost, new NotEnoughResourcesWindow.Convert(PurchaseWithNanites));
         }        
         else if (existingBuilding == null || existingBuilding.status == null)
         {
