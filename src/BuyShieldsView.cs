@@ -33,7 +33,7 @@ public class BuyShieldsView : SubWindow
 
 		int index = 0;
 
-		foreach(Shield s in shields)
+		foreach(Shield shield in shields)
 		{
 			// Index 0 reuses the template; later shields get clones.
 			GameObject go = (index == 0 ? panel : Instantiate(panel));
@@ -41,7 +41,7 @@ public class BuyShieldsView : SubWindow
 			go.SetActive(true);
 			go.transform.parent = panel.transform.parent;
 			BuyShieldPanel shieldPanel = go.GetComponent<BuyShieldPanel>();
-			shieldPanel.Set(s);
+			shieldPanel.Set(shield);
 			Add(go, index);
 			currentItems.Add(go);
 			index++;
