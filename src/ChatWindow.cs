@@ -103,14 +103,14 @@ public class ChatWindow : BaseWindow
     void HandleNewSession()
     {
         // A new session clears the stored warning anchor so the welcome notice is placed again.
-        hasAddedChatWarning = null;
+        chatWarningAnchor = null;
     }
 
     /// <summary>
     /// Id of the message the welcome notice sits beside; static so it survives reopening the
     /// window.
     /// </summary>
-    public static MongoID hasAddedChatWarning = null;
+    public static MongoID chatWarningAnchor = null;
 
     void DisableMessages()
     {
@@ -364,13 +364,13 @@ public class ChatWindow : BaseWindow
 
         // The anchor is set once, to the newest message at first display, and kept until a new
         // session.
-        hasAddedChatWarning = hasAddedChatWarning == null ? log.Count > 0 ? log[0]._id : null : hasAddedChatWarning;
+        chatWarningAnchor = chatWarningAnchor == null ? log.Count > 0 ? log[0]._id : null : chatWarningAnchor;
 
         for (int i = 0; i < log.Count; i++)
         {
             FeedItem feedItem = log[i];
 
-            if (feedItem._id == hasAddedChatWarning)
+            if (feedItem._id == chatWarningAnchor)
             {
                 // The notice goes just before the anchor message; break stops the search after
                 // inserting.
