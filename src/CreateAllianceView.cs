@@ -31,13 +31,13 @@ public class CreateAllianceView : SubWindow {
 		// isSubmitting blocks a second create while the first request is in flight.
 		if(isSubmitting == true){ return; }
 		if(to.Validate() == false){ return; }
-		string toText = to.GetText();
+		string allianceName = to.GetText();
 
 		isSubmitting = true;
 		sendButton.Set(Button.State.Disabled);
 
 		LoadingWindow.Show("Sending..", () => {
-			SpaceClient.Send<AllianceCreateRequest>(new AllianceCreateRequest(toText), (request, error) => {
+			SpaceClient.Send<AllianceCreateRequest>(new AllianceCreateRequest(allianceName), (request, error) => {
 				// A destroyed Unity object compares equal to null, so the callback stops if the
 				// view went away before the reply.
 				if(this == null){ return; }
