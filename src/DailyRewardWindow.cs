@@ -42,12 +42,12 @@ public class DailyRewardWindow : BaseWindow
 
         LoadingWindow.Show("Redeeming...", delegate
         {
-            SpaceClient.Send<RedeemDailyRewardRequest>(new RedeemDailyRewardRequest(SpaceClient.planet._id), delegate(RedeemDailyRewardRequest arg1, ClientError arg2) 
+            SpaceClient.Send<RedeemDailyRewardRequest>(new RedeemDailyRewardRequest(SpaceClient.planet._id), delegate(RedeemDailyRewardRequest request, ClientError error) 
             {
                 // A failed request leaves the window open and shows the error.
-                if (arg2 != null)
+                if (error != null)
                 {
-                    LoadingWindow.SetCloseMessage(arg2.description);
+                    LoadingWindow.SetCloseMessage(error.description);
                     return;
                 }
                 this.CloseButtonPressed();
