@@ -109,19 +109,19 @@ public class DispatchView : SubWindow {
 	/// Only copies the panel counts into the preset; writing to storage happens in
 	/// FleetConfigButton.
 	/// </summary>
-	void SaveConf (FleetConfigButton obj)
+	void SaveConf (FleetConfigButton button)
 	{
 		foreach(var panel in dispatchPanels){
-			obj.conf.Set(panel.type, panel.selectedAmount);
+			button.conf.Set(panel.type, panel.selectedAmount);
 		}
 	
 		AlertWindow.Show ("Ship config saved!");
 	}
 
-	void LoadConf (FleetConfigButton obj)
+	void LoadConf (FleetConfigButton button)
 	{
 		foreach(var panel in dispatchPanels){
-			panel.SetCount(obj.conf.Get(panel.type));
+			panel.SetCount(button.conf.Get(panel.type));
 		}		
 	}
 
@@ -154,14 +154,14 @@ public class DispatchView : SubWindow {
 		if (action != InputElement.InputAction.UP)
 			return;
 		
-		foreach(var p in dispatchPanels){			
-			Ship ship = SpaceClient.planet.GetShip(p.type);
+		foreach(var panel in dispatchPanels){			
+			Ship ship = SpaceClient.planet.GetShip(panel.type);
 
 			int amount = ship==null?0:ship.amount;
 			// Sends 10 percent rounded down, capped at the panel's maximum, e.g. 47 ships gives 4.
-			int percentAmount = Mathf.Min(p.incrementButton.max,(int)(amount*0.1f));
+			int percentAmount = Mathf.Min(panel.incrementButton.max,(int)(amount*0.1f));
 
-			p.SetCount(percentAmount);
+			panel.SetCount(percentAmount);
 		}
 	}
 
