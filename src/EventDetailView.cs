@@ -45,17 +45,17 @@ public class EventDetailView : SubWindow {
 			for( int i = 0; i < medalTexts.Count; i++ ) {
 				// A tier starts one rank after the previous tier ends; for rewards 1, 5, 20 the
 				// tiers read "1", "2-5", "6-20".
-				int r0 = i > 0 ? rewards[i-1] + 1 : 0;
-				int r1 = rewards[i];
+				int firstRank = i > 0 ? rewards[i-1] + 1 : 0;
+				int lastRank = rewards[i];
 
 				// A zero upper bound means the tier gives no medal; a one-rank tier shows a single
 				// number.
-				medalTexts[i].text = r1 == 0 ? "None" : (r0 == r1 ? r0.ToString() : r0 + "-" + r1);
+				medalTexts[i].text = lastRank == 0 ? "None" : (firstRank == lastRank ? firstRank.ToString() : firstRank + "-" + lastRank);
 
 				// The first tier always starts at 0, so it shows only its upper bound and
 				// overrides "None" as well.
-				if( r0 == 0 )
-					medalTexts[i].text = r1.ToString();
+				if( firstRank == 0 )
+					medalTexts[i].text = lastRank.ToString();
 
 			}
 
@@ -114,10 +114,10 @@ public class EventDetailView : SubWindow {
 
 			// With no current event the countdown is to the next event's start date, not an end
 			// date.
-			SpaceEvent nextEventuh = EventsManager.NextEvent();
+			SpaceEvent nextEvent = EventsManager.NextEvent();
 
-			if( nextEventuh != null ) {
-				currentEventTime.text =  TimeSpan.FromSeconds(nextEventuh.startDate.GetSecondsBetween()).NiceFormat();
+			if( nextEvent != null ) {
+				currentEventTime.text =  TimeSpan.FromSeconds(nextEvent.startDate.GetSecondsBetween()).NiceFormat();
 			} else {
 				currentEventTime.text =  "Unknown";
 			}
