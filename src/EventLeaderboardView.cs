@@ -96,29 +96,29 @@ public class EventLeaderboardView : PaginatedWindow {
 		container.ScrollToTop();
 
 		for( int j = 0; j < data.Count; j++ ) {
-			EventEntry e = data[j];
+			EventEntry entry = data[j];
 
-			GameObject o = ReuseItem() ?? GameObject.Instantiate (item);
-			o.SetActive( true );
-			EventLeaderboardItem pl = o.GetComponent<EventLeaderboardItem>();
+			GameObject row = ReuseItem() ?? GameObject.Instantiate (item);
+			row.SetActive( true );
+			EventLeaderboardItem leaderboardItem = row.GetComponent<EventLeaderboardItem>();
 			// Ranks continue across pages: row 3 on page 2 is 2*50+3 = 103.
-			pl.rankText.text = ((page*ItemsPerPage)+(j+1)).ThousandSeperate();
+			leaderboardItem.rankText.text = ((page*ItemsPerPage)+(j+1)).ThousandSeperate();
 			if( isAlliance ) {
 				string playerAlliance = SpaceClient.planet.alliance != null ? SpaceClient.planet.alliance.name.ToString() : string.Empty;
-				pl.nameText.text = e._id == playerAlliance ? e._id.ToString().SetRed() : e._id.ToString();
+				leaderboardItem.nameText.text = entry._id == playerAlliance ? entry._id.ToString().SetRed() : entry._id.ToString();
 			} else {
-				pl.nameText.text = (e._id == (string)SpaceClient.user._id) ? e._id.ToString().SetRed() : e._id.ToString();
+				leaderboardItem.nameText.text = (entry._id == (string)SpaceClient.user._id) ? entry._id.ToString().SetRed() : entry._id.ToString();
 			}
 
-			pl.profile.SetId( new StringID( e._id ) );
+			leaderboardItem.profile.SetId( new StringID( entry._id ) );
 						
-			pl.ratingText.text = e.value.ThousandSeperate();
-			pl.profile.profileType = isAlliance ? ProfileButton.ProfileType.Alliance : ProfileButton.ProfileType.User;
+			leaderboardItem.ratingText.text = entry.value.ThousandSeperate();
+			leaderboardItem.profile.profileType = isAlliance ? ProfileButton.ProfileType.Alliance : ProfileButton.ProfileType.User;
 				
-			AddItem( o, -1.2f );
+			AddItem( row, -1.2f );
 			
 			// Content height grows to the lowest row so the scroll area covers every item.
-			container.contentExtents.height = Mathf.Abs(o.transform.localPosition.y) + 1.0f;
+			container.contentExtents.height = Mathf.Abs(row.transform.localPosition.y) + 1.0f;
 			container.contentExtents.y = -container.contentExtents.height;
 		}
 		
