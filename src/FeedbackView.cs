@@ -41,7 +41,7 @@ public class FeedbackView : SubWindow {
 
 			textInputButton.SetText("Sending...");
 			
-			SpaceClient.Send(new FeedbackRequest(text), HandleChatUpdate);
+			SpaceClient.Send(new FeedbackRequest(text), HandleFeedbackSent);
 
 			// Runs right after sending, not in the reply, so the placeholder replaces "Sending..."
 			// at once.
@@ -55,7 +55,7 @@ public class FeedbackView : SubWindow {
 		sendButton.input.inputAction -= HandleSendButtonInputAction;
 	}
 	
-	void HandleChatUpdate (FeedbackRequest chat, ClientError error){
+	void HandleFeedbackSent (FeedbackRequest request, ClientError error){
 
 		// A failed request shows its error instead of the thanks.
 		AlertWindow.Show(error == null ? "Thank you for your feedback" : error.description);
