@@ -25,7 +25,7 @@ public class FleetPanel : SubWindow {
 
 		// The seconds until the fleet's end decide the labels; at zero or below the countdown text
 		// is dropped.
-		int nowSeconds = Mathf.FloorToInt (SpaceClient.GetSecondsBetween(fleet.end));
+		int secondsLeft = Mathf.FloorToInt (SpaceClient.GetSecondsBetween(fleet.end));
 
 		TimeSpan ts = SpaceClient.GetLocalTime (fleet.end) - DateTime.Now;
 		// Splits the time into minutes and seconds, e.g. 125 s shows as 2:05.
@@ -37,14 +37,14 @@ public class FleetPanel : SubWindow {
 
 		if (fleet.owner != SpaceClient.user._id) {
 			typeText.text = "Attack from: "+fleet.owner.ToString();
-			etaText.text = nowSeconds <= 0 ? "Attack incoming" : "Attack incoming "+timeRemain;
+			etaText.text = secondsLeft <= 0 ? "Attack incoming" : "Attack incoming "+timeRemain;
 		}else{
 			typeText.text = "Your attack fleet";
 
 			if(fleet.target == SpaceClient.planet._id){
-				etaText.text = nowSeconds <= 0 ? "Docking" : "Return in "+timeRemain;
+				etaText.text = secondsLeft <= 0 ? "Docking" : "Return in "+timeRemain;
 			}else{
-				etaText.text = nowSeconds <= 0 ? "Attacking" : "Arrival in "+timeRemain;
+				etaText.text = secondsLeft <= 0 ? "Attacking" : "Arrival in "+timeRemain;
 			}
 		}
 	}
