@@ -24,7 +24,7 @@ public class FlightView : SubWindow {
 			{
 				// With no incoming fleets the latest is reset to the seen value, so the result is
 				// true.
-				latestIncomingFleet = new MongoDate(lastSweenFleet.sec);
+				latestIncomingFleet = new MongoDate(lastSeenFleet.sec);
 			}else{
 				
 				// get the latest
@@ -32,12 +32,12 @@ public class FlightView : SubWindow {
 					latestIncomingFleet = latestIncomingFleet.sec < obj.end.sec?new MongoDate(obj.end.sec):new MongoDate(latestIncomingFleet.sec);
 				});
 			}
-			return lastSweenFleet.sec == latestIncomingFleet.sec;
+			return lastSeenFleet.sec == latestIncomingFleet.sec;
 		}
 	}
 
 	static MongoDate latestIncomingFleet = new MongoDate (0);
-	static MongoDate lastSweenFleet = new MongoDate (0);
+	static MongoDate lastSeenFleet = new MongoDate (0);
 
 	public override void Refresh ()
 	{
@@ -84,7 +84,7 @@ public class FlightView : SubWindow {
 		item.SetActive (false);
 
 		// Marks the incoming fleets as seen, so hasSeenIncoming reads true.
-		lastSweenFleet = new MongoDate(latestIncomingFleet.sec);
+		lastSeenFleet = new MongoDate(latestIncomingFleet.sec);
 
 	}
 }
