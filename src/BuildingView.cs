@@ -36,7 +36,7 @@ public class BuildingView : SubWindow
     void OnEnable()
     {
         upgradeButton.input.inputAction += HandleUpgradeButtonAction;
-        GameWindow.OnBuildingUpdated += HandlePlanetUpdated;
+        GameWindow.OnBuildingUpdated += HandleBuildingUpdated;
 
         extraButton.input.inputAction += HandleExtraButtonAction;
         requirementsButton.input.inputAction += HandleRequirementsButtonAction;
@@ -46,7 +46,7 @@ public class BuildingView : SubWindow
     void OnDisable()
     {
         upgradeButton.input.inputAction -= HandleUpgradeButtonAction;
-        GameWindow.OnBuildingUpdated -= HandlePlanetUpdated;  
+        GameWindow.OnBuildingUpdated -= HandleBuildingUpdated;  
 
         extraButton.input.inputAction -= HandleExtraButtonAction;
 
@@ -84,7 +84,7 @@ public class BuildingView : SubWindow
     }
 
 
-    void HandlePlanetUpdated (Building.Type updatedType)
+    void HandleBuildingUpdated (Building.Type updatedType)
     {
         // Updates for other building types are ignored.
         if ( type != updatedType )
@@ -281,6 +281,6 @@ public class BuildingView : SubWindow
         // drawing.
         enabled = true;
 
-        HandlePlanetUpdated(type);
+        HandleBuildingUpdated(type);
     }
 }
