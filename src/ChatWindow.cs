@@ -463,10 +463,9 @@ public class ChatWindow : BaseWindow
 
                 foreach (FeedItem feedItem in feedRequest.feed)
                 {
-                    FeedItem newItem = feedItem;
-                    if (log.Find(obj => newItem._id == obj._id) == null)
+                    if (log.Find(obj => feedItem._id == obj._id) == null)
                     {
-                        log.Add(newItem);
+                        log.Add(feedItem);
                     }
                 }
 
