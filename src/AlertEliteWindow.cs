@@ -33,8 +33,8 @@ public class AlertEliteWindow : Window
 			{
 				obj.ClearInputs();
 			});
-			var windowOfType = WindowManager.defaultManager.getWindowOfType<AlertEliteWindow>();
-			if (windowOfType == null)
+			var alertWindow = WindowManager.defaultManager.getWindowOfType<AlertEliteWindow>();
+			if (alertWindow == null)
 			{
 				WindowManager.defaultManager.LoadWindow<AlertEliteWindow>("AlertEliteWindow", delegate(AlertEliteWindow window)
 				{
@@ -159,10 +159,10 @@ public class AlertEliteWindow : Window
 	private static void Hide()
 	{
 		GlobalCameraInputHandler.SetEnabled(true);
-		var windowOfType = WindowManager.defaultManager.getWindowOfType<AlertEliteWindow>();
-		if (windowOfType != null)
+		var alertWindow = WindowManager.defaultManager.getWindowOfType<AlertEliteWindow>();
+		if (alertWindow != null)
 		{
-			windowOfType.Close();
+			alertWindow.Close();
 		}
 	}
 }

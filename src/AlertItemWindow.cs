@@ -33,11 +33,11 @@ public class AlertItemWindow : Window
 		{
 			obj.ClearInputs();
 		});
-		var windowOfType = WindowManager.defaultManager.getWindowOfType<AlertItemWindow>();
+		var alertWindow = WindowManager.defaultManager.getWindowOfType<AlertItemWindow>();
 		// An already open window is reused and its contents replaced, not stacked.
-		if (windowOfType != null)
+		if (alertWindow != null)
 		{
-			windowOfType.SetMessage(definition);
+			alertWindow.SetMessage(definition);
 		}
 		else
 		{
@@ -115,10 +115,10 @@ public class AlertItemWindow : Window
 
 	public static void Hide()
 	{
-		var windowOfType = WindowManager.defaultManager.getWindowOfType<AlertItemWindow>();
-		if (windowOfType != null)
+		var alertWindow = WindowManager.defaultManager.getWindowOfType<AlertItemWindow>();
+		if (alertWindow != null)
 		{
-			windowOfType.Close();
+			alertWindow.Close();
 		}
 	}
 }

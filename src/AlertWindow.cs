@@ -86,10 +86,10 @@ public class AlertWindow : Window
 		{
 			obj.ClearInputs();
 		});
-		var windowOfType = WindowManager.defaultManager.getWindowOfType<AlertWindow>();
-		if (windowOfType != null)
+		var alertWindow = WindowManager.defaultManager.getWindowOfType<AlertWindow>();
+		if (alertWindow != null)
 		{
-			windowOfType.SetMessage(definition, buttonLeft, buttonRight);
+			alertWindow.SetMessage(definition, buttonLeft, buttonRight);
 		}
 		else
 		{
@@ -192,10 +192,10 @@ public class AlertWindow : Window
 	{
 		shiftButton = false;
 		GlobalCameraInputHandler.SetEnabled(true);
-		var windowOfType = WindowManager.defaultManager.getWindowOfType<AlertWindow>();
-		if (windowOfType != null)
+		var alertWindow = WindowManager.defaultManager.getWindowOfType<AlertWindow>();
+		if (alertWindow != null)
 		{
-			windowOfType.Close();
+			alertWindow.Close();
 		}
 	}
 }
