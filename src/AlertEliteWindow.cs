@@ -33,8 +33,8 @@ public class AlertEliteWindow : Window
 			{
 				obj.ClearInputs();
 			});
-			var windowOfType = WindowManager.defaultManager.getWindowOfType<AlertEliteWindow>();
-			if (windowOfType == null)
+			var alertWindow = WindowManager.defaultManager.getWindowOfType<AlertEliteWindow>();
+			if (alertWindow == null)
 			{
 				WindowManager.defaultManager.LoadWindow<AlertEliteWindow>("AlertEliteWindow", delegate(AlertEliteWindow window)
 				{
@@ -51,10 +51,10 @@ public class AlertEliteWindow : Window
 		resourceSpeedText.text = Codex.instance.PREMIUM_RESOURCE_BONUS + "x";
 		// The speed bonus is a time factor, so the speed it gives is its inverse: a factor of 0.5
 		// shows as "2x".
-		float num = 1f / (1f * Codex.instance.PREMIUM_SPEED_BONUS);
-		shipSpeedText.text = num + "x";
-		constructionSpeedText.text = num + "x";
-		researchSpeedText.text = num + "x";
+		float speedMultiplier = 1f / (1f * Codex.instance.PREMIUM_SPEED_BONUS);
+		shipSpeedText.text = speedMultiplier + "x";
+		constructionSpeedText.text = speedMultiplier + "x";
+		researchSpeedText.text = speedMultiplier + "x";
 		DScaleTween dScaleTween = resourceSpeedText.gameObject.AddComponent<DScaleTween>();
 		dScaleTween.easing = DTween.Easing.EASEOUTBACK;
 		dScaleTween.duration = 0.5f;
@@ -159,10 +159,10 @@ public class AlertEliteWindow : Window
 	private static void Hide()
 	{
 		GlobalCameraInputHandler.SetEnabled(true);
-		var windowOfType = WindowManager.defaultManager.getWindowOfType<AlertEliteWindow>();
-		if (windowOfType != null)
+		var alertWindow = WindowManager.defaultManager.getWindowOfType<AlertEliteWindow>();
+		if (alertWindow != null)
 		{
-			windowOfType.Close();
+			alertWindow.Close();
 		}
 	}
 }

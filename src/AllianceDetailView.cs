@@ -6,7 +6,7 @@ using UnityEngine;
 public class AllianceDetailView : SubWindow
 {
 	/// <summary>
-	/// Unused here; SetCached uses a literal 10 seconds.
+	/// Seconds a cached alliance is kept.
 	/// </summary>
 	public const float CACHE_TTL = 10f;
 
@@ -53,14 +53,14 @@ public class AllianceDetailView : SubWindow
 
 	public static Alliance GetCached(StringID id)
 	{
-		TTLData<Alliance> tTLData = cache.Get(id.ToString());
-		return (tTLData != null) ? tTLData.data : null;
+		TTLData<Alliance> cached = cache.Get(id.ToString());
+		return (cached != null) ? cached.data : null;
 	}
 
 	public static void SetCached(Alliance alliance)
 	{
 		// Cached by _id; lookups use the viewed id's string, so both must give the same text.
-		cache.Set(alliance._id.ToString(), new TTLData<Alliance>(alliance, 10.0));
+		cache.Set(alliance._id.ToString(), new TTLData<Alliance>(alliance, CACHE_TTL));
 	}
 
 	public override void Refresh()

@@ -33,15 +33,15 @@ public class BuyShieldsView : SubWindow
 
 		int index = 0;
 
-		foreach(Shield s in shields)
+		foreach(Shield shield in shields)
 		{
 			// Index 0 reuses the template; later shields get clones.
-			GameObject go = (index == 0 ? panel : Instantiate(panel) as GameObject);
+			GameObject go = (index == 0 ? panel : Instantiate(panel));
 			go.SetActive(true);
 			go.SetActive(true);
 			go.transform.parent = panel.transform.parent;
 			BuyShieldPanel shieldPanel = go.GetComponent<BuyShieldPanel>();
-			shieldPanel.Set(s);
+			shieldPanel.Set(shield);
 			Add(go, index);
 			currentItems.Add(go);
 			index++;

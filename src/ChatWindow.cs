@@ -103,14 +103,14 @@ public class ChatWindow : BaseWindow
     void HandleNewSession()
     {
         // A new session clears the stored warning anchor so the welcome notice is placed again.
-        hasAddedChatWarning = null;
+        chatWarningAnchor = null;
     }
 
     /// <summary>
     /// Id of the message the welcome notice sits beside; static so it survives reopening the
     /// window.
     /// </summary>
-    public static MongoID hasAddedChatWarning = null;
+    public static MongoID chatWarningAnchor = null;
 
     void DisableMessages()
     {
@@ -364,13 +364,13 @@ public class ChatWindow : BaseWindow
 
         // The anchor is set once, to the newest message at first display, and kept until a new
         // session.
-        hasAddedChatWarning = hasAddedChatWarning == null ? log.Count > 0 ? log[0]._id : null : hasAddedChatWarning;
+        chatWarningAnchor = chatWarningAnchor == null ? log.Count > 0 ? log[0]._id : null : chatWarningAnchor;
 
         for (int i = 0; i < log.Count; i++)
         {
             FeedItem feedItem = log[i];
 
-            if (feedItem._id == hasAddedChatWarning)
+            if (feedItem._id == chatWarningAnchor)
             {
                 // The notice goes just before the anchor message; break stops the search after
                 // inserting.
@@ -383,7 +383,7 @@ public class ChatWindow : BaseWindow
         {
             if (feedItem.GetType() == typeof(ChatFeedItem))
             {
-                GameObject instance = GameObject.Instantiate( chatMessage.gameObject ) as GameObject;
+                GameObject instance = GameObject.Instantiate( chatMessage.gameObject );
 
                 ChatFeedItemDisplay display = instance.GetComponent<ChatFeedItemDisplay>();
                 display.transform.parent = container.target;
@@ -402,7 +402,7 @@ public class ChatWindow : BaseWindow
             }
             else if (feedItem.GetType() == typeof(GenericFeedItem))
             {
-                GameObject instance = GameObject.Instantiate( genericFeedItem.gameObject ) as GameObject;
+                GameObject instance = GameObject.Instantiate( genericFeedItem.gameObject );
 
                 GenericFeedItemDisplay display = instance.GetComponent<GenericFeedItemDisplay>();
                 display.transform.parent = container.target;
@@ -463,10 +463,9 @@ public class ChatWindow : BaseWindow
 
                 foreach (FeedItem feedItem in feedRequest.feed)
                 {
-                    FeedItem newItem = feedItem;
-                    if (log.Find(obj => newItem._id == obj._id) == null)
+                    if (log.Find(obj => feedItem._id == obj._id) == null)
                     {
-                        log.Add(newItem);
+                        log.Add(feedItem);
                     }
                 }
 
