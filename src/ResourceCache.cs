@@ -14,7 +14,7 @@ public static class ResourceCache {
 			return cache [name] as T;
 
 		Object obj = Resources.Load<Object> (name);
-		cache.Add (name, (object)obj as object);
-		return (object)obj as T;
+		cache.Add (name, obj);
+		return obj as T;
 	}
 }
