@@ -13,8 +13,8 @@ public static class ResourceCache {
 		if (cache.ContainsKey (name))
 			return cache [name] as T;
 
-		Object obj = Resources.Load<Object> (name);
-		cache.Add (name, obj);
-		return obj as T;
+		Object asset = Resources.Load<Object> (name);
+		cache.Add (name, asset);
+		return asset as T;
 	}
 }
