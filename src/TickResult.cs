@@ -36,15 +36,15 @@ public class TickResult
 	public void Battle()
 	{
 		totalDamage = attackingAmount * attacker.attack;
-		int num = defender.hull + defender.shield;
-		totalHealth = defendingAmount * num;
-		killed = Mathf.Min(Mathf.FloorToInt((float)totalDamage / (float)num), defendingAmount);
+		int healthPerShip = defender.hull + defender.shield;
+		totalHealth = defendingAmount * healthPerShip;
+		killed = Mathf.Min(Mathf.FloorToInt((float)totalDamage / (float)healthPerShip), defendingAmount);
 		if (!multiTargetMode)
 		{
 			// Outside multi-target mode each attacker can kill at most one defender per tick.
 			killed = Mathf.Min(killed, attackingAmount);
 		}
-		damageRemaining = totalDamage - killed * num;
+		damageRemaining = totalDamage - killed * healthPerShip;
 		damageRemainingAfterShields = Mathf.Max(damageRemaining - defender.shield, 0);
 		// Once every defender is dead, no overflow is kept.
 		if (killed == defendingAmount)
