@@ -38,7 +38,7 @@ public class TickResult
 		totalDamage = attackingAmount * attacker.attack;
 		int healthPerShip = defender.hull + defender.shield;
 		totalHealth = defendingAmount * healthPerShip;
-		killed = Mathf.Min(Mathf.FloorToInt((float)totalDamage / (float)healthPerShip), defendingAmount);
+		killed = Mathf.Min(Mathf.FloorToInt((float)totalDamage / healthPerShip), defendingAmount);
 		if (!multiTargetMode)
 		{
 			// Outside multi-target mode each attacker can kill at most one defender per tick.
