@@ -17,12 +17,12 @@ public class ViewController {
 	/// Re-selecting the current view does nothing. Otherwise the old view hides before the new one
 	/// shows. OnViewChanged fires only for a non-null view.
 	/// </summary>
-	public void View (SubWindow result) {
-		if (currentView == result)
+	public void View (SubWindow view) {
+		if (currentView == view)
 			return;
 		Hide ();
 
-		_currentView = result;
+		_currentView = view;
 
 		Show ();
 
