@@ -39,7 +39,7 @@ public static class SpaceStringExtensions {
 	/// replaced; otherwise the renderer keeps just its first material.
 	/// </summary>
 	public static string ToIconString (this string original, Renderer renderer) {
-		string original2 = original;
+		string unreplaced = original;
 
 		original = original.Replace ("[mail]", Icon (0, 0));
 		original = original.Replace ("[win]", Icon (1, 0));
@@ -58,7 +58,7 @@ public static class SpaceStringExtensions {
 		original = original.Replace ("[plasma]", Icon (2, 2));
 		original = original.Replace ("[isTopAlliance]", Icon(3,2));
 
-		if (original != original2) {
+		if (original != unreplaced) {
 			// "material=1" in each quad points at this second slot.
 			renderer.materials = new Material[]{ renderer.materials [0], ResourceCache.Load<Material> ("IconMaterial") };
 		} else {
