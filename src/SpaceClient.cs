@@ -351,8 +351,7 @@ public class SpaceClient
 	public static void Send<T>(T request, Action<T, ClientError> onComplete) where T : SpaceRequest
 	{
 		ClientError error = new ClientError() { code = -1, description = "Server error" };
-		string dosign = null;
-		AuthWWW www = new AuthWWW(SERVER_ADDRESS, GameSettings.instance.buildSettings.projectKey, dosign);
+		AuthWWW www = new AuthWWW(SERVER_ADDRESS, GameSettings.instance.buildSettings.projectKey, null);
 
 		request.Populate(www.form);
 		if (!string.IsNullOrEmpty(username)) {
