@@ -107,7 +107,7 @@ public class SpaceClient
 		if (planet != null) {
 			// Changes the local view at once. Send reports targetCommander until a planet reply
 			// shows it as active.
-			planet.commanders.active = targetCommander = 0;
+			planet.commanders.active = targetCommander = (int)AttackCommanderType.Attack;
 			GameWindow.RaisePlanetUpdated();
 		}
 	}
@@ -115,7 +115,7 @@ public class SpaceClient
 	public static void SetDefenseCommander()
 	{
 		if (planet != null) {
-			planet.commanders.active = targetCommander = 1;
+			planet.commanders.active = targetCommander = (int)AttackCommanderType.Defense;
 			GameWindow.RaisePlanetUpdated();
 		}
 	}
