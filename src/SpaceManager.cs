@@ -83,18 +83,18 @@ public class SpaceManager : StaticScript
 	/// </summary>
 	private void HandleLogin()
 	{
-		LocalNotifications.Remove("Daily1");
-		LocalNotifications.Remove("Daily2");
-		LocalNotifications.Remove("Daily3");
-		LocalNotifications.Remove("Daily4");
-		LocalNotifications.Remove("Weekly1");
-		LocalNotifications.Remove("Weekly2");
-		LocalNotifications.AddNotification("Daily1", "Don't forget to check back for your daily reward!", DateTime.Now.AddDays(1.0));
-		LocalNotifications.AddNotification("Daily2", "You have resources waiting at your planet", DateTime.Now.AddDays(2.0));
-		LocalNotifications.AddNotification("Daily3", "You have a reward waiting!", DateTime.Now.AddDays(3.0));
+		LocalNotifications.Remove(DAILY_1_REMINDER_NOTIFICATION_ID);
+		LocalNotifications.Remove(DAILY_2_REMINDER_NOTIFICATION_ID);
+		LocalNotifications.Remove(DAILY_3_REMINDER_NOTIFICATION_ID);
+		LocalNotifications.Remove(DAILY_4_REMINDER_NOTIFICATION_ID);
+		LocalNotifications.Remove(WEEKLY_1_REMINDER_NOTIFICATION_ID);
+		LocalNotifications.Remove(WEEKLY_2_REMINDER_NOTIFICATION_ID);
+		LocalNotifications.AddNotification(DAILY_1_REMINDER_NOTIFICATION_ID, "Don't forget to check back for your daily reward!", DateTime.Now.AddDays(1.0));
+		LocalNotifications.AddNotification(DAILY_2_REMINDER_NOTIFICATION_ID, "You have resources waiting at your planet", DateTime.Now.AddDays(2.0));
+		LocalNotifications.AddNotification(DAILY_3_REMINDER_NOTIFICATION_ID, "You have a reward waiting!", DateTime.Now.AddDays(3.0));
 		// Offsets are 1, 2, 3, 5, 7 and 14 days from the current local time.
-		LocalNotifications.AddNotification("Daily4", "You have resources waiting at your planet, build your fleet", DateTime.Now.AddDays(5.0));
-		LocalNotifications.AddNotification("Weekly1", "Your planet is full of resources, build your fleet!", DateTime.Now.AddDays(7.0));
-		LocalNotifications.AddNotification("Weekly2", "Check on your planet before your fleet is destroyed", DateTime.Now.AddDays(14.0));
+		LocalNotifications.AddNotification(DAILY_4_REMINDER_NOTIFICATION_ID, "You have resources waiting at your planet, build your fleet", DateTime.Now.AddDays(5.0));
+		LocalNotifications.AddNotification(WEEKLY_1_REMINDER_NOTIFICATION_ID, "Your planet is full of resources, build your fleet!", DateTime.Now.AddDays(7.0));
+		LocalNotifications.AddNotification(WEEKLY_2_REMINDER_NOTIFICATION_ID, "Check on your planet before your fleet is destroyed", DateTime.Now.AddDays(14.0));
 	}
 }
