@@ -107,7 +107,7 @@ public class SpaceClient
 		if (planet != null) {
 			// Changes the local view at once. Send reports targetCommander until a planet reply
 			// shows it as active.
-			planet.commanders.active = targetCommander = 0;
+			planet.commanders.active = targetCommander = (int)AttackCommanderType.Attack;
 			GameWindow.RaisePlanetUpdated();
 		}
 	}
@@ -115,7 +115,7 @@ public class SpaceClient
 	public static void SetDefenseCommander()
 	{
 		if (planet != null) {
-			planet.commanders.active = targetCommander = 1;
+			planet.commanders.active = targetCommander = (int)AttackCommanderType.Defense;
 			GameWindow.RaisePlanetUpdated();
 		}
 	}
@@ -351,8 +351,7 @@ public class SpaceClient
 	public static void Send<T>(T request, Action<T, ClientError> onComplete) where T : SpaceRequest
 	{
 		ClientError error = new ClientError() { code = -1, description = "Server error" };
-		string dosign = null;
-		AuthWWW www = new AuthWWW(SERVER_ADDRESS, GameSettings.instance.buildSettings.projectKey, dosign);
+		AuthWWW www = new AuthWWW(SERVER_ADDRESS, GameSettings.instance.buildSettings.projectKey, null);
 
 		request.Populate(www.form);
 		if (!string.IsNullOrEmpty(username)) {
