@@ -22,20 +22,20 @@ public class WeaponManager : MonoBehaviour {
 		instance = this;
 		// Pool size is fixed here; nothing grows it later, so Fire indexes only these objects.
 		for (var i = 0; i < BattleWindow.MAX_PARTICALS; i++) {
-		    var cloe = Instantiate(smallPrefab) as GameObject;
-			cloe.SetActive(false);
-			cloe.transform.parent = transform;
+		    var shot = Instantiate(smallPrefab) as GameObject;
+			shot.SetActive(false);
+			shot.transform.parent = transform;
 			// Player and enemy shots sit on separate layers, so physics layer rules decide what
 			// each kind can hit.
-			cloe.layer = LayerMask.NameToLayer("BattlePlayer");
-		    cache.Add(cloe);
+			shot.layer = LayerMask.NameToLayer("BattlePlayer");
+		    cache.Add(shot);
 		}
 		for (var i = 0; i < BattleWindow.MAX_PARTICALS; i++) {
-		    var cloe = Instantiate(plasmaPrefab) as GameObject;
-		    cloe.SetActive(false);
-		    cloe.transform.parent = transform;
-			cloe.layer = LayerMask.NameToLayer("BattleEnemy");
-		    plasmaCache.Add(cloe);
+		    var shot = Instantiate(plasmaPrefab) as GameObject;
+		    shot.SetActive(false);
+		    shot.transform.parent = transform;
+			shot.layer = LayerMask.NameToLayer("BattleEnemy");
+		    plasmaCache.Add(shot);
 		}
 	}
 
@@ -57,22 +57,22 @@ public class WeaponManager : MonoBehaviour {
 	    plasmaCache.ForEach(obj => obj.transform.Translate(obj.transform.up * Time.deltaTime * 90, Space.World));
 	}
 	public void Fire(Transform fromPosition, Vector3 direction, bool plasma, float scale) {
-		GameObject cloe;
+		GameObject shot;
 		if (plasma) {
-		    cloe = plasmaCache[plasmaId];
+		    shot = plasmaCache[plasmaId];
 		    plasmaId++;
 		    // Wrap the index back to zero at the end of the pool.
 		    plasmaId = plasmaId >= plasmaCache.Count ? 0 : plasmaId;
 
 		} else {
-		    cloe = cache[id];
+		    shot = cache[id];
 		    id++;
 		    id = id >= cache.Count ? 0 : id;
 		}
-	    cloe.SetActive(true);
-	    cloe.transform.position = fromPosition.position;
-	    cloe.transform.localScale = Vector3.one * scale;
+	    shot.SetActive(true);
+	    shot.transform.position = fromPosition.position;
+	    shot.transform.localScale = Vector3.one * scale;
 	    // Setting up aims the shot, since Update moves it along transform.up.
-	    cloe.transform.up = direction; 
+	    shot.transform.up = direction; 
 	}
 }
