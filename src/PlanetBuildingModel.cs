@@ -87,12 +87,12 @@ public class PlanetBuildingModel : MonoBehaviour {
 				MoveModelOut(currentModel);
 			}
 		}
-		var re = Instantiate(loaded) as GameObject;
-		re.name = path;
-		re.layer = gameObject.layer;
-		re.transform.parent = transform;
-		MoveModelIn(re);
-		return re;
+		var instance = Instantiate(loaded) as GameObject;
+		instance.name = path;
+		instance.layer = gameObject.layer;
+		instance.transform.parent = transform;
+		MoveModelIn(instance);
+		return instance;
 	}
 
 	void HandleUpdate(){
@@ -125,22 +125,22 @@ public class PlanetBuildingModel : MonoBehaviour {
 		Vector3 min;
 		Vector3 max;
 		QuadData.Bounds(go.transform, out min, out max);
-		var re = go.AddComponent<DMoveTween>();
-		re.easing = DTween.Easing.LINEAR;
-		re.duration = 2f;
+		var tween = go.AddComponent<DMoveTween>();
+		tween.easing = DTween.Easing.LINEAR;
+		tween.duration = 2f;
 		// Sinks the model by half its lowest bound over two seconds, then destroys it.
-		re.moveToRelative(new Vector3(0, -min.y * 0.5f, 0));
-		re.onComplete += re.completeDestroy;
+		tween.moveToRelative(new Vector3(0, -min.y * 0.5f, 0));
+		tween.onComplete += tween.completeDestroy;
 	}
 
 	void MoveModelIn(GameObject go){
 		Vector3 min;
 		Vector3 max;
 		QuadData.Bounds(go.transform, out min, out max);
-		var re = go.AddComponent<DMoveTween>();
-		re.easing = DTween.Easing.LINEAR;
-		re.duration = 2f;
-		re.moveFromRelative(new Vector3(0, -min.y * 0.5f, 0));
+		var tween = go.AddComponent<DMoveTween>();
+		tween.easing = DTween.Easing.LINEAR;
+		tween.duration = 2f;
+		tween.moveFromRelative(new Vector3(0, -min.y * 0.5f, 0));
 	}
 
 	void Update(){
