@@ -131,9 +131,9 @@ public class ShipBattleModel : MonoBehaviour {
 		// Reactivation removes any leftover death timer, so a reused model does not explode from a
 		// previous scene.
 		if(active) {
-			var g = gameObject.GetComponent<DeathEffect>();
-			if(g != null) {
-				GameObject.Destroy(g);
+			var deathEffect = gameObject.GetComponent<DeathEffect>();
+			if(deathEffect != null) {
+				GameObject.Destroy(deathEffect);
 			}
 			shipColor.color = color;
 			shipColor.UpdateMaterial();
@@ -194,17 +194,17 @@ public class ShipBattleModel : MonoBehaviour {
 	void OnTriggerEnter(Collider other) {
 		if (this.IsBattleActive() && this.markedForDeath) {
 			GameObject asset = ResourceCache.Load<GameObject>(isFast ? "effects/SmallExplosion" : "effects/LargeExplosion");
-			GameObject go = (GameObject)GameObject.Instantiate(asset);
-			go.transform.position = this.transform.position;
-			go.transform.parent = this.transform.parent;
+			GameObject explosion = (GameObject)GameObject.Instantiate(asset);
+			explosion.transform.position = this.transform.position;
+			explosion.transform.parent = this.transform.parent;
 			this.SetBattleState(false, Color.black);
 		}
 	}
 
 	void FireWeapons() {
 		if(target && target.IsBattleActive()) {
-			weapons.ForEach(obj => {
-				obj.Fire(target);
+			weapons.ForEach(weapon => {
+				weapon.Fire(target);
 			});
 		} else {
 			// Prefers enemies already marked for death so that the shots shown match the kills.
