@@ -18,17 +18,17 @@ public class fightTest : MonoBehaviour
 		results.Add(start);
 		for (int i = 1; i < ticks; i++)
 		{
-			TickResult tickResult = results[i - 1];
-			TickResult tickResult2 = new TickResult();
-			tickResult2.attacker = tickResult.attacker;
-			tickResult2.defender = tickResult.defender;
+			TickResult previous = results[i - 1];
+			TickResult next = new TickResult();
+			next.attacker = previous.attacker;
+			next.defender = previous.defender;
 			// Leftover damage past shields becomes the next tick's carry, so partial hits add up
 			// across ticks.
-			tickResult2.damageCarriedOver = tickResult.damageRemainingAfterShields;
-			tickResult2.defendingAmount = tickResult.defendingAmount;
-			tickResult2.attackingAmount = tickResult.attackingAmount;
-			tickResult2.Battle();
-			results.Add(tickResult2);
+			next.damageCarriedOver = previous.damageRemainingAfterShields;
+			next.defendingAmount = previous.defendingAmount;
+			next.attackingAmount = previous.attackingAmount;
+			next.Battle();
+			results.Add(next);
 		}
 	}
 }
