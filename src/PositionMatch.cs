@@ -70,24 +70,24 @@ public class PositionMatch : MonoBehaviour {
 	}
 	
 	public List<Transform> GetTextList() {
-		List<Transform> buttons = new List<Transform>();
+		List<Transform> texts = new List<Transform>();
 		foreach(Transform trans in GetComponentsInChildren<Transform>()) {
 			if (trans.gameObject.name.ToLower().Contains("text")) {
-				buttons.Add(trans);
+				texts.Add(trans);
 			}
 		}
-		buttons.Sort((x, y) => x.localPosition.x < y.localPosition.x ? -1 : 1);
-		return buttons;
+		texts.Sort((x, y) => x.localPosition.x < y.localPosition.x ? -1 : 1);
+		return texts;
 	}
 	
 	public List<Transform> GetSeperator() {
-		List<Transform> buttons = new List<Transform>();
+		List<Transform> separators = new List<Transform>();
 		foreach(Transform trans in GetComponentsInChildren<Transform>()) {
 			if (trans.gameObject.name.ToLower().Contains("seperator")) {
-				buttons.Add(trans);
+				separators.Add(trans);
 			}
 		}
-		buttons.Sort((x, y) => x.localPosition.x < y.localPosition.x ? -1 : 1);
-		return buttons;
+		separators.Sort((x, y) => x.localPosition.x < y.localPosition.x ? -1 : 1);
+		return separators;
 	}
 }
