@@ -26,10 +26,10 @@ public class ResourcesPanel : MonoBehaviour {
 		return amount.ThousandSeperate();
 	}
 	
-	private void UpdateBar(GeekSprite bar, float multi) {
+	private void UpdateBar(GeekSprite bar, float fraction) {
 		// At least 1% stays visible, and an amount over the cap still shows a full bar.
-		multi = Mathf.Clamp(multi, 0.01f, 1f);
-		bar.config.crop.width = multi;
+		fraction = Mathf.Clamp(fraction, 0.01f, 1f);
+		bar.config.crop.width = fraction;
 		bar.RegenerateMesh();
 	}
 	
