@@ -44,8 +44,7 @@ public class PlanetVehicle : MonoBehaviour {
             return;
         }
         // face forward
-        Vector3 dir = direction;
-        Vector3 normalized = dir.normalized;
+        Vector3 normalized = direction.normalized;
         // Bank angle is proportional to how far the waypoint sits to the side. A waypoint directly
         // right gives -maxBank, and one straight ahead gives 0.
         float bank = maxBank * -Vector3.Dot(transform.right, normalized);
