@@ -87,7 +87,7 @@ public class PlanetBuildingModel : MonoBehaviour {
 				MoveModelOut(currentModel);
 			}
 		}
-		var instance = Instantiate(loaded) as GameObject;
+		var instance = Instantiate(loaded);
 		instance.name = path;
 		instance.layer = gameObject.layer;
 		instance.transform.parent = transform;

@@ -194,7 +194,7 @@ public class ShipBattleModel : MonoBehaviour {
 	void OnTriggerEnter(Collider other) {
 		if (this.IsBattleActive() && this.markedForDeath) {
 			GameObject asset = ResourceCache.Load<GameObject>(isFast ? "effects/SmallExplosion" : "effects/LargeExplosion");
-			GameObject explosion = (GameObject)GameObject.Instantiate(asset);
+			GameObject explosion = GameObject.Instantiate(asset);
 			explosion.transform.position = this.transform.position;
 			explosion.transform.parent = this.transform.parent;
 			this.SetBattleState(false, Color.black);

@@ -49,7 +49,7 @@ public class ShipPrefab : MonoBehaviour {
     public static GameObject LoadModel(Ship.Type type)
     {
         var prefab = ResourceCache.Load<GameObject>("Ships/" + type.ToString());
-        return GameObject.Instantiate(prefab) as GameObject;
+        return GameObject.Instantiate(prefab);
     }
 
     /// <summary>
@@ -58,7 +58,7 @@ public class ShipPrefab : MonoBehaviour {
     /// </summary>
     public static GameObject LoadBattleModel(Ship.Type type) {
         var prefab = ResourceCache.Load<GameObject>("Ships/" + type.ToString());
-        var go = GameObject.Instantiate(prefab) as GameObject;
+        var go = GameObject.Instantiate(prefab);
         var battleModel = go.AddComponent<ShipBattleModel>();        
 
         var rb = go.AddComponent<Rigidbody>();

@@ -22,7 +22,7 @@ public class WeaponManager : MonoBehaviour {
 		instance = this;
 		// Pool size is fixed here; nothing grows it later, so Fire indexes only these objects.
 		for (var i = 0; i < BattleWindow.MAX_PARTICALS; i++) {
-		    var shot = Instantiate(smallPrefab) as GameObject;
+		    var shot = Instantiate(smallPrefab);
 			shot.SetActive(false);
 			shot.transform.parent = transform;
 			// Player and enemy shots sit on separate layers, so physics layer rules decide what
@@ -31,7 +31,7 @@ public class WeaponManager : MonoBehaviour {
 		    cache.Add(shot);
 		}
 		for (var i = 0; i < BattleWindow.MAX_PARTICALS; i++) {
-		    var shot = Instantiate(plasmaPrefab) as GameObject;
+		    var shot = Instantiate(plasmaPrefab);
 		    shot.SetActive(false);
 		    shot.transform.parent = transform;
 			shot.layer = LayerMask.NameToLayer("BattleEnemy");
