@@ -32,7 +32,7 @@ public class WorldToGUI : MonoBehaviour {
 			Vector3 max = guiCamera.GetComponent<Camera>().ViewportToWorldPoint(new Vector3(1, 0, gui.transform.position.z));
 			// Off-screen markers are pinned to the nearest edge, inset half a unit horizontally so
 			// they stay visible.
-			newPoint = new Vector3(pos.x < 0 ? topLeft.x + 0.5f : pos.x > 1 ? max.x - 0.5f : newPoint.x, pos.y < -0 ? max.y : pos.y > 1 ? topLeft.y : newPoint.y, gui.transform.position.z);
+			newPoint = new Vector3(pos.x < 0 ? topLeft.x + 0.5f : pos.x > 1 ? max.x - 0.5f : newPoint.x, pos.y < 0 ? max.y : pos.y > 1 ? topLeft.y : newPoint.y, gui.transform.position.z);
 			// Off screen vertically but within x counts as OffRight, since only x below 0 picks
 			// OffLeft.
 			screenPosType = pos.x < 0 ? ScreenPositionType.OffLeft : ScreenPositionType.OffRight;
