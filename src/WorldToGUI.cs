@@ -29,10 +29,10 @@ public class WorldToGUI : MonoBehaviour {
         // point is off screen.
         if (pos.x < 0 || pos.y < 0 || pos.x > 1 || pos.y > 1) {
 			Vector3 topLeft = guiCamera.GetComponent<Camera>().ViewportToWorldPoint(new Vector3(0, 1, gui.transform.position.z));
-			Vector3 max = guiCamera.GetComponent<Camera>().ViewportToWorldPoint(new Vector3(1, 0, gui.transform.position.z));
+			Vector3 bottomRight = guiCamera.GetComponent<Camera>().ViewportToWorldPoint(new Vector3(1, 0, gui.transform.position.z));
 			// Off-screen markers are pinned to the nearest edge, inset half a unit horizontally so
 			// they stay visible.
-			newPoint = new Vector3(pos.x < 0 ? topLeft.x + 0.5f : pos.x > 1 ? max.x - 0.5f : newPoint.x, pos.y < 0 ? max.y : pos.y > 1 ? topLeft.y : newPoint.y, gui.transform.position.z);
+			newPoint = new Vector3(pos.x < 0 ? topLeft.x + 0.5f : pos.x > 1 ? bottomRight.x - 0.5f : newPoint.x, pos.y < 0 ? bottomRight.y : pos.y > 1 ? topLeft.y : newPoint.y, gui.transform.position.z);
 			// Off screen vertically but within x counts as OffRight, since only x below 0 picks
 			// OffLeft.
 			screenPosType = pos.x < 0 ? ScreenPositionType.OffLeft : ScreenPositionType.OffRight;
