@@ -38,11 +38,11 @@ public class IventoryItemView : SubWindow {
 			itemPanel.item = item;
 			itemPanel.Refresh();
 						
-			int xx = itemIndex;
-			int yy = 0;
+			int column = itemIndex;
+			int row = 0;
 			
 			// Only the column varies, so item 3 with width 2 sits 6 units right of the template.
-			obj.transform.localPosition = panel.transform.localPosition + new Vector3(width*xx,-height*yy,0);
+			obj.transform.localPosition = panel.transform.localPosition + new Vector3(width*column,-height*row,0);
 
 			currentItems.Add(obj);
 			// Extent grows to the last item's offset plus two widths, e.g. offset 6, width 2 gives
