@@ -109,7 +109,7 @@ public class AccountTests {
 	[Fact]
 	public void OutOfDateClientGetsTheOldVersionScreenWhoseButtonOpensTheStore () {
 		try {
-			Serve("planet", "{\"error\": {\"code\": " + SpaceClient.ERROR_CODE_OUT_OF_DATE + ", \"desc\": \"Please update the game\"}}");
+			Serve("planet", "{\"error\": {\"code\": 997, \"desc\": \"Please update the game\"}}");
 			StartSignedIn("Saiph");
 			Assert.True(EngineHost.RunUntil(() => Game.Find("OldVersionWindow") != null, 10f), "no old-version screen");
 			Game.Wait(1f);
