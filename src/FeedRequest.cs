@@ -9,7 +9,7 @@ public class FeedRequest : SpaceRequest {
     /// Maps the type names in the reply to concrete item classes. It is built once by the static
     /// constructor.
     /// </summary>
-    private static Dictionary<string, JSONWrapper.GetDefaultEntity> factorys;
+    private static Dictionary<string, JSONWrapper.GetDefaultEntity> factories;
 
     private string _type = string.Empty;
     private string _target = string.Empty;
@@ -38,10 +38,10 @@ public class FeedRequest : SpaceRequest {
     public List<FeedItem> feed;
 
     static FeedRequest() {
-        factorys = new Dictionary<string, JSONWrapper.GetDefaultEntity>();
+        factories = new Dictionary<string, JSONWrapper.GetDefaultEntity>();
 
-        factorys.Add("GenericFeedItem", () => { return new GenericFeedItem(); });
-        factorys.Add("ChatFeedItem", () => { return new ChatFeedItem(); });
+        factories.Add("GenericFeedItem", () => { return new GenericFeedItem(); });
+        factories.Add("ChatFeedItem", () => { return new ChatFeedItem(); });
     }
 
     public string type {
@@ -70,7 +70,7 @@ public class FeedRequest : SpaceRequest {
 
     public override void OnResult(JSONWrapper json, ClientError error) {
         // feed is never left null: a missing list becomes an empty one.
-        feed = json.GetList<FeedItem>("feed", factorys) ?? new List<FeedItem>();
+        feed = json.GetList<FeedItem>("feed", factories) ?? new List<FeedItem>();
     }
 
 }
