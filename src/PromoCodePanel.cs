@@ -9,13 +9,13 @@ public class PromoCodePanel : MonoBehaviour
 
 	private void OnEnable()
 	{
-		submitButton.inputAction += HandleSubmitButonAction;
+		submitButton.inputAction += HandleSubmitButtonAction;
 
         // The second argument marks this as the placeholder text shown in the field.
         codeInput.SetText("xxxxxxxxxx", true);
 	}
 
-	private void HandleSubmitButonAction(InputElement element, InputElement.InputAction action, IInput input)
+	private void HandleSubmitButtonAction(InputElement element, InputElement.InputAction action, IInput input)
 	{
 		if (!input.IsConsideredClick())
 			return;
@@ -65,6 +65,6 @@ public class PromoCodePanel : MonoBehaviour
 
 	private void OnDisable()
 	{
-		submitButton.inputAction -= HandleSubmitButonAction;
+		submitButton.inputAction -= HandleSubmitButtonAction;
 	}
 }

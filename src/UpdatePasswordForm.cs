@@ -9,13 +9,13 @@ public class UpdatePasswordForm : MonoBehaviour
 
     void OnEnable()
     {
-        submitButton.inputAction += HandleSubmitButonAction;
+        submitButton.inputAction += HandleSubmitButtonAction;
         // The second argument to SetText is passed as true on every call in this form.
         passwordInput.SetText("New password", true);
         emailInput.SetText("New email", true);
     }
 
-    void HandleSubmitButonAction(InputElement element, InputElement.InputAction action, IInput input)
+    void HandleSubmitButtonAction(InputElement element, InputElement.InputAction action, IInput input)
     {
         if (input.IsConsideredClick() == false || action != InputElement.InputAction.UP) return;
 
@@ -65,6 +65,6 @@ public class UpdatePasswordForm : MonoBehaviour
 
     void OnDisable()
     {
-        submitButton.inputAction -= HandleSubmitButonAction;
+        submitButton.inputAction -= HandleSubmitButtonAction;
     }
 }
