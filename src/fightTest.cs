@@ -12,7 +12,7 @@ public class fightTest : MonoBehaviour
 	public List<TickResult> results = new List<TickResult>();
 
 	[ContextMenu("Battle")]
-	private void Sort()
+	private void Battle()
 	{
 		results.Clear();
 		results.Add(start);
