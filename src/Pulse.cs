@@ -19,8 +19,7 @@ public class Pulse : MonoBehaviour {
 	
 		time += Time.deltaTime*speed;
 	    // Alpha runs 0 to 1 and back, one full cycle every 2/speed seconds.
-	    var a = Mathf.PingPong(time, 1f);
-		SetAlpha(a);
+		SetAlpha(Mathf.PingPong(time, 1f));
 		
 		
 	}	
