@@ -121,7 +121,7 @@ public class ViewAllianceView : MonoBehaviour, IWindowView
 
         for (int i = 0; i < alliance.users.Count; i++)
         {
-            GameObject memberPanel = Instantiate(item) as GameObject;
+            GameObject memberPanel = Instantiate(item);
             memberPanel.SetActive(true);
             memberPanel.GetComponent<MemberPanel>().Display(alliance.users[i], false);
             memberPanel.transform.parent = item.transform.parent;
@@ -135,7 +135,7 @@ public class ViewAllianceView : MonoBehaviour, IWindowView
         {
             for (int i = 0; i < alliance.applicants.Count; i++)
             {
-                GameObject memberPanel = Instantiate(item) as GameObject;
+                GameObject memberPanel = Instantiate(item);
                 memberPanel.SetActive(true);
                 memberPanel.GetComponent<MemberPanel>().Display(alliance.applicants[i], true);
                 memberPanel.transform.parent = item.transform.parent;
