@@ -41,7 +41,7 @@ public class ViewAllianceView : MonoBehaviour, IWindowView
 
         LoadingWindow.Show("Leaving...", () =>
         {
-            SpaceClient.Send(new AllianceLeaveRequest(), (arg1, arg2) =>
+            SpaceClient.Send(new AllianceLeaveRequest(), (request, error) =>
             {
                 LoadingWindow.Hide();
                 Refresh();
