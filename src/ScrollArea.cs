@@ -69,9 +69,9 @@ public class ScrollArea : MonoBehaviour {
 	}
 
 	// Clamps to [low, high]; when the content is too small for a range, low (top) or high (left).
-	static float Limit(float value, float low, float high, bool small) {
+	static float Limit(float value, float low, float high, bool preferLow) {
 		if (low > high) {
-			return small ? low : high;
+			return preferLow ? low : high;
 		}
 		return Mathf.Clamp(value, low, high);
 	}
