@@ -59,10 +59,10 @@ public class LeagueOverviewItem : MonoBehaviour
 		}
 	}
 
-	public void SetRank(int rank, int devisions)
+	public void SetRank(int rank, int divisions)
 	{
 		ratingText.text = "Rating:\n" + rank.ThousandSeperate() + "+";
-		ratingText.text += "\nDivisions:\n" + devisions.ThousandSeperate();
+		ratingText.text += "\nDivisions:\n" + divisions.ThousandSeperate();
 		Refresh();
 	}
 }
