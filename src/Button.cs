@@ -67,10 +67,10 @@ public class Button : MonoBehaviour {
         // Over gives (0.75, 0.75, 0.75, 1), Up gives (1, 1, 1, 1) and Disabled gives (1, 1, 1,
         // 0.3).
         float color = state == State.Over ? .75f : 1.0f;
-        var config = new Color(color, color, color, state == State.Disabled ? .3f : 1.0f);
+        var tint = new Color(color, color, color, state == State.Disabled ? .3f : 1.0f);
         
         foreach (var sprite in GetComponentsInChildren<GeekSprite>()) {
-            sprite.config.color = config;
+            sprite.config.color = tint;
             sprite.UpdateColors();
         }        
         input.enabled = state != State.Disabled;
