@@ -19,9 +19,9 @@ public static class BattleEventProcessor {
 
         report.yourShips.ForEach(obj => totalPlayerShipRating += obj.info.rating * obj.amount);
 
-        var totalEnenmyShipRating = 0;
+        var totalEnemyShipRating = 0;
 	    var totalEnemyLostSoFar = 0;
-        report.enemyShips.ForEach(obj => totalEnenmyShipRating += obj.info.rating * obj.amount);
+        report.enemyShips.ForEach(obj => totalEnemyShipRating += obj.info.rating * obj.amount);
 	    var tickData = new BattleTick();
 
 		foreach (var item in report.items) {
@@ -36,7 +36,7 @@ public static class BattleEventProcessor {
 			if ((item.turn == "F" && report.YouWereAttacker) || (item.turn == "P" && !report.YouWereAttacker)) {
 				totalEnemyLostSoFar += (exchange.killed * exchange.defender.info.rating);
                 // Share of the enemy's total rating lost so far, e.g. 30 of 120 gives 0.25.
-                exchange.totalPercentKilled = (float)totalEnemyLostSoFar / (float)totalEnenmyShipRating;
+                exchange.totalPercentKilled = (float)totalEnemyLostSoFar / (float)totalEnemyShipRating;
                 tickData.yourAttacks.Add(exchange);
 			} else {
 				totalPlayerLostSoFar += exchange.killed * exchange.defender.info.rating;
@@ -132,9 +132,9 @@ public static class BattleEventProcessor {
         var totalPlayerLostSoFar = 0;
         yourShips.ForEach(obj => totalPlayerShipRating += obj.ship.info.rating * obj.ship.amount);
 
-        var totalEnenmyShipRating = 0;
+        var totalEnemyShipRating = 0;
         var totalEnemyLostSoFar = 0;
-        enemyShips.ForEach(obj => totalEnenmyShipRating += obj.ship.info.rating * obj.ship.amount);
+        enemyShips.ForEach(obj => totalEnemyShipRating += obj.ship.info.rating * obj.ship.amount);
 
 	    var ticks = new List<BattleTick>();
 
@@ -156,7 +156,7 @@ public static class BattleEventProcessor {
                 var info = enemyShips.Find(obj => obj.ship.type == exchange.defender.type);
                 info.lost += exchange.killed;
                 totalEnemyLostSoFar += exchange.killed * exchange.defender.info.rating;
-                exchange.totalPercentKilled = (float)totalEnemyLostSoFar / (float)totalEnenmyShipRating;
+                exchange.totalPercentKilled = (float)totalEnemyLostSoFar / (float)totalEnemyShipRating;
             }
             
             // A tick is recorded before the end check, so the last round is always included.
