@@ -32,7 +32,7 @@ public class BattleReport : IJSONEncodable, IJSONEntity
     private StringID defender; // defender name
     private StringID victor;
 
-    private int attakerRatingIncrease;
+    private int attackerRatingIncrease;
     private int defenderRatingIncrease;
 
     //		Extra bonuses that can affect combat; a value greater than one effects boost, a value less affects penalty
@@ -85,7 +85,7 @@ public class BattleReport : IJSONEncodable, IJSONEntity
     /// </summary>
     public State state { get { return victor.IsNullOrEmpty() ? State.Draw : victor == SpaceClient.user._id ? State.Won : State.Lost; } }
 
-    public int yourRatingIncrease { get { return enemy == attacker ? defenderRatingIncrease : attakerRatingIncrease; } }
+    public int yourRatingIncrease { get { return enemy == attacker ? defenderRatingIncrease : attackerRatingIncrease; } }
     public Color yourColor { get { return enemy == attacker ? defenderColor : attackerColor; } }
     public Color enemyColor { get { return enemy != attacker ? defenderColor : attackerColor; } }
 
@@ -174,7 +174,7 @@ public class BattleReport : IJSONEncodable, IJSONEntity
 
         victor = new StringID(json.GetString("v", string.Empty));
 
-        json.Get("ar", ref attakerRatingIncrease);
+        json.Get("ar", ref attackerRatingIncrease);
         json.Get("dr", ref defenderRatingIncrease);
 
         json.Get("fab", ref fleetArmorBonus);
