@@ -38,7 +38,7 @@ public class BattleReport : IJSONEncodable, IJSONEntity
     //		Extra bonuses that can affect combat; a value greater than one effects boost, a value less affects penalty
 
     private float fleetArmorBonus = 1.0f;
-    private float fleetSheildBonus = 1.0f;
+    private float fleetShieldBonus = 1.0f;
     private float fleetAttackBonus = 1.0f;
 
     private float planetArmorBonus  = 1.0f;
@@ -50,11 +50,11 @@ public class BattleReport : IJSONEncodable, IJSONEntity
     /// you attacked and use the fleet ones.
     /// </summary>
     public float yourArmorBonus { get { return enemy == attacker ? planetArmorBonus : fleetArmorBonus; } }
-    public float yourShieldBonus { get { return enemy == attacker ? planetShieldBonus : fleetSheildBonus; } }
+    public float yourShieldBonus { get { return enemy == attacker ? planetShieldBonus : fleetShieldBonus; } }
     public float yourAttackBonus { get { return enemy == attacker ? planetAttackBonus : fleetAttackBonus; } }
 
     public float enemyArmorBonus { get { return enemy != attacker ? planetArmorBonus : fleetArmorBonus; } }
-    public float enemyShieldBonus { get { return enemy != attacker ? planetShieldBonus : fleetSheildBonus; } }
+    public float enemyShieldBonus { get { return enemy != attacker ? planetShieldBonus : fleetShieldBonus; } }
     public float enemyAttackBonus { get { return enemy != attacker ? planetAttackBonus : fleetAttackBonus; } }
 
     //		Flagship - Determines bonus for fleet combat
@@ -178,7 +178,7 @@ public class BattleReport : IJSONEncodable, IJSONEntity
         json.Get("dr", ref defenderRatingIncrease);
 
         json.Get("fab", ref fleetArmorBonus);
-        json.Get("fsb", ref fleetSheildBonus);
+        json.Get("fsb", ref fleetShieldBonus);
         json.Get("ftb", ref fleetAttackBonus);
 
         json.Get("pab", ref planetArmorBonus);
