@@ -68,12 +68,12 @@ public class BattleReport : IJSONEncodable, IJSONEntity
     //		Resources that are up for grabs after battle 
 
     ResourceCollection winningResources = new ResourceCollection();
-    ResourceCollection losingRresources = new ResourceCollection();
+    ResourceCollection losingResources = new ResourceCollection();
 
     /// <summary>
     /// A draw and a win both show winningResources; only a loss shows the losing collection.
     /// </summary>
-    public ResourceCollection winnings { get { return state == State.Draw ? winningResources : state == State.Lost ? losingRresources : winningResources; } }
+    public ResourceCollection winnings { get { return state == State.Draw ? winningResources : state == State.Lost ? losingResources : winningResources; } }
 
     public enum State
     {
@@ -200,7 +200,7 @@ public class BattleReport : IJSONEncodable, IJSONEntity
 
         // Battle Winnings
         json.Get("wr", ref winningResources);
-        json.Get("lr", ref losingRresources);
+        json.Get("lr", ref losingResources);
 
         defenderColor = default(Color);
         attackerColor = default(Color);
