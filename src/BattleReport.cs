@@ -120,17 +120,17 @@ public class BattleReport : IJSONEncodable, IJSONEntity
 
         public int killed;
 
-        private string orginalJSON;
+        private string originalJSON;
 
         public string ConvertToJSON()
         {
-            return orginalJSON;
+            return originalJSON;
         }
 
         public void PopulateFromJSON(JSONWrapper json)
         {
             // The raw JSON is kept so ConvertToJSON can return the item exactly as received.
-            orginalJSON = json.ConvertToJSON();
+            originalJSON = json.ConvertToJSON();
 
             json.Get("t", ref turn);
             defender = json.GetEnum("d", Ship.Type.Fighter); // translate string to enums
