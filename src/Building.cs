@@ -33,7 +33,7 @@ public class Building : IJSONEntity
     {
         get
         {
-            return Codex.instance.Get(type) as BuildingInfo;
+            return Codex.instance.Get(type);
         }
     }
 
