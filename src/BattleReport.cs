@@ -32,13 +32,13 @@ public class BattleReport : IJSONEncodable, IJSONEntity
     private StringID defender; // defender name
     private StringID victor;
 
-    private int attakerRatingIncrease;
+    private int attackerRatingIncrease;
     private int defenderRatingIncrease;
 
     //		Extra bonuses that can affect combat; a value greater than one effects boost, a value less affects penalty
 
     private float fleetArmorBonus = 1.0f;
-    private float fleetSheildBonus = 1.0f;
+    private float fleetShieldBonus = 1.0f;
     private float fleetAttackBonus = 1.0f;
 
     private float planetArmorBonus  = 1.0f;
@@ -50,11 +50,11 @@ public class BattleReport : IJSONEncodable, IJSONEntity
     /// you attacked and use the fleet ones.
     /// </summary>
     public float yourArmorBonus { get { return enemy == attacker ? planetArmorBonus : fleetArmorBonus; } }
-    public float yourShieldBonus { get { return enemy == attacker ? planetShieldBonus : fleetSheildBonus; } }
+    public float yourShieldBonus { get { return enemy == attacker ? planetShieldBonus : fleetShieldBonus; } }
     public float yourAttackBonus { get { return enemy == attacker ? planetAttackBonus : fleetAttackBonus; } }
 
     public float enemyArmorBonus { get { return enemy != attacker ? planetArmorBonus : fleetArmorBonus; } }
-    public float enemyShieldBonus { get { return enemy != attacker ? planetShieldBonus : fleetSheildBonus; } }
+    public float enemyShieldBonus { get { return enemy != attacker ? planetShieldBonus : fleetShieldBonus; } }
     public float enemyAttackBonus { get { return enemy != attacker ? planetAttackBonus : fleetAttackBonus; } }
 
     //		Flagship - Determines bonus for fleet combat
@@ -68,12 +68,12 @@ public class BattleReport : IJSONEncodable, IJSONEntity
     //		Resources that are up for grabs after battle 
 
     ResourceCollection winningResources = new ResourceCollection();
-    ResourceCollection losingRresources = new ResourceCollection();
+    ResourceCollection losingResources = new ResourceCollection();
 
     /// <summary>
     /// A draw and a win both show winningResources; only a loss shows the losing collection.
     /// </summary>
-    public ResourceCollection winnings { get { return state == State.Draw ? winningResources : state == State.Lost ? losingRresources : winningResources; } }
+    public ResourceCollection winnings { get { return state == State.Draw ? winningResources : state == State.Lost ? losingResources : winningResources; } }
 
     public enum State
     {
@@ -85,7 +85,7 @@ public class BattleReport : IJSONEncodable, IJSONEntity
     /// </summary>
     public State state { get { return victor.IsNullOrEmpty() ? State.Draw : victor == SpaceClient.user._id ? State.Won : State.Lost; } }
 
-    public int yourRatingIncrease { get { return enemy == attacker ? defenderRatingIncrease : attakerRatingIncrease; } }
+    public int yourRatingIncrease { get { return enemy == attacker ? defenderRatingIncrease : attackerRatingIncrease; } }
     public Color yourColor { get { return enemy == attacker ? defenderColor : attackerColor; } }
     public Color enemyColor { get { return enemy != attacker ? defenderColor : attackerColor; } }
 
@@ -120,17 +120,17 @@ public class BattleReport : IJSONEncodable, IJSONEntity
 
         public int killed;
 
-        private string orginalJSON;
+        private string originalJSON;
 
         public string ConvertToJSON()
         {
-            return orginalJSON;
+            return originalJSON;
         }
 
         public void PopulateFromJSON(JSONWrapper json)
         {
             // The raw JSON is kept so ConvertToJSON can return the item exactly as received.
-            orginalJSON = json.ConvertToJSON();
+            originalJSON = json.ConvertToJSON();
 
             json.Get("t", ref turn);
             defender = json.GetEnum("d", Ship.Type.Fighter); // translate string to enums
@@ -174,11 +174,11 @@ public class BattleReport : IJSONEncodable, IJSONEntity
 
         victor = new StringID(json.GetString("v", string.Empty));
 
-        json.Get("ar", ref attakerRatingIncrease);
+        json.Get("ar", ref attackerRatingIncrease);
         json.Get("dr", ref defenderRatingIncrease);
 
         json.Get("fab", ref fleetArmorBonus);
-        json.Get("fsb", ref fleetSheildBonus);
+        json.Get("fsb", ref fleetShieldBonus);
         json.Get("ftb", ref fleetAttackBonus);
 
         json.Get("pab", ref planetArmorBonus);
@@ -200,7 +200,7 @@ public class BattleReport : IJSONEncodable, IJSONEntity
 
         // Battle Winnings
         json.Get("wr", ref winningResources);
-        json.Get("lr", ref losingRresources);
+        json.Get("lr", ref losingResources);
 
         defenderColor = default(Color);
         attackerColor = default(Color);
