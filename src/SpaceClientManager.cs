@@ -38,7 +38,7 @@ public class SpaceClientManager : StaticScript {
 		SpaceClient.OnLogin+= HandleLogin;
 		SpaceClient.OnLogout+= HandleLogout;
 		SpaceClient.OnServerOffline+= HandleServerOffline;
-        SpaceClient.OnClientOutOfDate += HanleClientOutOfDate;
+        SpaceClient.OnClientOutOfDate += HandleClientOutOfDate;
 		SpaceClient.OnBotBan+= HandleBotBan;
 		Notifications.OnNewToken += HandleNewNotificationToken;
 		GameWindow.OnPlanetUpdated+= HandlePlanetUpdated;
@@ -67,7 +67,7 @@ public class SpaceClientManager : StaticScript {
 		SpaceClient.OnLogin-= HandleLogin;
 		SpaceClient.OnLogout-= HandleLogout;
 		SpaceClient.OnServerOffline-= HandleServerOffline;
-        SpaceClient.OnClientOutOfDate -= HanleClientOutOfDate;
+        SpaceClient.OnClientOutOfDate -= HandleClientOutOfDate;
 		SpaceClient.OnBotBan-= HandleBotBan;
 		Notifications.OnNewToken -= HandleNewNotificationToken;
 		GameWindow.OnPlanetUpdated-= HandlePlanetUpdated;
@@ -90,7 +90,7 @@ public class SpaceClientManager : StaticScript {
 		}
 	}
 
-    private void HanleClientOutOfDate(string message) {
+    private void HandleClientOutOfDate(string message) {
         LoadingWindow.Hide();
 
         GameObject staticScripts = GameObject.Find("StaticScripts");
