@@ -29,12 +29,12 @@ public class Resource : IJSONEntity
 		json.Get("i", ref increment);
 	}
 
-	public void UpdateFrom(Resource target)
+	public void UpdateFrom(Resource source)
 	{
 		// Copies lastUpdate as well, so the copy extrapolates from the same moment as the source.
-		_current = target._current;
-		increment = target.increment;
-		lastUpdate = target.lastUpdate;
+		_current = source._current;
+		increment = source.increment;
+		lastUpdate = source.lastUpdate;
 	}
 
 	public override string ToString ()
@@ -59,12 +59,12 @@ public class ResourceCollection : IJSONEntity
 		json.Get("n", ref nanites);
 	}
 
-	public void UpdateFrom(ResourceCollection target)
+	public void UpdateFrom(ResourceCollection source)
 	{
-		this.metal = target.metal;
-		this.gas = target.gas;
-		this.crystal = target.crystal;
-		this.nanites = target.nanites;
+		this.metal = source.metal;
+		this.gas = source.gas;
+		this.crystal = source.crystal;
+		this.nanites = source.nanites;
 	}
 
 	public int GetNaniteValue()
