@@ -239,40 +239,40 @@ public class SpaceClient
 
 		GameWindow.RaisePlanetUpdated();
 
-		planet.buildings.ForEach(delegate (Building obj) {
-			if (obj.status != null) {
+		planet.buildings.ForEach(delegate (Building building) {
+			if (building.status != null) {
 				// Status codes: "u" is a building upgrade, "c" is ship construction and "r" is
 				// research. Ids are the type names, so a later reply with the same id targets the
 				// same alert.
-				if (obj.status.type == "u") {
-					string message = "Your " + obj.type.ToString() + " has finished construction";
-					LocalNotifications.AddNotification(obj.type.ToString(), message, GetLocalTime(obj.status.end));
-				} else if (obj.status.type == "c") {
-					string message = string.Format("Your {0} {1}{2} ready!", StringExtensions.ThousandSeperate(obj.status.amount), StringExtensions.Wordify(obj.status.ship.ToString()), (obj.status.amount > 1) ? "s are" : " is");
-					LocalNotifications.AddNotification(obj.status.ship.ToString(), message, GetLocalTime(obj.status.end));
-				} else if (obj.status.type == "r") {
-					string message = string.Format("Your {0} research is complete", StringExtensions.Wordify(obj.status.research.ToString()));
-					LocalNotifications.AddNotification(obj.status.research.ToString(), message, GetLocalTime(obj.status.end));
+				if (building.status.type == "u") {
+					string message = "Your " + building.type.ToString() + " has finished construction";
+					LocalNotifications.AddNotification(building.type.ToString(), message, GetLocalTime(building.status.end));
+				} else if (building.status.type == "c") {
+					string message = string.Format("Your {0} {1}{2} ready!", StringExtensions.ThousandSeperate(building.status.amount), StringExtensions.Wordify(building.status.ship.ToString()), (building.status.amount > 1) ? "s are" : " is");
+					LocalNotifications.AddNotification(building.status.ship.ToString(), message, GetLocalTime(building.status.end));
+				} else if (building.status.type == "r") {
+					string message = string.Format("Your {0} research is complete", StringExtensions.Wordify(building.status.research.ToString()));
+					LocalNotifications.AddNotification(building.status.research.ToString(), message, GetLocalTime(building.status.end));
 				}
 			}
 		});
 
 		if (showFleetAlerts) {
-			planet.fleets.ForEach(delegate (Fleet obj) {
-				if (obj.owner == planet.owner) {
-					if (obj.target != planet._id) {
+			planet.fleets.ForEach(delegate (Fleet fleet) {
+				if (fleet.owner == planet.owner) {
+					if (fleet.target != planet._id) {
 						string message = "Your fleet has arrived at its target, check the battle reports!";
 						// The id is a hash of the message, so fleets with the same text share one
 						// alert id.
-						LocalNotifications.AddNotification(StringExtensions.MD5(message), message, GetLocalTime(obj.end));
+						LocalNotifications.AddNotification(StringExtensions.MD5(message), message, GetLocalTime(fleet.end));
 					}
 				} else {
-					string message = string.Format("An attack fleet from {0} arrived at your planet!", obj.owner);
-					LocalNotifications.AddNotification(StringExtensions.MD5(message), message, GetLocalTime(obj.end));
+					string message = string.Format("An attack fleet from {0} arrived at your planet!", fleet.owner);
+					LocalNotifications.AddNotification(StringExtensions.MD5(message), message, GetLocalTime(fleet.end));
 					// The "incoming" alert fires 2 s from now, and only for fleets that were not
 					// in the previous planet.
-					if (knownFleets.Find(known => known._id == obj._id) == null) {
-						message = string.Format("Incoming attack fleet from {0}!", obj.owner);
+					if (knownFleets.Find(known => known._id == fleet._id) == null) {
+						message = string.Format("Incoming attack fleet from {0}!", fleet.owner);
 						LocalNotifications.AddNotification(StringExtensions.MD5(message), message, DateTime.Now.Add(new TimeSpan(0, 0, 2)));
 					}
 				}
