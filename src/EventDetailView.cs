@@ -26,22 +26,22 @@ public class EventDetailView : SubWindow {
 
 		SpaceEvent ambientEvent = EventsManager.CurrentAmbientEvent();
 
-		SpaceEvent e = EventsManager.CurrentEvent();
+		SpaceEvent currentEvent = EventsManager.CurrentEvent();
 
-		if( e != null ) {
+		if( currentEvent != null ) {
 			// Each branch only toggles when the wanted container is inactive, so SetActive is not
 			// called every frame.
-			if( e.isAlliance && !modeAllianceContainer.activeSelf ) {
+			if( currentEvent.isAlliance && !modeAllianceContainer.activeSelf ) {
 				modeUserContainer.SetActive(false);
 				modeAllianceContainer.SetActive(true);
-			} else if( !e.isAlliance && !modeUserContainer.activeSelf ) {
+			} else if( !currentEvent.isAlliance && !modeUserContainer.activeSelf ) {
 				modeUserContainer.SetActive(true);
 				modeAllianceContainer.SetActive(false);
 			}
 
 			// Rewards hold the last rank of each medal tier, in ascending order; medalTexts must
 			// not have more entries than the list.
-			List<int> rewards = e.isSilver ? Codex.instance.eventRewardsSilver : Codex.instance.eventRewardsNormal;
+			List<int> rewards = currentEvent.isSilver ? Codex.instance.eventRewardsSilver : Codex.instance.eventRewardsNormal;
 			for( int i = 0; i < medalTexts.Count; i++ ) {
 				// A tier starts one rank after the previous tier ends; for rewards 1, 5, 20 the
 				// tiers read "1", "2-5", "6-20".
@@ -102,10 +102,10 @@ public class EventDetailView : SubWindow {
 			currentAmbientText.text = "NEXT\nEVENT";
 		}
 
-		if( e != null ) {
+		if( currentEvent != null ) {
 
-			currentEventTime.text =  TimeSpan.FromSeconds(e.endDate.GetSecondsBetween()).NiceFormat();
-			currentEventDescription.text = Codex.instance.GetEventDescription(e.type).Wrap();
+			currentEventTime.text =  TimeSpan.FromSeconds(currentEvent.endDate.GetSecondsBetween()).NiceFormat();
+			currentEventDescription.text = Codex.instance.GetEventDescription(currentEvent.type).Wrap();
 			currentEventText.text = "TIME\nREMAINING";
 
 			
@@ -134,7 +134,7 @@ public class EventDetailView : SubWindow {
 
 		// The inactive medal container always mirrors the active one, so exactly one of the two is
 		// shown.
-		medalOhHonourContainer.SetActive( e != null && e.isMedal );
+		medalOhHonourContainer.SetActive( currentEvent != null && currentEvent.isMedal );
 		medalOhHonourInactiveContainer.SetActive( !medalOhHonourContainer.activeSelf );
 	}
 }
