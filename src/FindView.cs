@@ -8,15 +8,15 @@ public class FindView : SubWindow {
     public Button findUserButton;
 
 	void OnEnable () {
-        findAllianceButton.input.inputAction += HandleFindAllianceButonAction;
+        findAllianceButton.input.inputAction += HandleFindAllianceButtonAction;
         findUserButton.input.inputAction += HandleFindUserButtonAction;
 	}
 	void OnDisable () {
-        findAllianceButton.input.inputAction -= HandleFindAllianceButonAction;
+        findAllianceButton.input.inputAction -= HandleFindAllianceButtonAction;
         findUserButton.input.inputAction -= HandleFindUserButtonAction;
 	}
 
-	void HandleFindAllianceButonAction (InputElement element, InputElement.InputAction action, IInput input) {
+	void HandleFindAllianceButtonAction (InputElement element, InputElement.InputAction action, IInput input) {
         // Acts only on a release that counts as a click.
         if(action != InputElement.InputAction.MouseUp || !input.IsConsideredClick()) {
             return;
