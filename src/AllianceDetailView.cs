@@ -78,7 +78,7 @@ public class AllianceDetailView : SubWindow
 		joinButton.input.inputAction += HandleJoinButtonAction;
 		saveDescriptionButton.input.inputAction += HandleSaveDescriptionButtonAction;
 		cancelDescriptionButton.input.inputAction += HandleCancelDescriptionButtonAction;
-		descriptionInputText.input.inputAction += HandleDescriptInputAction;
+		descriptionInputText.input.inputAction += HandleDescriptionInputAction;
 	}
 
 	private void OnDisable()
@@ -87,7 +87,7 @@ public class AllianceDetailView : SubWindow
 		joinButton.input.inputAction -= HandleJoinButtonAction;
 		saveDescriptionButton.input.inputAction -= HandleSaveDescriptionButtonAction;
 		cancelDescriptionButton.input.inputAction -= HandleCancelDescriptionButtonAction;
-		descriptionInputText.input.inputAction -= HandleDescriptInputAction;
+		descriptionInputText.input.inputAction -= HandleDescriptionInputAction;
 	}
 
 	private void HandleCancelDescriptionButtonAction(InputElement element, InputElement.InputAction action, IInput input)
@@ -127,7 +127,7 @@ public class AllianceDetailView : SubWindow
 		}
 	}
 
-	private void HandleDescriptInputAction(InputElement element, InputElement.InputAction action, IInput input)
+	private void HandleDescriptionInputAction(InputElement element, InputElement.InputAction action, IInput input)
 	{
 		if (action == InputElement.InputAction.SELECT && input.IsConsideredClick())
 		{
