@@ -229,13 +229,13 @@ public class BattleWindow : Window {
 			newLine.text = (att.SetRed() + " killed " + def.SetGreen()).Wrap(120);
 		}
 		newLine.transform.position = new Vector3(0, -5, 1);
-		DScaleTween s = newLine.gameObject.AddComponent<DScaleTween>();
-		s.scaleTo(Vector3.one);
+		DScaleTween scaleTween = newLine.gameObject.AddComponent<DScaleTween>();
+		scaleTween.scaleTo(Vector3.one);
 		oldLine.transform.position = new Vector3(0, -5, 1);
-		s = oldLine.gameObject.AddComponent<DScaleTween>();
-		s.scaleTo(Vector3.zero);
-		DMoveTween m = oldLine.gameObject.AddComponent<DMoveTween>();
-		m.moveToRelative(new Vector3(0, 0, 0));
+		scaleTween = oldLine.gameObject.AddComponent<DScaleTween>();
+		scaleTween.scaleTo(Vector3.zero);
+		DMoveTween moveTween = oldLine.gameObject.AddComponent<DMoveTween>();
+		moveTween.moveToRelative(new Vector3(0, 0, 0));
 		// Five separation passes spread out overlapping ships before the 5 second hold.
 		for (int i = 0; i < 5; i++) {
 			PushAllShips(1f);
