@@ -448,7 +448,7 @@ public class GameWindow : Window {
 		}
 
 		// Current capped planet resources
-		ResourceCollection planetResoures = SpaceClient.planet.GetCappedResources();
+		ResourceCollection planetResources = SpaceClient.planet.GetCappedResources();
 
 		// See if resource notice has been seen
 		bool hasSeenResourceNotice = PlayerPrefs.GetInt("HasSeenResourceNotice", 0) == 1;
@@ -458,13 +458,13 @@ public class GameWindow : Window {
 			Building.Type building = Building.Type.None;
 			// Checked in order crystal, gas, metal, nanites; only the first full resource is
 			// named.
-			if(planetResoures.crystal.Approximately(SpaceClient.planet.maxCrystal)) {
+			if(planetResources.crystal.Approximately(SpaceClient.planet.maxCrystal)) {
 				building = Building.Type.PlasmaGenerator;
-			} else if(planetResoures.gas.Approximately(SpaceClient.planet.maxGas)) {
+			} else if(planetResources.gas.Approximately(SpaceClient.planet.maxGas)) {
 				building = Building.Type.PowerPlant;
-			} else if(planetResoures.metal.Approximately(SpaceClient.planet.maxMetal)) {
+			} else if(planetResources.metal.Approximately(SpaceClient.planet.maxMetal)) {
 				building = Building.Type.TitaniumMine;
-			} else if(planetResoures.nanites.Approximately(SpaceClient.planet.maxNanites)) {
+			} else if(planetResources.nanites.Approximately(SpaceClient.planet.maxNanites)) {
 				building = Building.Type.NaniteFacility;
 			}
 
