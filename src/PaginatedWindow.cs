@@ -106,11 +106,11 @@ public class PaginatedWindow : SubWindow {
 		return reused;
 	}
 
-	protected void AddItem(GameObject go, float spaceing){
+	protected void AddItem(GameObject go, float spacing){
 		go.transform.parent = item.transform.parent;
-		// Rows stack from the template position; each one is offset by spaceing times its index on
+		// Rows stack from the template position; each one is offset by spacing times its index on
 		// the y axis.
-		go.transform.localPosition = new Vector3(item.transform.localPosition.x, item.transform.localPosition.y + (items.Count * spaceing), item.transform.localPosition.z);
+		go.transform.localPosition = new Vector3(item.transform.localPosition.x, item.transform.localPosition.y + (items.Count * spacing), item.transform.localPosition.z);
 		items.Add(go);
 	}
 }
