@@ -26,11 +26,11 @@ public class RookieAlliancesView : SubWindow {
 	override public void Show() {
 		base.Show();
 
-		SpaceClient.Send(new AllianceRookieLeaderboardRequest(), LeadboardLoaded);
+		SpaceClient.Send(new AllianceRookieLeaderboardRequest(), LeaderboardLoaded);
 		
 	}
 	
-	void LeadboardLoaded (AllianceRookieLeaderboardRequest request, ClientError error){
+	void LeaderboardLoaded (AllianceRookieLeaderboardRequest request, ClientError error){
 		// On error the previous list stays on screen.
 		if(error == null)
 			Load(request.leaderboard);
