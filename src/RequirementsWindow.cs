@@ -68,10 +68,10 @@ public class RequirementsWindow : BaseWindow
             
             // The template panel stays hidden (see Refresh), and each row is a clone placed under
             // the same parent.
-            GameObject contain = GameObject.Instantiate(panel.gameObject);
-            contain.SetActive(true);
+            GameObject row = GameObject.Instantiate(panel.gameObject);
+            row.SetActive(true);
 
-            RequirementPanel newPanel = contain.GetComponent<RequirementPanel>();            
+            RequirementPanel newPanel = row.GetComponent<RequirementPanel>();            
 
             // "e" rows show only the elite icon. Other rows show a name, with " research" added
             // unless the type is "u".
@@ -89,15 +89,15 @@ public class RequirementsWindow : BaseWindow
                 newPanel.levelText.text = "Level: " + (requirement.level + 1).ThousandSeperate();
             }
 
-            contain.transform.parent = panel.gameObject.transform.parent;
-            contain.transform.localPosition = panel.gameObject.transform.localPosition + new Vector3(0.0f, positionY, 0.0f);
+            row.transform.parent = panel.gameObject.transform.parent;
+            row.transform.localPosition = panel.gameObject.transform.localPosition + new Vector3(0.0f, positionY, 0.0f);
 
             newPanel.buildingType = requirement.building;
             newPanel.researchType = requirement.research;
 
             // Each row sits 3.2 units below the previous one. Skipped rows take no space.
             positionY -= 3.2f;
-            current.Add(contain);
+            current.Add(row);
         }
     }
 }
