@@ -11,12 +11,12 @@ public class HelpWindow : Window {
     /// A help panel counts as seen once its PlayerPrefs flag is 1; a missing key reads as 0, so it
     /// has not been seen.
     /// </summary>
-    public static bool HasShown(string window) {
-        return PlayerPrefs.GetInt("Help_" + window) == 1;
+    public static bool HasShown(string helpName) {
+        return PlayerPrefs.GetInt("Help_" + helpName) == 1;
     }
 
-    static void SetShown(string window, bool shown) {
-        PlayerPrefs.SetInt("Help_" + window, shown ? 1 : 0);
+    static void SetShown(string helpName, bool shown) {
+        PlayerPrefs.SetInt("Help_" + helpName, shown ? 1 : 0);
     }
 
     public static bool Show(MonoBehaviour window) {
@@ -96,8 +96,8 @@ public class HelpWindow : Window {
     /// <summary>
     /// Marks the panel as seen only when it is actually instantiated, not when it is requested.
     /// </summary>
-    public void ShowHelp(string window, GameObject panel) {
-        SetShown(window, true);
+    public void ShowHelp(string helpName, GameObject panel) {
+        SetShown(helpName, true);
         GameObject panelCopy = Instantiate(panel);
         panelCopy.transform.parent = transform;
         panelCopy.transform.localPosition = Vector3.zero;
