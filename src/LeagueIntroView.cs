@@ -144,9 +144,9 @@ public class LeagueIntroView : SubWindow
 		for(var i = 0; i < items.Length; i++)
 		{
 			// Missing ranks become 0, which also drags the minimum entry rating down to 0.
-			var val = ranks.Count > i ? ranks[i] : 0;
-			items[i].SetRank(val, Leagues.DivisionsInLeage(i));
-			lowest = Mathf.Min(val, lowest);
+			var rank = ranks.Count > i ? ranks[i] : 0;
+			items[i].SetRank(rank, Leagues.DivisionsInLeage(i));
+			lowest = Mathf.Min(rank, lowest);
 		}
 
 		var page = SpaceClient.planet.rank.GetLeaguePage();
